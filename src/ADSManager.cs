@@ -91,7 +91,7 @@ public class ADSManager : Singleton<ADSManager>
             // After a popup, the hangar restores sound at volume 1. Play restores 0.3 and starts
             // TimeReward. Other room states get neither.
             case ADState.POPUP:
-                if(GameManager.Instance.roomState == GameManager.ROOMSTATE.HANGER)
+                if(GameManager.Instance.roomState == GameManager.ROOMSTATE.GARAGE)
                 {
                     StartCoroutine(SoundOnDelay(1f));
                 }

@@ -32,8 +32,9 @@ public class BulletCtrl : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider _coll)
     {       
-        if(fireOwner == FireCtrl.TYPE.PLAYER && _coll.CompareTag("Enemy"))
+        if(fireOwner == FireCtrl.TYPE.PC && _coll.CompareTag("Enemy"))
         {
+            enemy = _coll.transform.GetComponent<EnemyBase>();
             if (bulletType == BULLTYPE.GRENADE)
             {
                 Explosion();
@@ -55,8 +56,7 @@ public class BulletCtrl : MonoBehaviour
 
             Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
 
-            enemy = _coll.transform.GetComponent<EnemyBase>();
-            enemy.OnDamage(bulletSpeed, currBulletSpeed, bulletPower, false);
+            enemy.OnDamage(bulletSpeed, currBulletSpeed, bulletPower, false, false);
         }
 
         if (fireOwner == FireCtrl.TYPE.ENEMY && _coll.CompareTag("Player"))
@@ -73,13 +73,14 @@ public class BulletCtrl : MonoBehaviour
         {
             Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
 
-            _coll.transform.GetComponent<EnemyBase>().OnDamage(bulletSpeed, currBulletSpeed, bulletPower, false);
+            _coll.transform.GetComponent<EnemyBase>().OnDamage(bulletSpeed, currBulletSpeed, bulletPower, false, false);
         }
 
         // Slime hits pass 1,1 for the speed values and give the impact point instead of the shot's
         // speed.
-        if (fireOwner == FireCtrl.TYPE.PLAYER && _coll.CompareTag("EnemySlime"))
+        if (fireOwner == FireCtrl.TYPE.PC && _coll.CompareTag("EnemySlime"))
         {
+            enemySlime = _coll.transform.GetComponent<EnemySlime>();
             if (bulletType == BULLTYPE.GRENADE)
             {
                 Explosion();
@@ -95,7 +96,6 @@ public class BulletCtrl : MonoBehaviour
 
             Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
 
-            enemySlime = _coll.transform.GetComponent<EnemySlime>();
             enemySlime.OnDamage(1, 1, bulletPower, transform.position);            
         }
 
@@ -123,6 +123,8 @@ public class BulletCtrl : MonoBehaviour
             coll.enabled = true;
 
         pc = Singleton<GameManager>.Instance.pc;
+        enemy = null;
+        enemySlime = null;
 
         transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, originScaleZ);
 
@@ -155,7 +157,7 @@ public class BulletCtrl : MonoBehaviour
                 
 
                 // isEvasion lets an enemy shot trigger BullCancle only once per flight.
-                if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.INF && fireOwner == FireCtrl.TYPE.ENEMY
+                if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.BASIC && fireOwner == FireCtrl.TYPE.ENEMY
                     && pc.isEvasion && Vector3.Distance(transform.position, pc.transform.position) < 0.7f && !isEvasion)
                 {
                     isEvasion = true;
@@ -198,14 +200,14 @@ public class BulletCtrl : MonoBehaviour
                 // well.
                 if (enemy != ENM)
                 {
-                    ENM.OnDamage(1, 1, bulletPower * 0.3f, true);
+                    ENM.OnDamage(1, 1, bulletPower * 0.3f, true, false);
                 }
             }
 
             if (colls[i].CompareTag("EnemySlime"))
             {
                 EnemySlime eSlime = colls[i].GetComponent<EnemySlime>();
-                if(enemy != eSlime)
+                if(enemySlime != eSlime)
                 {
                     eSlime.OnDamage(1, 1, bulletPower * 0.3f, transform.position);
                 }

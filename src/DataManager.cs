@@ -133,7 +133,7 @@ public class DataManager : MonoBehaviour
 
         score += plusScore;
 
-        if(GameManager.Instance.playType == GameManager.PLAYTYPE.NORMAL)
+        if(GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
 		{
             if (score > gameData.chars[gameData.selChar].bestScore)
             {
@@ -209,7 +209,7 @@ public class DataManager : MonoBehaviour
     public void BestScore()
     {
         UIManager.Instance.textBest.text = score.ToString();
-        if (GameManager.Instance.playType == GameManager.PLAYTYPE.NORMAL)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
 		{
             if (isNewRecord == false)
             {
@@ -273,7 +273,7 @@ public class DataManager : MonoBehaviour
         combo++;
         UIManager.Instance.ComboStart(combo);
 
-        if (GameManager.Instance.playType == GameManager.PLAYTYPE.NORMAL)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
         {
             if (combo == 5)
             {

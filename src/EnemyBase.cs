@@ -861,7 +861,7 @@ public class EnemyBase : Plane
 
             Singleton<SoundManager>.Instance.DeathEnemy();
 
-            if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.RESPAWN )
+            if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.BASIC )
             {
                 if (eType == ENEMYTYPE.BASIC)
                 {

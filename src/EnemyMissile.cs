@@ -242,7 +242,7 @@ public class EnemyMissile : MonoBehaviour
             rotationTr, Time.deltaTime * rotSpeed);
         }
 
-        if (pc.state == Plane.PLANESTATE.GO)
+        if (pc.state == Plane.PLANESTATE.LIVE)
         {
             if (!pc.isEvasion)
             {
@@ -339,7 +339,7 @@ public class EnemyMissile : MonoBehaviour
 
         if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.MISSILE)
         {
-            if (pc.state == Plane.PLANESTATE.GO)
+            if (pc.state == Plane.PLANESTATE.LIVE)
             {
                 DataManager.Instance.ScoreCtrl(1, false);
             }

@@ -1904,7 +1904,7 @@ public class GameManager : Singleton<GameManager>
 	{ 	
 		// Each loop restarts its own timer and count at the start of every run.
 		currTimeCoin = 0f;
-		getRewardCoin = 1000;
+		getRewardCoin = 0;
 		textRewardGetCoin.text = getRewardCoin.ToString();
 		// The loop stops on its own once roomState leaves PLAY, and then clears the fill.
 		while(roomState == ROOMSTATE.PLAY){
@@ -1938,7 +1938,7 @@ public class GameManager : Singleton<GameManager>
 	IEnumerator TimeRewardGemSys()
 	{ 	
 		currTimeGem = 0f;
-		getRewardGem = 1000;
+		getRewardGem = 0;
 		textRewardGetGem.text = getRewardGem.ToString();
 		while(roomState == ROOMSTATE.PLAY){
 			if(!isPause && pc.state == Plane.PLANESTATE.LIVE){

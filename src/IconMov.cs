@@ -37,14 +37,14 @@ public class IconMov : MonoBehaviour
     }
 
     /// <summary>
-    /// Only EASY, MIDDLE and HARD targets fade out with distance; every other type always stays
+    /// Only EASY, MIDDLE and BASIC targets fade out with distance; every other type always stays
     /// visible.
     /// </summary>
     private void Start()
     {
         if (etype == EnemyBase.ENEMYTYPE.EASY ||
             etype == EnemyBase.ENEMYTYPE.MIDDLE ||
-            etype == EnemyBase.ENEMYTYPE.HARD)
+            etype == EnemyBase.ENEMYTYPE.BASIC)
         {
             isDisable = true;
         }

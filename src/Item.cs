@@ -321,9 +321,9 @@ public class Item : MonoBehaviour
             animGetItemIcon = getItemIcon.GetComponent<Animator>();
         }
 
-        // Task progress counts only in TASK play. Both bullet tasks share the getBulletItem
+        // Task progress counts only in BASIC play. Both bullet tasks share the getBulletItem
         // counter: task 1 finishes at 8, then task 11 keeps counting from there to 20.
-        if(GameManager.Instance.playType == GameManager.PLAYTYPE.TASK)
+        if(GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
         {
             if (!TaskManager.Instance.taskClear[1])
             {
@@ -385,7 +385,7 @@ public class Item : MonoBehaviour
             animGetItemIcon = getItemIcon.GetComponent<Animator>();
         }
 
-        if (GameManager.Instance.playType == GameManager.PLAYTYPE.TASK)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
         {
             // Coin tasks share getCoinItem the same way: task 3 finishes at 5, then task 23
             // continues to 20.
@@ -523,7 +523,7 @@ public class Item : MonoBehaviour
         int hitCnt = 0, deadCnt = 0; //hitCnt : 폭발에 맞은 횟수, deadCnt : 폭발에 맞아서 죽은 적
         SoundManager.Instance.Bomb();
 
-        if (GameManager.Instance.playType == GameManager.PLAYTYPE.TASK)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
         {
             if (!TaskManager.Instance.taskClear[24])
             {
@@ -551,7 +551,7 @@ public class Item : MonoBehaviour
                 if (eb.state == Plane.PLANESTATE.DEAD)
                     deadCnt++;
 
-                if (GameManager.Instance.playType == GameManager.PLAYTYPE.TASK)
+                if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
                 {
                     // Task 8 needs one kill; later enemies in the same blast pass again, but
                     // taskClear guards a repeat.
@@ -578,7 +578,7 @@ public class Item : MonoBehaviour
 
                 hitCnt++;
 
-                if (GameManager.Instance.playType == GameManager.PLAYTYPE.TASK)
+                if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
                 {
                     if (!TaskManager.Instance.taskClear[12])
                     {
@@ -593,7 +593,7 @@ public class Item : MonoBehaviour
         if (hitCnt > 0)
         {
             UIManager.Instance.BombHitDisp(hitCnt);
-            if (GameManager.Instance.playType == GameManager.PLAYTYPE.TASK)
+            if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC)
             {
                 if (TaskManager.Instance.taskClear[8] && !TaskManager.Instance.taskClear[16]) //폭탄아이템으로 적 기체 1대 잡기 완료되어 있고(TaskClear[8] == true), 다음 타스크인 폭탄아이템으로 적 유닛 3대 파괴 해당 사항(TaskClear[16] == false)일때만 아래 구문 실행
                 {

@@ -132,9 +132,9 @@ public class ItemManager : Singleton<ItemManager>
     {
         bullInfiOverTime = Time.time + 10f;
 
-        // The loop also ends early when the player leaves the ALIVE state, so dying cuts the boost
+        // The loop also ends early when the player leaves the LIVE state, so dying cuts the boost
         // short.
-        while (Time.time < bullInfiOverTime && GameManager.Instance.pc.state == PlayerCtrl.STATE.ALIVE)
+        while (Time.time < bullInfiOverTime && GameManager.Instance.pc.state == Plane.PLANESTATE.LIVE)
         {
             yield return null;
             // Runs after the yield, so the fill value shows the seconds left from the next frame

@@ -136,7 +136,7 @@ public class LanguageInput : Singleton<LanguageInput>
 		xmlDoc.LoadXml(langSource.text);
 		// Picks the font for the saved language; an unlisted language falls back to the Korean
 		// font.
-		if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENG)
+		if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
 			setFont = engFont;
 		else if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.KOREA)
 			setFont = korFont;
@@ -251,7 +251,7 @@ public class LanguageInput : Singleton<LanguageInput>
 
 		// Font sizes depend on language: English 110 for both lines, Japanese 88 and 126, any
 		// other language 126 for both. Sizes set here persist, so each branch sets both labels.
-		if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENG)
+		if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
 		{
 			texNoAds1.fontSize = texNoAds2.fontSize = 110;
 		}

@@ -144,7 +144,7 @@ public class MissileLockIcon : MonoBehaviour
         
         // Fires only if the plane is still alive and still has a target after the 0.4 s wait. The
         // icon switches off either way.
-        if (pc.state == Plane.PLANESTATE.ALIVE && pc.missileLockTarget != null)
+        if (pc.state == Plane.PLANESTATE.LIVE && pc.missileLockTarget != null)
         {
             pc.MissileFire();
             coolTime = 0F;
@@ -161,7 +161,7 @@ public class MissileLockIcon : MonoBehaviour
         // The fill goes from 0 to 1 over maxCoolTime seconds of unpaused time, so with 10 s it
         // reads 0.5 after 5 s. If the plane stops being alive, the loop ends and the fill snaps to
         // full.
-        while(coolTime < maxCoolTime && pc.state == Plane.PLANESTATE.ALIVE)
+        while(coolTime < maxCoolTime && pc.state == Plane.PLANESTATE.LIVE)
         {
             if (!Singleton<GameManager>.Instance.isPause)
             {

@@ -40,7 +40,7 @@ public class PCMissile : MonoBehaviour
         // missile turns toward the target at a Slerp rate of 2 * deltaTime.
         float overTime = Time.time + 5F;
 
-        while (Time.time < overTime && target.state == EnemyBase.ENEMYSTATE.ALIVE)  //타겟 추적
+        while (Time.time < overTime && target.state == Plane.PLANESTATE.LIVE)  //타겟 추적
         {
             if (!Singleton<GameManager>.Instance.isPause)
             {
@@ -109,7 +109,7 @@ public class PCMissile : MonoBehaviour
 
         // In the missile mission, every explosion while the player is alive counts toward the
         // score.
-        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.MISSILE && pc.state == Plane.PLANESTATE.ALIVE)  //미사일 노킬 미션 중 폭팔 체크 
+        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.MISSILE && pc.state == Plane.PLANESTATE.LIVE)  //미사일 노킬 미션 중 폭팔 체크 
         {
             DataManager.Instance.ScoreCtrl(1, false);
         }

@@ -300,7 +300,7 @@ public class PlaneBase : Plane {
         {
             if(!Singleton<GameManager>.Instance.isPause)
             {
-                if (state == PLANESTATE.GAMEPLAY)
+                if (state == PLANESTATE.LIVE)
                 {
                     PlaneMove();
                 }

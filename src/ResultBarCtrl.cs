@@ -60,8 +60,8 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
     public void ResultMake()
     {
         madeBars = new List<ResultBar>();
-        // The challenge medal bar shows only outside NORMAL play and only for fewer than 3 medals.
-        if (Singleton<GameManager>.Instance.playType != GameManager.PlayType.NORMAL)
+        // The challenge medal bar shows only outside BASIC play and only for fewer than 3 medals.
+        if (Singleton<GameManager>.Instance.playType != GameManager.PLAYTYPE.BASIC)
         {
             if (Singleton<ChallengeManager>.Instance.resultMedal < 3)
             {

@@ -82,7 +82,7 @@ public class SoundManager : Singleton<SoundManager>
             adoSourceBG.loop = true;
             if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.HELICOPTER)
                 adoSourceBG.clip = sfxHelicopter;
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.PROPA)
+            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.PLANE)
                 adoSourceBG.clip = sfxPropPlane;
             else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.MODERN)
                 adoSourceBG.clip = sfxModernPlane;
@@ -258,7 +258,7 @@ public class SoundManager : Singleton<SoundManager>
             AudioClip clip = null;
             switch (Singleton<GameManager>.Instance.pc.planeType)
             {
-                case Plane.PLANETYPE.PROPA:
+                case Plane.PLANETYPE.PLANE:
                     clip = sfxStartProps[Random.Range(0, sfxStartProps.Length)];
                     break;
                 case Plane.PLANETYPE.HELICOPTER:
@@ -285,7 +285,7 @@ public class SoundManager : Singleton<SoundManager>
         {
             if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.HELICOPTER)
                 adoSourceSfx.PlayOneShot(sfxEvasionHelicopter, 0.8f);
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.PROPA)
+            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.PLANE)
                 adoSourceSfx.PlayOneShot(sfxEvasionProp, 0.8f);
             else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.MODERN)
                 adoSourceSfx.PlayOneShot(sfxEvasionModern, 0.8f);

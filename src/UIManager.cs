@@ -481,13 +481,13 @@ public class UIManager : Singleton<UIManager>
 		}
 
 		/// <summary>
-		/// Runs until the window expires or the plane leaves the Move state. The fill is the time
+		/// Runs until the window expires or the plane leaves the LIVE state. The fill is the time
 		/// left divided by the window length. Warnings fire once each as the fill drops below 0.8,
 		/// 0.5 and 0.3.
 		/// </summary>
 		IEnumerator ComboSys()
 		{
-			while (Time.time < overComboTime && Singleton<GameManager>.Instance.pc.state == PlaneBase.PLANESTATE.Move) 
+			while (Time.time < overComboTime && Singleton<GameManager>.Instance.pc.state == PlaneBase.PLANESTATE.LIVE) 
 			{
 				yield return null;
 				imgComboFill.fillAmount = (overComboTime - Time.time) / comboRemainTime;
@@ -531,7 +531,7 @@ public class UIManager : Singleton<UIManager>
 		bool isBoss = false;
 
 		while (currTime < overTime && Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.PLAY) {
-			if (Singleton<GameManager> .Instance.isPause == false && pc.state == PlaneBase.PLANESTATE.Move) {
+			if (Singleton<GameManager> .Instance.isPause == false && pc.state == PlaneBase.PLANESTATE.LIVE) {
 				currTime += 0.1f;
 				bossBar.fillAmount = currTime / overTime;
 				if (bossBar.fillAmount > 0.6 && !isBoss) {

@@ -70,8 +70,8 @@ public class WingManBase : Plane
   {
     if (!Singleton<GameManager>.Instance.isPause)
     {
-      // Entering the DIVE room returns the wingman to the pool, whatever its state.
-      if (Singleton<GameManager>.Instance.roomState == GameManager.PLAYROOM.DIVE)
+      // Entering the MAIN room returns the wingman to the pool, whatever its state.
+      if (Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.MAIN)
       {
         Free();
       }

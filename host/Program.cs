@@ -1,0 +1,25 @@
+// The start: does the engine's part of starting the game (Unity loads a scene and runs its scripts).
+// Usage: dotnet run --project host [-- [--lang English|Korean|Japanese|...] [--data DIR]]
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--lang")
+                Application.systemLanguage = Enum.TryParse(args[i + 1], true, out SystemLanguage lang) ? lang : SystemLanguage.Unknown;
+            else if (args[i] == "--data")
+                Application.persistentDataPath = args[i + 1];
+        }
+
+        LoadManager boot = BootScene.Build();
+        string level = BootScene.RunUntilLevelRequested(1f / 30f, 10f);
+        Console.WriteLine(boot.texStory1.text);
+        Console.WriteLine(boot.texStory2.text);
+        Console.WriteLine("Level asked for: " + level);
+        return 0;
+    }
+}

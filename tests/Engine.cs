@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts on an empty engine, with a save folder of its own.</summary>
+public abstract class EngineTest : IDisposable
+{
+    protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "dogf-test-" + Guid.NewGuid().ToString("N"));
+
+    protected EngineTest()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = dataDir;
+        Application.systemLanguage = SystemLanguage.English;
+        UnityEngine.Random.InitState(7);
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
+    }
+}
