@@ -16,10 +16,23 @@ public static class Program
         }
 
         LoadManager boot = BootScene.Build();
-        string level = BootScene.RunUntilLevelRequested(1f / 30f, 10f);
+        string level = BootScene.RunUntilLevelRequested(Frame, 10f);
         Console.WriteLine(boot.texStory1.text);
         Console.WriteLine(boot.texStory2.text);
         Console.WriteLine("Level asked for: " + level);
+
+        EngineLoop.UnloadScene();
+        MainScene.Build();
+        MainScene.RunToMainMenu();
+
+        DataInfo.GameData data = DataManager.Instance.gameData;
+        DataInfo.CharacterData ch = data.chars[data.selChar];
+        Console.WriteLine("Room: " + GameManager.Instance.roomState);
+        Console.WriteLine("Coins: " + ch.getCoins + "  Gems: " + ch.getGems);
+        Console.WriteLine("Selected plane: " + data.selPlaneId + " (" + GameManager.Instance.pc.name + ")");
+        Console.WriteLine("Save file: " + DataManager.Instance.dataPath);
         return 0;
     }
+
+    const float Frame = 1f / 30f;
 }
