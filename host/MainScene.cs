@@ -33,7 +33,7 @@ public static class MainScene
     {
         { "SC_Planes.attTypeImgs", 21 }, { "SC_LevelEmblem.img_Lv18", 1 }, { "ResultBarCtrl.resultBars", 3 },
         { "TaskManager.taskBars", 3 }, { "PlaneInfoDispCtrl.jicsaws", 10 }, { "DailyGiftCtrl.bars", 7 },
-        { "ChallengeManager.medalSources", 4 }, { "PlaneInfoDispCtrl.abilLvBarImgs", 6 }, { "LanguageCtrl.btns", 4 },
+        { "ChallengeManager.medalSources", 4 }, { "PlaneInfoDispCtrl.abilLvBarImgs", 10 }, { "LanguageCtrl.btns", 4 },
         { "UIManager.animCoinVals", 2 }, { "UIManager.animGemVals", 2 }, { "Joystick.joyImgs", 2 },
     };
 
@@ -133,7 +133,7 @@ public static class MainScene
         // 씬 스크립트: 싱글톤마다 하나, DataManager는 FPSDisplay와 함께
         foreach (Type t in typeof(GameManager).Assembly.GetTypes())
             if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
-                Shape(new GameObject(t.Name).AddComponent(t));
+                Shape(UiBlank(new GameObject(t.Name)).AddComponent(t));
         GameObject data = new GameObject("DataManager");
         data.AddComponent<DataManager>();
         data.AddComponent<FPSDisplay>();
@@ -142,6 +142,7 @@ public static class MainScene
         foreach (GameObject go in EngineLoop.AllObjects.ToArray())
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) Fill(mb, 0);
         FillPool();
+        Configure();
         EngineLoop.Loading = false;
     }
 
@@ -153,6 +154,28 @@ public static class MainScene
         GameObject.Find("GRP_Canvas/Canvas_Title").GetComponent<AnimEvent>().StartLoading();
         for (int i = 0; i < 600 && !GameManager.Instance.loadingDone; i++) EngineLoop.RunFrame(1f / 30f);
         EngineLoop.Run(2f);
+    }
+
+    /// <summary>The values the inspector sets that the code tells apart.</summary>
+    static void Configure()
+    {
+        PlaneInfoDispCtrl info = UnityEngine.Object.FindObjectOfType<PlaneInfoDispCtrl>();
+        info.btnHP.type = UpgradeBtn.UPTYPE.HP;
+        info.btnPow.type = UpgradeBtn.UPTYPE.POW;
+        ChallengeManager chall = UnityEngine.Object.FindObjectOfType<ChallengeManager>();
+        chall.challBar1.type = ChallengeBar.ChallengeType.TIMEATT;
+        chall.challBar2.type = ChallengeBar.ChallengeType.MISSILE;
+        chall.challBar3.type = ChallengeBar.ChallengeType.ONEKILL;
+        chall.challBar4.type = ChallengeBar.ChallengeType.SLIME;
+    }
+
+    static GameObject UiBlank(GameObject go)
+    {
+        go.AddComponent<Animator>();
+        go.AddComponent<Image>();
+        go.AddComponent<Button>();
+        Child(go, "Text").AddComponent<Text>();
+        return go;
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -197,6 +220,7 @@ public static class MainScene
         foreach (string n in Effects)
         {
             GameObject e = Child(prefabRoot, n);
+            e.AddComponent<ParticleSystem>();
             Child(e, "Particle").AddComponent<ParticleSystem>();
             prefabs.Add(e);
         }
@@ -266,10 +290,8 @@ public static class MainScene
         }
         if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
         {
-            // 빈 오브젝트: 코드가 GetComponent로 찾는 Animator와 이 자리만의 컴포넌트를 붙인다
-            GameObject go = Child(parent != null && !Prefabs.Contains(key) ? parent : prefabRoot, name);
-            go.AddComponent<Animator>();
-            if (t == typeof(Animator)) go.AddComponent<Image>();
+            // 빈 UI 오브젝트: 코드가 GetComponent로 찾는 Animator, Image, Button, 자식 Text와 이 자리만의 컴포넌트를 붙인다
+            GameObject go = UiBlank(Child(parent != null && !Prefabs.Contains(key) ? parent : prefabRoot, name));
             if (Children.TryGetValue(key, out string[] kids))
                 foreach (string k in kids)
                 {
@@ -323,6 +345,9 @@ public static class MainScene
                     for (int i = 0; i < 5; i++) Child(grp, "Icon_" + i).AddComponent<Image>();
                 }
                 break;
+            case UpgradeBtn _:
+                Child(go, "Text_Price").AddComponent<Text>();
+                break;
             case GaragePlane _:
                 Child(go, "Table");
                 break;
@@ -360,7 +385,9 @@ public static class MainScene
         Child(go, "Model").AddComponent<Animator>();
         go.transform.Find("Model").gameObject.AddComponent<SkinnedMeshRenderer>();
         Child(go, "camTarget");
-        go.AddComponent<PlaneBase>();
+        PlaneBase plane = go.AddComponent<PlaneBase>();
+        // 플레이어 비행기의 체력은 강화 레벨 (0..4)로 쓰인다
+        plane.maxHP = 3f;
         go.AddComponent<FireCtrl>();
         go.AddComponent<SphereCollider>();
         return go;
