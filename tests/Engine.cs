@@ -24,3 +24,16 @@ public abstract class EngineTest : IDisposable
         if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
     }
 }
+
+/// <summary>Each test starts on the host's main scene, run from the title to the main menu.</summary>
+public abstract class SceneTest : EngineTest
+{
+    protected SceneTest()
+    {
+        MainScene.Build();
+        MainScene.RunToMainMenu();
+    }
+
+    protected static DataInfo.GameData Data { get { return DataManager.Instance.gameData; } }
+    protected static DataInfo.CharacterData Char { get { return Data.chars[Data.selChar]; } }
+}
