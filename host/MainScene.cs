@@ -35,6 +35,7 @@ public static class MainScene
         { "TaskManager.taskBars", 3 }, { "PlaneInfoDispCtrl.jicsaws", 10 }, { "DailyGiftCtrl.bars", 7 },
         { "ChallengeManager.medalSources", 4 }, { "PlaneInfoDispCtrl.abilLvBarImgs", 10 }, { "LanguageCtrl.btns", 4 },
         { "UIManager.animCoinVals", 2 }, { "UIManager.animGemVals", 2 }, { "Joystick.joyImgs", 2 },
+        { "FireCtrl.firePoints", 2 }, { "FireCtrl.firePoints_sub", 0 },
     };
 
     // 코드가 그 자리의 오브젝트에서 GetComponent로 찾는 컴포넌트
@@ -65,6 +66,7 @@ public static class MainScene
         { "GarageManager.grpPlaneCnt", new[] { "Text_Get:UnityEngine.UI.Text", "Text_Total:UnityEngine.UI.Text" } },
         { "PlaneInfoDispCtrl.grpJicsaw", Enumerable.Range(0, 10).Select(i => "Piece_" + i + ":JicsawCtrl").ToArray() },
         { "ItemManager.secondCam", GetItemIcons.Select(n => "GetItem_" + n + ":UnityEngine.Animator").ToArray() },
+        { "FireCtrl.firePoints", new[] { "Particle_Shell:UnityEngine.ParticleSystem", "Particle_MuzzleFlash:UnityEngine.ParticleSystem" } },
     };
 
     // 프리팹 자리: 씬 밖 (비활성 Prefabs 아래)에 둔다
@@ -83,6 +85,7 @@ public static class MainScene
     {
         "GameManager.pc", "GarageManager.selPlane", "WaveManager.pc", "GaragePlane.plane", "PlaneBase.missileLockTarget", "PlaneBase.joyStick",
         "EnemyBase.eIcon", "EnemyMissile.eIcon", "EnemySlime.eIcon", "PlaneBase.effShield", "PlaneBase.effShieldBreak",
+        "Plane.anim", "Plane.bodyColl", "EnemyBase.grpHpbar",
     };
 
     /// <summary>Builds the main scene; its scripts wake on the next frame.</summary>
@@ -95,6 +98,8 @@ public static class MainScene
         Application.RequestedLevel = null;
         prefabRoot = new GameObject("Prefabs");
         prefabRoot.SetActive(false);
+        // 프리팹과 에셋은 씬을 다시 읽어도 남는다
+        UnityEngine.Object.DontDestroyOnLoad(prefabRoot);
 
         // 이름으로 찾는 씬 오브젝트
         GameObject canvasGrp = new GameObject("GRP_Canvas");
@@ -137,6 +142,9 @@ public static class MainScene
         GameObject data = new GameObject("DataManager");
         data.AddComponent<DataManager>();
         data.AddComponent<FPSDisplay>();
+        // 아무도 참조하지 않는 씬 스크립트
+        JoysticOption joyOption = UiBlank(Child(canvasGrp.transform.Find("Canvas_MainMenu").gameObject, "Group_JoyOption")).AddComponent<JoysticOption>();
+        joyOption.joysticTr = canvasMain.transform.Find("Group_Joystick");
 
         // 인스펙터가 채웠을 참조
         foreach (GameObject go in EngineLoop.AllObjects.ToArray())
@@ -146,14 +154,14 @@ public static class MainScene
         EngineLoop.Loading = false;
     }
 
-    /// <summary>Runs the scene as Unity would from the title: the title animation's StartLoading event,
-    /// the pools filling, then the main menu (room MAIN).</summary>
+    /// <summary>Runs the scene as Unity would from the title: 5 s on the title, the title animation's
+    /// StartLoading event, the pools filling, then 6 s on the main menu (room MAIN).</summary>
     public static void RunToMainMenu()
     {
-        EngineLoop.Run(1f);
+        EngineLoop.Run(5f);
         GameObject.Find("GRP_Canvas/Canvas_Title").GetComponent<AnimEvent>().StartLoading();
         for (int i = 0; i < 600 && !GameManager.Instance.loadingDone; i++) EngineLoop.RunFrame(1f / 30f);
-        EngineLoop.Run(2f);
+        EngineLoop.Run(6f);
     }
 
     /// <summary>The values the inspector sets that the code tells apart.</summary>
@@ -167,6 +175,8 @@ public static class MainScene
         chall.challBar2.type = ChallengeBar.ChallengeType.MISSILE;
         chall.challBar3.type = ChallengeBar.ChallengeType.ONEKILL;
         chall.challBar4.type = ChallengeBar.ChallengeType.SLIME;
+        LanguageCtrl lang = UnityEngine.Object.FindObjectOfType<LanguageCtrl>();
+        for (int i = 0; i < lang.btns.Length; i++) lang.btns[i].type = (LanguageCtrl.LanType)i;
     }
 
     static GameObject UiBlank(GameObject go)
@@ -199,7 +209,14 @@ public static class MainScene
         List<GameObject> prefabs = new List<GameObject>();
         foreach (string n in Enemies)
         {
-            EnemyBase e = Prefab<EnemyBase>(n);
+            // 모델 (첫 Animator), HP 바, 조준 표시; 적 종류는 이름으로
+            GameObject model = Child(Child(prefabRoot, n), "Model");
+            model.AddComponent<Animator>();
+            Child(Child(Child(model.transform.parent.gameObject, "Canvas"), "Group_HPBar"), "bar_hp").AddComponent<Image>();
+            Child(model.transform.parent.gameObject, "Canvas_Sight").AddComponent<Animator>();
+            EnemyBase e = model.transform.parent.gameObject.AddComponent<EnemyBase>();
+            e.eType = n == "E_Plane_Easy" ? EnemyBase.ENEMYTYPE.EASY : n == "EnemyA" || n == "E_Plane_WW2_C" ? EnemyBase.ENEMYTYPE.MIDDLE
+                : n == "EnemyItemA" ? EnemyBase.ENEMYTYPE.ITEM : n.StartsWith("EnemyBoss_") ? EnemyBase.ENEMYTYPE.BOSS1 + (n[10] - '1') : EnemyBase.ENEMYTYPE.BASIC;
             e.tag = "Enemy";
             e.gameObject.AddComponent<FireCtrl>();
             e.gameObject.AddComponent<SphereCollider>();

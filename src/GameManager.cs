@@ -290,7 +290,7 @@ public class GameManager : Singleton<GameManager>
 				isQuitPop = true; 
 			}else{ // 있으면. 
 				//quit
-				QuitGame(false);
+				QuitGame(true);
 			}
 		}
 		// 옵션 패널 상태.
