@@ -35,7 +35,7 @@ public static class MainScene
         { "TaskManager.taskBars", 3 }, { "PlaneInfoDispCtrl.jicsaws", 10 }, { "DailyGiftCtrl.bars", 7 },
         { "ChallengeManager.medalSources", 4 }, { "PlaneInfoDispCtrl.abilLvBarImgs", 10 }, { "LanguageCtrl.btns", 4 },
         { "UIManager.animCoinVals", 2 }, { "UIManager.animGemVals", 2 }, { "Joystick.joyImgs", 2 },
-        { "FireCtrl.firePoints", 2 }, { "FireCtrl.firePoints_sub", 0 },
+        { "FireCtrl.firePoints", 2 }, { "FireCtrl.firePoints_sub", 0 }, { "SoundManager.sfxGetItem", 4 },
     };
 
     // 코드가 그 자리의 오브젝트에서 GetComponent로 찾는 컴포넌트
@@ -64,7 +64,7 @@ public static class MainScene
         { "UIManager.bulletBarGroup", new[] { "bar_bullet:UnityEngine.UI.Image", "bar_bg:UnityEngine.UI.Image" } },
         { "UIManager.textCombo", new[] { "Fill:UnityEngine.UI.Image" } },
         { "GarageManager.grpPlaneCnt", new[] { "Text_Get:UnityEngine.UI.Text", "Text_Total:UnityEngine.UI.Text" } },
-        { "PlaneInfoDispCtrl.grpJicsaw", Enumerable.Range(0, 10).Select(i => "Piece_" + i + ":JicsawCtrl").ToArray() },
+        { "PlaneInfoDispCtrl.grpJicsaw", Enumerable.Range(0, 10).Select(i => "Piece_" + i + ":UnityEngine.UI.Image:JicsawCtrl").ToArray() },
         { "ItemManager.secondCam", GetItemIcons.Select(n => "GetItem_" + n + ":UnityEngine.Animator").ToArray() },
         { "FireCtrl.firePoints", new[] { "Particle_Shell:UnityEngine.ParticleSystem", "Particle_MuzzleFlash:UnityEngine.ParticleSystem" } },
     };
@@ -85,7 +85,8 @@ public static class MainScene
     {
         "GameManager.pc", "GarageManager.selPlane", "WaveManager.pc", "GaragePlane.plane", "PlaneBase.missileLockTarget", "PlaneBase.joyStick",
         "EnemyBase.eIcon", "EnemyMissile.eIcon", "EnemySlime.eIcon", "PlaneBase.effShield", "PlaneBase.effShieldBreak",
-        "Plane.anim", "Plane.bodyColl", "EnemyBase.grpHpbar",
+        "Plane.anim", "Plane.bodyColl", "EnemyBase.grpHpbar", "Item.itemColl", "EnemySlime.collider",
+        "ResultBar.btn",
     };
 
     /// <summary>Builds the main scene; its scripts wake on the next frame.</summary>
@@ -222,9 +223,13 @@ public static class MainScene
             e.gameObject.AddComponent<SphereCollider>();
             prefabs.Add(e.gameObject);
         }
-        prefabs.Add(Prefab<EnemyMissile>("Enemy_Missile_A").gameObject);
-        prefabs.Add(Prefab<EnemyMine>("Enemy_Mine").gameObject);
-        prefabs.Add(Prefab<EnemySlime>("Enemy_Slime").gameObject);
+        // 폭발 범위 검사 (OverlapSphere)와 총알이 찾는 태그와 콜라이더
+        foreach (Component h in new Component[] { Prefab<EnemyMissile>("Enemy_Missile_A"), Prefab<EnemyMine>("Enemy_Mine"), Prefab<EnemySlime>("Enemy_Slime") })
+        {
+            h.tag = h is EnemyMissile ? "MISSILE" : h is EnemyMine ? "MINE" : "EnemySlime";
+            h.gameObject.AddComponent<SphereCollider>();
+            prefabs.Add(h.gameObject);
+        }
         prefabs.Add(Prefab<AirMine>("E_AirMine").gameObject);
         prefabs.Add(Prefab<PCMissile>("pc_Missile").gameObject);
         foreach (string n in Bullets)
@@ -249,7 +254,15 @@ public static class MainScene
             t.AddComponent<Animator>();
             prefabs.Add(c);
         }
-        foreach (string n in Items) prefabs.Add(Prefab<Item>(n).gameObject);
+        foreach (string n in Items)
+        {
+            // 아이템 종류는 이름으로 (ItemHeartUp = HPUP, ItemBulletInfi = INFINITE), 콜라이더는 루트에
+            Item item = Prefab<Item>(n);
+            string kind = n.Substring(4).ToUpper().Replace("HEARTUP", "HPUP").Replace("BULLETINFI", "INFINITE");
+            item.type = (Item.ITEMTYPE)Enum.Parse(typeof(Item.ITEMTYPE), kind);
+            item.gameObject.AddComponent<SphereCollider>();
+            prefabs.Add(item.gameObject);
+        }
 
         DataManager dm = UnityEngine.Object.FindObjectOfType<DataManager>();
         prefabs.AddRange(dm.planes.pcPlanes);
@@ -314,7 +327,7 @@ public static class MainScene
                 {
                     string[] nt = k.Split(':');
                     GameObject kid = Child(go, nt[0]);
-                    if (nt.Length > 1) kid.AddComponent(Type.GetType(nt[1]) ?? typeof(Image).Assembly.GetType(nt[1]));
+                    for (int i = 1; i < nt.Length; i++) kid.AddComponent(Type.GetType(nt[i]) ?? typeof(Image).Assembly.GetType(nt[i]));
                 }
             List<Type> types = new List<Type>();
             if (Extras.TryGetValue(key, out Type[] extra)) types.AddRange(extra);
@@ -371,6 +384,9 @@ public static class MainScene
             case IconMov _:
                 Child(go, "Image_Fill").AddComponent<Image>();
                 break;
+            case UseItem _:
+                foreach (string n in new[] { "Image_Front", "Image_Back" }) Child(go, n).AddComponent<Image>();
+                break;
         }
     }
 
@@ -380,12 +396,17 @@ public static class MainScene
         {
             case SC_Planes planes:
                 List<GameObject> pc = new List<GameObject>();
-                for (int i = 0; i < 15; i++) pc.Add(PlanePrefab("PC_Plane_" + i));
+                for (int i = 0; i < 20; i++) pc.Add(PlanePrefab("PC_Plane_" + i));
+                // 기체마다 공격 방식 Type1..Type20 (9: 유탄, 10: 미사일)
+                for (int i = 0; i < pc.Count; i++) pc[i].GetComponent<PlaneBase>().attType = (Plane.ATTTYPE)i;
+                // 0과 15..19는 랜덤 박스와 격납고 구매로 얻는 기체: 15..19는 스토어 상품 id를 가진다
+                string[] iapIds = { IAPManager.PRODUCT_PLANE_WW1_B, IAPManager.PRODUCT_PLANE_WW1_C, IAPManager.PRODUCT_PLANE_WW1_E, IAPManager.PRODUCT_PLANE_WW1_F, IAPManager.PRODUCT_PLANE_WW1_G };
+                for (int i = 0; i < iapIds.Length; i++) pc[15 + i].GetComponent<PlaneBase>().iapId = iapIds[i];
                 planes.pcPlanes = pc.ToArray();
                 planes.goodsPlanes = pc.Skip(1).Take(3).Select(p => p.GetComponent<PlaneBase>()).ToArray();
                 planes.payPlanes = pc.Skip(4).Take(4).Select(p => p.GetComponent<PlaneBase>()).ToArray();
                 planes.challPlanes = pc.Skip(8).Take(4).Select(p => p.GetComponent<PlaneBase>()).ToArray();
-                planes.bossPlanes = pc.Skip(11).Take(3).Select(p => p.GetComponent<PlaneBase>()).ToArray();
+                planes.bossPlanes = pc.Skip(12).Take(3).Select(p => p.GetComponent<PlaneBase>()).ToArray();
                 break;
             case SC_Stages stages:
                 stages.stages = Enumerable.Range(0, 3).Select(i => Prefab<StageCtrl>("Stage_" + i)).ToArray();

@@ -88,8 +88,8 @@ public class ObjectPoolManager : Singleton<ObjectPoolManager>
         GameObject obj = null;
         while (obj == null && pool.unusedList.Count > 0)
         {
-            obj = pool.unusedList[pool.unusedList.Count - 1];
-            pool.unusedList.RemoveAt(pool.unusedList.Count - 1);
+            obj = pool.unusedList[0];
+            pool.unusedList.RemoveAt(0);
         }
 
         // 남은 게 없으면 하나 더 만든다

@@ -1,6 +1,7 @@
 // Stand-in for the AdMob plug-in (GoogleMobileAds.Api): nothing is shown. A load succeeds at
 // once and raises OnAdLoaded where the code subscribes to it (the rewarded video); Show, Hide
-// and Destroy do nothing. AdFailedToLoadEventArgs and CustomNativeEventArgs are in src/.
+// and Destroy only note whether a banner would be on screen. AdFailedToLoadEventArgs and
+// CustomNativeEventArgs are in src/.
 using System;
 
 // Events the game subscribes to that nothing here raises, since nothing is shown.
@@ -39,11 +40,17 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
-        public void LoadAd(AdRequest request) { }
-        public void Show() { }
-        public void Hide() { }
-        public void Destroy() { }
+        // Not AdMob members: the last banner made and whether it would be on screen (a loaded
+        // banner shows until hidden or destroyed), for a test to read.
+        public static BannerView last { get; private set; }
+        public bool shown { get; private set; }
+        bool loaded, destroyed;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { last = this; }
+        public void LoadAd(AdRequest request) { loaded = shown = !destroyed; }
+        public void Show() { shown = loaded && !destroyed; }
+        public void Hide() { shown = false; }
+        public void Destroy() { destroyed = true; shown = false; }
     }
 
     public class InterstitialAd

@@ -113,5 +113,10 @@ namespace GooglePlayGames
         public void ShowAchievementsUI() { }
 
         public void ShowLeaderboardUI() { }
+
+        // Not Play Games members: what was reported, for a test to read (0 when nothing was).
+        public long ReportedScore(string board) { scores.TryGetValue(board, out long v); return v; }
+        public double ReportedProgress(string achievementID) { progress.TryGetValue(achievementID, out double v); return v; }
+        public int ReportedSteps(string achievementID) { steps.TryGetValue(achievementID, out int v); return v; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity IAP plug-in (UnityEngine.Purchasing, UnityEngine.Purchasing.Security):
 // a local store that answers unpaid. InitiatePurchase ends in OnPurchaseFailed unless a test has
 // called StandInStore.MarkPaid for that product; then ProcessPurchase gets a receipt that only
-// this store issues and CrossPlatformValidator accepts. The store has no price list: prices are
-// blank. GooglePlayTangle/AppleTangle hold no key.
+// this store issues and CrossPlatformValidator accepts. The store has no price list: a price is
+// blank unless a test has listed one with StandInStore.SetPrice. GooglePlayTangle/AppleTangle
+// hold no key.
 using System;
 using System.Collections.Generic;
 
@@ -71,7 +72,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; } = "";
+        public string localizedPriceString { get; internal set; } = "";
         public decimal localizedPrice { get; } = 0m;
         public string isoCurrencyCode { get; } = "";
     }
@@ -81,7 +82,11 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
         public string receipt { get; internal set; }
-        internal Product(ProductDefinition definition) { this.definition = definition; }
+        internal Product(ProductDefinition definition)
+        {
+            this.definition = definition;
+            metadata.localizedPriceString = StandInStore.PriceOf(definition.id);
+        }
     }
 
     public class ProductCollection
@@ -106,8 +111,8 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// Not a Unity IAP type: the stand-in store. MarkPaid is the test hook; nothing in the game,
-    /// the host or a setting calls it.
+    /// Not a Unity IAP type: the stand-in store. MarkPaid and SetPrice are the test hooks; nothing in
+    /// the game, the host or a setting calls them.
     /// </summary>
     public static class StandInStore
     {
@@ -121,6 +126,19 @@ namespace UnityEngine.Purchasing
         public static void MarkPaid(string productId)
         {
             payments.Add(productId);
+        }
+
+        static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
+
+        /// <summary>Lists a price for this product; the store reads it when it is initialized.</summary>
+        public static void SetPrice(string productId, string localizedPrice)
+        {
+            prices[productId] = localizedPrice;
+        }
+
+        internal static string PriceOf(string productId)
+        {
+            return prices.TryGetValue(productId, out string price) ? price : "";
         }
 
         internal class Controller : IStoreController, IExtensionProvider

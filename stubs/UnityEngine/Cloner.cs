@@ -51,6 +51,7 @@ namespace UnityEngine
                 {
                     if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
                     else if (IsList(t)) v = Activator.CreateInstance(t);
+                    else if (t == typeof(string)) v = "";
                     else if (IsPlainClass(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(t);
                     else continue;
                     f.SetValue(obj, v);
@@ -77,6 +78,8 @@ namespace UnityEngine
                 foreach (object e in (IList)v) n.Add(CopyValue(e, map));
                 return n;
             }
+            // 실행 중에 AddListener로 붙인 리스너는 직렬화되지 않는다: 복사본은 빈 이벤트를 갖는다
+            if (v is Events.UnityEvent) return Activator.CreateInstance(t, true);
             if (IsEngineType(t)) return v;
             object c = Activator.CreateInstance(t, true);
             CopyFields(v, c, map);
