@@ -9,7 +9,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>Issue 6, jobs 28-34: garage, upgrade, plane purchase, random box, shop, ads, Play Games.</summary>
-public class GarageShopTests : EngineTest
+public class GarageShopTests : SceneTest
 {
     // The products behind ShopManager.OnClickPakage1..10, in that order.
     static readonly string[] Packages = { "noad_popup", "plane_ufo", "noad_reward", "coin_1", "coin_2", "pkg_1", "coin_3", "gem_1", "gem_2", "pkg_2" };
@@ -18,8 +18,6 @@ public class GarageShopTests : EngineTest
     static GarageManager Garage { get { return GarageManager.Instance; } }
     static RandomBoxManager Box { get { return RandomBoxManager.Instance; } }
     static ShopManager Shop { get { return ShopManager.Instance; } }
-    static DataInfo.GameData Data { get { return DataManager.Instance.gameData; } }
-    static DataInfo.CharacterData Char { get { return Data.chars[Data.selChar]; } }
 
     static GarageShopTests()
     {
@@ -28,27 +26,6 @@ public class GarageShopTests : EngineTest
         StandInStore.SetPrice(IAPManager.PRODUCT_PLANE_WW1_B, "$9.49");
     }
 
-    public GarageShopTests() { Launch(); }
-
-    // A start of the app: what an earlier start kept in statics (IAPManager's store controller) is gone,
-    // then the host's main scene runs to the main menu.
-    void Launch()
-    {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dataDir;
-        Application.systemLanguage = SystemLanguage.English;
-        typeof(IAPManager).GetField("storeController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        MainScene.Build();
-        MainScene.RunToMainMenu();
-    }
-
-    static DataInfo.GameData Saved()
-    {
-#pragma warning disable SYSLIB0011
-        using (FileStream f = File.OpenRead(DataManager.Instance.dataPath))
-            return (DataInfo.GameData)new BinaryFormatter().Deserialize(f);
-#pragma warning restore SYSLIB0011
-    }
 
     // Planes the save owns, marked in the garage as the game marks a granted plane (RandomMachine -> GetPlaneCheck).
     static void Own(params int[] ids)
@@ -403,6 +380,7 @@ public class GarageShopTests : EngineTest
         Data.isFirst = false;
         DataManager.Instance.Save();
         Launch();
+        StartGame();
         Assert.True(BannerView.last.shown);
         OpenGarage();
         Assert.False(BannerView.last.shown);
@@ -418,6 +396,7 @@ public class GarageShopTests : EngineTest
         DataManager.Instance.Save();
         BannerView before = BannerView.last;
         Launch();
+        StartGame();
         Assert.Same(before, BannerView.last);
         Assert.False(ADSManager.Instance.popUpAble);
         EngineLoop.Run(215f, 0.3f);

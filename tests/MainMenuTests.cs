@@ -73,6 +73,7 @@ public class MainMenuTests : SceneTest
 
         Assert.Equal(Lang("Lang_Kor", "mainTitle", "touch"), LanguageInput.Instance.texTouch.text);
         Assert.Equal(Lang("Lang_Kor", "tutorial", "guide1L1"), LanguageInput.Instance.guide1L1);
+        Assert.Equal(Lang("Lang_Kor", "task", "task0"), TaskManager.Instance.taskBars[0].taskText.text);
         Assert.True(korean.isSelected);
         Assert.False(korean.GetComponent<UnityEngine.UI.Button>().enabled);
 

@@ -41,14 +41,6 @@ public abstract class ProgressTest : SceneTest
         GM.CloseRewardRoom();
         EngineLoop.Run(1f);
     }
-
-    protected static DataInfo.GameData Saved()
-    {
-#pragma warning disable SYSLIB0011
-        using (FileStream f = File.OpenRead(DataManager.Instance.dataPath))
-            return (DataInfo.GameData)new BinaryFormatter().Deserialize(f);
-#pragma warning restore SYSLIB0011
-    }
 }
 
 public class ProgressTests : ProgressTest

@@ -89,11 +89,6 @@ public class RunTests : SceneTest
         return ObjectPoolManager.Instance.Get(name).GetComponent<Item>();
     }
 
-    static DataInfo.GameData Saved()
-    {
-        using (FileStream f = File.OpenRead(DM.dataPath)) return (DataInfo.GameData)new BinaryFormatter().Deserialize(f);
-    }
-
     // ---- 10. normal run ----
 
     [Fact]

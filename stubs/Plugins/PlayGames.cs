@@ -118,5 +118,7 @@ namespace GooglePlayGames
         public long ReportedScore(string board) { scores.TryGetValue(board, out long v); return v; }
         public double ReportedProgress(string achievementID) { progress.TryGetValue(achievementID, out double v); return v; }
         public int ReportedSteps(string achievementID) { steps.TryGetValue(achievementID, out int v); return v; }
+        // Not a Play Games member: a new player account, with nothing reported yet.
+        public void Forget() { scores.Clear(); progress.Clear(); steps.Clear(); }
     }
 }
