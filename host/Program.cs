@@ -21,6 +21,7 @@ public static class Program
         Console.WriteLine(boot.texStory2.text);
         Console.WriteLine("Level asked for: " + level);
 
+        bool hadSave = System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "DogFData.dat"));
         EngineLoop.UnloadScene();
         MainScene.Build();
         MainScene.RunToMainMenu();
@@ -30,7 +31,7 @@ public static class Program
         Console.WriteLine("Room: " + GameManager.Instance.roomState);
         Console.WriteLine("Coins: " + ch.getCoins + "  Gems: " + ch.getGems);
         Console.WriteLine("Selected plane: " + data.selPlaneId + " (" + GameManager.Instance.pc.name + ")");
-        Console.WriteLine("Save file: " + DataManager.Instance.dataPath);
+        Console.WriteLine("Save file: " + DataManager.Instance.dataPath + (hadSave ? " (loaded)" : " (new)"));
         return 0;
     }
 
