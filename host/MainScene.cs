@@ -2,7 +2,6 @@
 // placeholders: every scene script on an active object, the named objects the scripts look up, a blank for
 // each serialized reference the inspector would fill, and blank prefabs for every pooled name.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -211,11 +210,11 @@ public static class MainScene
         foreach (string n in Enemies)
         {
             // 모델 (첫 Animator), HP 바, 조준 표시; 적 종류는 이름으로
-            GameObject model = Child(Child(prefabRoot, n), "Model");
-            model.AddComponent<Animator>();
-            Child(Child(Child(model.transform.parent.gameObject, "Canvas"), "Group_HPBar"), "bar_hp").AddComponent<Image>();
-            Child(model.transform.parent.gameObject, "Canvas_Sight").AddComponent<Animator>();
-            EnemyBase e = model.transform.parent.gameObject.AddComponent<EnemyBase>();
+            GameObject go = Child(prefabRoot, n);
+            Child(go, "Model").AddComponent<Animator>();
+            Child(Child(Child(go, "Canvas"), "Group_HPBar"), "bar_hp").AddComponent<Image>();
+            Child(go, "Canvas_Sight").AddComponent<Animator>();
+            EnemyBase e = go.AddComponent<EnemyBase>();
             e.eType = n == "E_Plane_Easy" ? EnemyBase.ENEMYTYPE.EASY : n == "EnemyA" || n == "E_Plane_WW2_C" ? EnemyBase.ENEMYTYPE.MIDDLE
                 : n == "EnemyItemA" ? EnemyBase.ENEMYTYPE.ITEM : n.StartsWith("EnemyBoss_") ? EnemyBase.ENEMYTYPE.BOSS1 + (n[10] - '1') : EnemyBase.ENEMYTYPE.BASIC;
             e.tag = "Enemy";
