@@ -17,8 +17,7 @@ public class MainMenuTests : SceneTest
     static void Restart()
     {
         EngineLoop.UnloadScene();
-        MainScene.Build();
-        MainScene.RunToMainMenu();
+        StartGame();
     }
 
     [Fact]

@@ -49,15 +49,17 @@ public class RunTests : SceneTest
     }
 
     /// <summary>Holds the enemy ahead of the plane, so the plane locks it and fires; each of its bullets reaches it.</summary>
-    static void ShootDown(EnemyBase enemy)
+    static void ShootDown(EnemyBase enemy) { ShootDown(enemy, () => enemy.state, 10f); }
+
+    static void ShootDown(Component target, System.Func<Plane.PLANESTATE> state, float limit)
     {
         RunUntil(() =>
         {
-            enemy.transform.position = PC.transform.position + PC.transform.forward * 5f;
+            target.transform.position = PC.transform.position + PC.transform.forward * 5f;
             foreach (BulletCtrl b in Live<BulletCtrl>().Where(b => b.fireOwner == FireCtrl.TYPE.PC && Coll(b).enabled))
-                if (enemy.state == Plane.PLANESTATE.LIVE) EngineLoop.Trigger(Coll(b), Coll(enemy));
-            return enemy.state == Plane.PLANESTATE.DEAD;
-        }, 10f);
+                if (state() == Plane.PLANESTATE.LIVE) EngineLoop.Trigger(Coll(b), Coll(target));
+            return state() == Plane.PLANESTATE.DEAD;
+        }, limit);
     }
 
     /// <summary>Holds the enemy ahead of the plane facing it until it fires; its first bullet reaches the plane.</summary>
@@ -507,13 +509,7 @@ public class RunTests : SceneTest
         // a power item (+5) first, then the slime is shot down
         EngineLoop.Trigger(Coll(Drop("ItemPowUp", PC.transform.position)), Coll(PC));
         EngineLoop.Run(1f);
-        RunUntil(() =>
-        {
-            slime.transform.position = PC.transform.position + PC.transform.forward * 5f;
-            foreach (BulletCtrl b in Live<BulletCtrl>().Where(b => b.fireOwner == FireCtrl.TYPE.PC && Coll(b).enabled))
-                if (slime.state == Plane.PLANESTATE.LIVE) EngineLoop.Trigger(Coll(b), Coll(slime));
-            return slime.state == Plane.PLANESTATE.DEAD;
-        }, 30f);
+        ShootDown(slime, () => slime.state, 30f);
         List<EnemySlime> kids = Live<EnemySlime>();
         Assert.Equal(2, kids.Count);
         Assert.All(kids, k => Assert.Equal(2, k.level));

@@ -136,7 +136,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name, src.transform.GetType());
             go.tag = src.tag;
-            go.layer = src.layer;
             go.activeSelfFlag = src.activeSelfFlag;
             map[src] = go;
             Transform s = src.transform, t = go.transform;

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 
         public static Camera main
@@ -28,7 +27,7 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 p = transform.InverseTransformDirection(position - transform.position);
-            float h = Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float h = (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             float aspect = (float)Screen.width / Screen.height;
             float z = Mathf.Abs(p.z) < 1E-06f ? 1E-06f : p.z;
             return new Vector3(0.5f + p.x / (z * h * aspect) * 0.5f, 0.5f + p.y / (z * h) * 0.5f, p.z);
@@ -40,13 +39,10 @@ namespace UnityEngine
         public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public readonly List<string> triggers = new List<string>();
-        public float speed = 1f;
 
         public void SetTrigger(string name) { triggers.Add(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
     }
 
     public class AudioClip : Object { }
@@ -55,9 +51,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
@@ -96,7 +90,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material[] materials = new Material[0];
     }
 
     public class MeshRenderer : Renderer { }

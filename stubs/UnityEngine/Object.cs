@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -78,7 +77,6 @@ namespace UnityEngine
         internal bool keepOnLoad;
         Transform tr;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, typeof(Transform)) { }
@@ -236,11 +234,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null) routine.done = true;
@@ -249,11 +242,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in EngineLoop.coroutines)
                 if (co.owner == this && co.routine == routine) co.done = true;
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in EngineLoop.coroutines)
-                if (co.owner == this && co.methodName == methodName) co.done = true;
         }
         public void StopAllCoroutines()
         {

@@ -9,12 +9,7 @@ namespace UnityEngine
 {
     public enum SystemLanguage { English, Korean, Japanese, Vietnamese, Unknown }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public bool allowSceneActivation = true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class Application
     {
@@ -134,7 +129,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         internal virtual float Reach { get { return 0f; } }
     }
 
