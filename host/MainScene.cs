@@ -167,6 +167,9 @@ public static class MainScene
     /// <summary>The values the inspector sets that the code tells apart.</summary>
     static void Configure()
     {
+        UIManager ui = UnityEngine.Object.FindObjectOfType<UIManager>();
+        ui.maxProgress = 100f;
+        ui.progBar.sizeDelta = new Vector2(400f, 20f);
         PlaneInfoDispCtrl info = UnityEngine.Object.FindObjectOfType<PlaneInfoDispCtrl>();
         info.btnHP.type = UpgradeBtn.UPTYPE.HP;
         info.btnPow.type = UpgradeBtn.UPTYPE.POW;

@@ -59,7 +59,7 @@ public class PCMissile : MonoBehaviour
                 // Within 0.8 units counts as a hit: 80 direct damage, then the explosion.
                 if (dist < 0.8F)
                 {
-                    target.OnDamage(0, 0, 80, false, true);
+                    target.OnDamage(1, 1, 80, false, false);
                     BoomMissile();
                 }
             }
@@ -81,7 +81,7 @@ public class PCMissile : MonoBehaviour
                 float dist = Vector3.Distance(targetTr.position, transform.position);
                 if (dist < 0.8F)
                 {
-                    target.OnDamage(0, 0, 80, false, true);
+                    target.OnDamage(1, 1, 80, false, false);
                     BoomMissile();
                 }
             }

@@ -331,7 +331,7 @@ public class PlaneBase : Plane {
             yield return new WaitForSeconds(0.5f);
         }
 
-        shieldParticle = effShield.GetComponentInChildren<ParticleSystem>();
+        shieldParticle = effShield.GetComponentInChildren<ParticleSystem>(true);
 
         effShield.transform.position = transform.position;
         effShield.transform.SetParent(transform);
@@ -343,7 +343,7 @@ public class PlaneBase : Plane {
             yield return new WaitForSeconds(0.5f);
         }
 
-        shieldParticleBreak = effShieldBreak.GetComponentInChildren<ParticleSystem>();
+        shieldParticleBreak = effShieldBreak.GetComponentInChildren<ParticleSystem>(true);
 
         // The break effect sits 0.3 units behind the plane.
         effShieldBreak.transform.position = transform.position - transform.forward * 0.3f;

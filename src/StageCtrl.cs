@@ -42,7 +42,10 @@ public class StageCtrl : MonoBehaviour
             {
                 pcPos = pc.transform.position - transform.position;
                 XLine(pcPos.x);
-                ZLine(pcPos.z);
+                if (stPos == STAGEPOS.CC)
+                    ZLine(pcPos.z);
+                if (stPos != STAGEPOS.CC)
+                    yield break;
             }
             
 

@@ -645,14 +645,14 @@ public class UIManager : Singleton<UIManager>
 		IEnumerator CntDownMachine() 
 		{
 			// Shows 10 down to 0, which is 11 ticks of about one second each. It then closes the
-			// continue panel and shows the score.
+			// continue panel and, as NoContinue does, pays the run's rewards and shows the score.
 			for (int i = 10; i >= 0; i--) {	
 				textContinueCnt.text = i.ToString ();
 				animGrpContinue.SetTrigger ("Tri_CountDown");
 				yield return new WaitForSeconds (1f);
 		}
 			ContinueCntDown (false);
-			Singleton<GameManager>.Instance.ScoreDisp ();
+			Singleton<GameManager>.Instance.StartCoroutine (Singleton<GameManager>.Instance.TimeReward ());
 		}
 
 		public void PauseBtn()

@@ -36,6 +36,28 @@ public class MainMenuTests : SceneTest
     }
 
     [Fact]
+    public void LoadingBarFollowsThePoolsFillingToFull()
+    {
+        EngineLoop.UnloadScene();
+        MainScene.Build();
+        EngineLoop.Run(1f);
+        GameManager gm = GameManager.Instance;
+        UIManager ui = UIManager.Instance;
+        Assert.False(gm.loadingDone);
+        Assert.InRange(gm.currProgVal, 1f, ui.maxProgress - 1f);
+
+        // 타이틀 애니메이션이 풀보다 일찍 끝나면 막대가 채워지는 것이 보인다
+        GameObject.Find("GRP_Canvas/Canvas_Title").GetComponent<AnimEvent>().StartLoading();
+        EngineLoop.RunFrame(1f / 30f);
+        // 호스트가 인스펙터처럼 둔 막대의 전체 너비
+        const float full = 400f;
+        Assert.InRange(ui.progBar.sizeDelta.x, 1f, full - 1f);
+        while (!gm.loadingDone) EngineLoop.RunFrame(1f / 30f);
+        Assert.Equal(ui.maxProgress, gm.currProgVal);
+        Assert.Equal(full, ui.progBar.sizeDelta.x, 3);
+    }
+
+    [Fact]
     public void SaveSurvivesRestartAndPlaneStatsComeFromIt()
     {
         Assert.True(File.Exists(DataManager.Instance.dataPath));

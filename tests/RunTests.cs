@@ -190,6 +190,10 @@ public class RunTests : SceneTest
     [Fact]
     public void EnemyHitsTakeShieldChargesThenHPAndZeroHPEndsTheRun()
     {
+        // 다섯 번 더 만들면 (강화할 때처럼) 풀은 처음 쓴 비행기를 다시 준다
+        GameObject first = PC.gameObject;
+        for (int i = 0; i < 5; i++) GM.MakePC();
+        Assert.Same(first, PC.gameObject);
         StartRun();
         EnemyBase enemy = NextEnemy();
         ShotByEnemy(enemy);
@@ -256,12 +260,15 @@ public class RunTests : SceneTest
     [InlineData(true)]
     public void NoContinueOrTheCountdownGoesToTheResult(bool waitOut)
     {
+        int coins = Char.getCoins;
         StartRun();
+        EngineLoop.Run(16f);
         DieWith30Points();
-        if (waitOut) EngineLoop.Run(11.5f);
+        if (waitOut) EngineLoop.Run(14f);
         else { GM.NoContinue(); EngineLoop.Run(2f); }
         Assert.Equal("30", UIManager.Instance.resultScore.text);
         Assert.Equal(30, Saved().chars[0].bestScore);
+        Assert.Equal(coins + 1, Saved().chars[0].getCoins);
     }
 
     // ---- 14. result and payout ----
@@ -451,6 +458,38 @@ public class RunTests : SceneTest
         Assert.Equal(UIManager.Instance.lockIcon1.maxCoolTime, UIManager.Instance.lockIcon1.coolTime);
     }
 
+    [Fact]
+    public void AMissileHitInTimeAttackDoesItsDamageAndCostsNoTime()
+    {
+        Data.isChall1 = true;
+        Data.getPlanes.Add(10);
+        Data.selPlaneId = 10;
+        GM.MakePC();
+        EngineLoop.Run(1f);
+        GM.ChallengeBtn();
+        EngineLoop.Run(1f);
+        ChallengeManager.Instance.challBar1.OnClickBtn();
+        EnemyBase target = null;
+        PCMissile missile = null;
+        RunUntil(() =>
+        {
+            target = target ?? PC.missileLockTarget ?? NextEnemy();
+            target.transform.position = PC.transform.position + PC.transform.forward * 10f;
+            return (missile = Live<PCMissile>().FirstOrDefault()) != null;
+        }, 5f);
+        Assert.Same(PC.missileLockTarget, target);
+        // only the direct hit's 80 takes it down (the splash does 20); the kill adds 5 s to the clock
+        target.currHP = 50f;
+        float clock = UIManager.Instance.currTime;
+        RunUntil(() =>
+        {
+            target.transform.position = PC.transform.position + PC.transform.forward * 10f;
+            return !missile.gameObject.activeSelf;
+        }, 5f);
+        Assert.Equal(Plane.PLANESTATE.DEAD, target.state);
+        Assert.True(UIManager.Instance.currTime > clock);
+    }
+
     // ---- 18. enemy hazards ----
 
     static void HoldUntilGone(Component hazard, float ahead)
@@ -593,5 +632,19 @@ public class RunTests : SceneTest
             Assert.Contains(Mathf.Round(d.x), new[] { -150f, 0f, 150f });
             Assert.Contains(Mathf.Round(d.z), new[] { -150f, 0f, 150f });
         }
+
+        // straight across the centre patch's corner: x and z pass the hand-over line in the same poll
+        Vector3 from = cc.position;
+        for (float d = 0f; d < 240f; d += 1.5f)
+        {
+            PC.transform.position = new Vector3(from.x + d, PC.transform.position.y, from.z + d);
+            EngineLoop.RunFrame(Frame);
+        }
+        EngineLoop.Run(0.5f);
+        cc = bg.ccPatchTr;
+        Assert.Single(bg.stagePatches, p => p.stPos == StageCtrl.STAGEPOS.CC);
+        Assert.Equal(StageCtrl.STAGEPOS.CC, cc.GetComponent<StageCtrl>().stPos);
+        pc = PC.transform.position - cc.position;
+        Assert.True(Mathf.Abs(pc.x) < 75f && Mathf.Abs(pc.z) < 75f);
     }
 }
