@@ -21,8 +21,9 @@ public class RunTests : SceneTest
 
     static Collider Coll(Component c) { return c.GetComponent<Collider>(); }
 
-    /// <summary>The start button on the main menu, with the plane that the garage would have equipped.</summary>
-    static void StartRun(int planeId = 0)
+    /// <summary>The start button on the main menu (or the given start, such as a challenge's), with the plane that
+    /// the garage would have equipped.</summary>
+    static void StartRun(int planeId = 0, System.Action start = null)
     {
         if (planeId != 0)
         {
@@ -31,7 +32,7 @@ public class RunTests : SceneTest
             GM.MakePC();
         }
         EngineLoop.Run(1f);
-        GM.StartBtn();
+        (start ?? GM.StartBtn)();
     }
 
     static void RunUntil(System.Func<bool> done, float maxSeconds)
@@ -462,13 +463,12 @@ public class RunTests : SceneTest
     public void AMissileHitInTimeAttackDoesItsDamageAndCostsNoTime()
     {
         Data.isChall1 = true;
-        Data.getPlanes.Add(10);
-        Data.selPlaneId = 10;
-        GM.MakePC();
-        EngineLoop.Run(1f);
-        GM.ChallengeBtn();
-        EngineLoop.Run(1f);
-        ChallengeManager.Instance.challBar1.OnClickBtn();
+        StartRun(10, () =>
+        {
+            GM.ChallengeBtn();
+            EngineLoop.Run(1f);
+            ChallengeManager.Instance.challBar1.OnClickBtn();
+        });
         EnemyBase target = null;
         PCMissile missile = null;
         RunUntil(() =>
