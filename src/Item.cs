@@ -1146,7 +1146,7 @@ public class Item : MonoBehaviour
 
                 // The step is a fraction of the remaining gap, so the item slows as it gets close.
                 // A speed of 10 at 0.016 s per frame covers 16% of the gap.
-                transform.Translate((GameManager.Instance.pc.transform.position - transform.position) * _speed * Time.deltaTime);
+                transform.Translate((GameManager.Instance.pc.transform.position - transform.position) * _speed * Time.deltaTime, Space.World);
             }
             yield return null;
         }

@@ -435,7 +435,7 @@ public class ItemManager : Singleton<ItemManager>
             else
                 MakeCoinItem();
         }
-        else if(GameManager.Instance.playType == GameManager.PLAYTYPE.SLIME)
+        else
         {
             MiddleItemMachine(_pos);
         }

@@ -487,14 +487,14 @@ public class PlaneBase : Plane {
 
         if (planeType == PLANETYPE.HELICOPTER || planeType == PLANETYPE.UFO)
         {
-            // For helicopters and UFOs, speed follows stick magnitude. Above 0.9 the target is
-            // maxSpeed scaled by it, between 0.5 and 0.9 the target is the magnitude itself, and
-            // below that the plane slows to zero.
+            // For helicopters and UFOs, speed follows stick magnitude. Above 0.9, and between 0.5
+            // and 0.9 alike, the target is maxSpeed scaled by it, and below that the plane slows
+            // to zero.
             movPow = new Vector3(joyStick.Coordinates.x, 0.0f, joyStick.Coordinates.y).magnitude;
             if (movPow > 0.9f)
                 currSpeed = Mathf.Lerp(currSpeed, maxSpeed * movPow, Time.deltaTime * 3.0f);
             else if (movPow > 0.5f)
-                currSpeed = Mathf.Lerp(currSpeed, movPow, Time.deltaTime * 3.0f);
+                currSpeed = Mathf.Lerp(currSpeed, maxSpeed * movPow, Time.deltaTime * 3.0f);
             else
                 currSpeed = Mathf.Lerp(currSpeed, 0.0f, Time.deltaTime * 3.0f);
         }

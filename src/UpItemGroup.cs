@@ -38,8 +38,8 @@ public class UpItemGroup : Singleton<UpItemGroup> {
     private Animator animIcon;
 
     /// <summary>
-    /// The lists are recreated on every enable, but the inLine flags and row types are not reset,
-    /// so rows stay assigned to their old types.
+    /// The lists are recreated on every enable, but the inLine flags and row types are not reset
+    /// here; ResetGetItem frees the rows.
     /// </summary>
     void OnEnable()
     {
@@ -189,5 +189,6 @@ public class UpItemGroup : Singleton<UpItemGroup> {
             }
             line6s = new List<GameObject>();
         }
+        inLine1 = inLine2 = inLine3 = inLine4 = inLine5 = inLine6 = false;
     }
 }

@@ -150,6 +150,22 @@ public class RunTests : SceneTest
         Assert.Equal(near.maxHP - PC.currPow * 0.3f, near.currHP, 3);
     }
 
+    [Fact]
+    public void AHelicopterFliesAtTheShareOfItsTopSpeedThatTheStickAsks()
+    {
+        PC.planeType = Plane.PLANETYPE.HELICOPTER;
+        StartRun();
+        EngineLoop.Run(2f);
+        // the stick pushed 0.7 of its reach
+        Vector2 from = new Vector2(960f, 540f);
+        Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
+        EngineLoop.RunFrame(Frame);
+        Input.SetTouches(new Touch { position = from + new Vector2(GM.joyStick.radius * 0.7f, 0f), phase = TouchPhase.Moved });
+        EngineLoop.Run(3f);
+        Assert.Equal(0.7f, GM.joyStick.Coordinates.magnitude, 2);
+        Assert.Equal(PC.maxSpeed * 0.7f, PC.currSpeed, 1);
+    }
+
     // ---- 11. coin and gem timers ----
 
     [Fact]
@@ -361,6 +377,27 @@ public class RunTests : SceneTest
         Assert.Equal(coins + 8, Saved().chars[0].getCoins);
         Assert.Equal(icons + 1, UpItemGroup.Instance.line1.transform.childCount);
         Assert.Empty(Live<Item>().Where(i => i.type != Item.ITEMTYPE.BULLET));
+
+        // a coin that its animation has turned round is still drawn in by the magnet
+        Vector3 at = PC.transform.position;
+        Item coin = Drop("ItemCoin", at + Vector3.right * 2f);
+        coin.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        for (int i = 0; i < 15; i++)
+        {
+            PC.transform.position = at;
+            EngineLoop.RunFrame(Frame);
+        }
+        Assert.True(Vector3.Distance(coin.transform.position, PC.transform.position) < 0.5f);
+
+        // after the run, the next run's first upgrade (rotation, never in the box) takes the first row again
+        UIManager.Instance.PauseBtn();
+        UIManager.Instance.ReturnBtn();
+        EngineLoop.Run(2f);
+        Assert.Equal(icons, UpItemGroup.Instance.line1.transform.childCount);
+        StartRun();
+        EngineLoop.Trigger(Coll(Drop("ItemRotUp", PC.transform.position)), Coll(PC));
+        EngineLoop.Run(1f);
+        Assert.Equal(icons + 1, UpItemGroup.Instance.line1.transform.childCount);
     }
 
     static float Stat(string item)
@@ -555,6 +592,18 @@ public class RunTests : SceneTest
         Assert.All(kids, k => Assert.Equal(slime.maxHP * 0.7f, k.currHP, 3));
         Assert.Equal(1, DM.killCnt);
         Assert.Equal(1, DM.score);
+
+        // down one line of kids to level 5, whose death (in a normal run too) drops an item
+        EnemySlime kid = kids[0];
+        for (int level = 2; level < 5; level++)
+        {
+            ShootDown(kid, () => kid.state, 30f);
+            kid = Live<EnemySlime>().First(k => k.level == level + 1);
+        }
+        int drops = Live<Item>().Count(i => i.type != Item.ITEMTYPE.BULLET);
+        ShootDown(kid, () => kid.state, 30f);
+        EngineLoop.Run(1f);
+        Assert.True(Live<Item>().Count(i => i.type != Item.ITEMTYPE.BULLET) > drops);
     }
 
     // ---- 19. boss cycle and jigsaw ----
