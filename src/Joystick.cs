@@ -116,7 +116,7 @@ public class Joystick : MonoBehaviour
                     pointB = new Vector2(Input.touches[0].position.x, Input.touches[0].position.y);
                 }
 
-                if (Input.GetTouch(0).phase == TouchPhase.Ended)            //종료
+                if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)            //종료
                 {
                     touchStart = false;
                     setPos = false;

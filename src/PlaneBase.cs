@@ -438,9 +438,9 @@ public class PlaneBase : Plane {
         camTarget.localPosition = new Vector3(camTarget.localPosition.x, camTarget.localPosition.y, 0.0f);
 
         currRotY = transform.rotation.eulerAngles.y;
-        // Raw difference of Euler angles, so crossing 0/360 gives a large value; e.g. going from
-        // 359 to 1 yields 358.
-        float rotY = Mathf.Abs(currRotY - pastRotY);
+        // Difference of Euler angles the short way round, so crossing 0/360 stays small; e.g.
+        // going from 359 to 1 yields 2.
+        float rotY = Mathf.Abs(Mathf.Repeat(currRotY - pastRotY + 180f, 360f) - 180f);
 
         TitleRollCtrl();
         TrailCtrl(rotY);
@@ -508,7 +508,7 @@ public class PlaneBase : Plane {
         }
 
         currRotY = transform.rotation.eulerAngles.y;
-        float rotY = Mathf.Abs(currRotY - pastRotY);
+        float rotY = Mathf.Abs(Mathf.Repeat(currRotY - pastRotY + 180f, 360f) - 180f);
         // Absolute heading from world forward. Values between 60 and 120 mean flying sideways
         // across the screen, which raises the FOV cap by 20%.
         float angle = Mathf.Atan2(transform.forward.x, transform.forward.z) * Mathf.Rad2Deg;
@@ -815,7 +815,7 @@ public class PlaneBase : Plane {
     public void BullCancle(Vector3 position)
     {
         // The offset is kept so the Good canvas follows the plane for as long as it stays active.
-        Vector3 offset = transform.position - position;
+        Vector3 offset = position - transform.position;
         GameObject go = Singleton<ObjectPoolManager>.Instance.Get("Canvas_Good");
 
         StartCoroutine(GoodDispMov(go, offset));

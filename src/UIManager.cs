@@ -174,6 +174,7 @@ public class UIManager : Singleton<UIManager>
 		private bool isWarn3 = false;
 
 		Coroutine cntDownCorot;
+		Coroutine killCntCorot;
 
 		// ------------------------
 		void Awake () 
@@ -582,7 +583,9 @@ public class UIManager : Singleton<UIManager>
 			killCntAnim.SetTrigger ("Tri_On");
 
 			killCnt.text = _killCnt.ToString();
-			StartCoroutine (KillCntDisable());
+			if (killCntCorot != null)
+				StopCoroutine (killCntCorot);
+			killCntCorot = StartCoroutine (KillCntDisable());
 		}
 	}
 

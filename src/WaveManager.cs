@@ -211,7 +211,7 @@ public class WaveManager : Singleton<WaveManager>
             {
                 // Extends the window while paused or while the wave is stopped, so that time does
                 // not count toward the 120 s.
-                overTime += Time.deltaTime;
+                overTime += 1f;
                 // Leaves as soon as the room is no longer in PLAY, because this branch is the only
                 // exit during a pause.
                 if (GameManager.Instance.roomState != GameManager.ROOMSTATE.PLAY)
