@@ -63,6 +63,8 @@ public class EnemyBase : Plane
 
     private bool isFireTarget;
 
+    private bool isDelDelay;
+
     protected override void OnEnable()
     {
         base.OnEnable();
@@ -204,6 +206,7 @@ public class EnemyBase : Plane
 
         isEscape = false;
         isEscapeBlink = false;
+        isDelDelay = false;
 
         isFireTarget = false;
         SightCtrl(false);
@@ -592,9 +595,10 @@ public class EnemyBase : Plane
         currSpeed = Mathf.Lerp(currSpeed, maxSpeed, Time.deltaTime * 0.5f);
 
         // Once the escaping enemy is 40 units away it is released. This check runs every frame, so
-        // DelDelay can be started more than once.
-        if(dist > 40f)
+        // isDelDelay lets DelDelay start only once.
+        if(dist > 40f && !isDelDelay)
         {
+            isDelDelay = true;
             StartCoroutine(DelDelay());
         }
     }
@@ -622,6 +626,12 @@ public class EnemyBase : Plane
         // The escape marker is freed at once. The enemy itself is freed after 6 seconds.
         Singleton<ObjectPoolManager>.Instance.Free(escapeMass);
         yield return new WaitForSeconds(6f);
+        // Leaving play, it leaves the in-range counter too, as the death branch does.
+        if (isAttIn)
+        {
+            Singleton<GameManager>.Instance.hitAreaInEnemyCnt--;
+            isAttIn = false;
+        }
         Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
         eIcon.DeletIcon();
     }
@@ -1127,7 +1137,9 @@ public class EnemyBase : Plane
                 pc.missileLockTarget = null;
             }
 
-            // This stops the loops that depend on LIVE, along with any mine loop.
+            // Firing is let go as FireCheck's own exit would, then this stops the loops that depend
+            // on LIVE, along with any mine loop.
+            FireOutput(false);
             StopAllCoroutines();
         }
         else

@@ -79,6 +79,7 @@ public class EnemySlime : MonoBehaviour
         transform.localScale = new Vector3(originScale, originScale, originScale);
         if (eIcon != null) eIcon.EnableIcon();
         state = Plane.PLANESTATE.LIVE;
+        isFireTarget = false;
         if (collider == null)
             collider = transform.GetComponent<Collider>();
         // The collider stays off for one second after spawning so a fresh or freshly split slime
@@ -405,8 +406,9 @@ public class EnemySlime : MonoBehaviour
         }
 
         // Coroutines stop before the children are spawned and before this object is freed to the
-        // pool.
+        // pool. A hit flash they cut short is undone here.
         StopAllCoroutines();
+        rend.material.SetColor("_Color", originColor);
         if (level < 5)
         {
             MakeChild();

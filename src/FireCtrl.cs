@@ -61,7 +61,8 @@ public class FireCtrl : MonoBehaviour
         bulletSpeed = originBullSpeed;
         bulletDrag = originBullDrag;
         // Type and pool ID are only set once this coroutine has run, and the player part only
-        // after 0.5 seconds, so firing before then uses the old values.
+        // after 0.5 seconds, so firing before then uses the old values, or waits for them on a
+        // first enable.
         StartCoroutine(SysDelay());
     }
 
@@ -154,7 +155,7 @@ public class FireCtrl : MonoBehaviour
         {
             if (!Singleton<GameManager>.Instance.isPause)
             {
-                if (type == TYPE.PC)
+                if (type == TYPE.PC && pc != null)
                 {
                     // Set false while the loop runs so FireBtn does not start a second
                     // FireMachine; it becomes true again after the loop.

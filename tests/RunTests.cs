@@ -111,6 +111,22 @@ public class RunTests : SceneTest
         Assert.Equal(1, Saved().chars[0].kill);
         Assert.True(DM.isNewRecord);
         Assert.Equal("1", UIManager.Instance.textBest.text);
+
+        // one shot down while it fires at the plane lets go of its trigger: the wreck fires no more
+        EnemyBase shooter = NextEnemy();
+        RunUntil(() =>
+        {
+            shooter.transform.position = PC.transform.position + PC.transform.forward * 5f;
+            shooter.transform.LookAt(PC.transform);
+            return shooter.fireCtrl.isFire;
+        }, 10f);
+        ShootDown(shooter);
+        Assert.False(shooter.fireCtrl.isFire);
+        for (int i = 0; i < 90; i++)
+        {
+            EngineLoop.RunFrame(Frame);
+            Assert.DoesNotContain(Live<BulletCtrl>(), b => b.fireOwner == FireCtrl.TYPE.ENEMY && Vector3.Distance(b.transform.position, shooter.transform.position) < 0.3f);
+        }
     }
 
     [Fact]
@@ -126,6 +142,31 @@ public class RunTests : SceneTest
         Assert.Equal(0, DM.combo);
         ShootDown(NextEnemy());
         Assert.Equal(3 + 1, DM.score);
+    }
+
+    [Fact]
+    public void AnItemEnemyEscapesAfter70sOnceAndLeavesTheInRangeCount()
+    {
+        StartRun();
+        WaveManager.Instance.StopAllWave(true);
+        EnemyBase item = ObjectPoolManager.Instance.Get("EnemyItemA").GetComponent<EnemyBase>();
+        void Hold(float ahead)
+        {
+            item.transform.position = PC.transform.position + PC.transform.forward * ahead;
+            item.transform.LookAt(PC.transform);
+        }
+        // the plane inside its fire cone, first within its range, then beyond it until it turns to escape
+        RunUntil(() => { Hold(5f); return GM.hitAreaInEnemyCnt == 1; }, 5f);
+        GameObject mass = null;
+        RunUntil(() => { Hold(30f); return (mass = EngineLoop.AllObjects.FirstOrDefault(g => g.activeInHierarchy && g.name.StartsWith("Canvas_EscapeMass"))) != null; }, 75f);
+
+        // 40 units off, its escape marker goes back to the pool once: handed on to another escape, it stays
+        RunUntil(() => { Hold(50f); return !mass.activeSelf; }, 1f);
+        GameObject next = null;
+        for (int i = 0; i < 5 && next != mass; i++) next = ObjectPoolManager.Instance.Get("Canvas_EscapeMass");
+        Assert.Same(mass, next);
+        RunUntil(() => { Hold(50f); Assert.True(mass.activeSelf); return !item.gameObject.activeSelf; }, 7f);
+        Assert.Equal(0, GM.hitAreaInEnemyCnt);
     }
 
     [Fact]
@@ -238,8 +279,14 @@ public class RunTests : SceneTest
         DieWith30Points();
         Assert.Equal(0f, PC.currHP);
 
+        // an enemy ahead of the rebuilt plane from its first frame: the plane fires on it once its guns are set
+        EnemyBase enemy = NextEnemy();
         GM.ContinueAd();
-        EngineLoop.Run(0.5f);
+        RunUntil(() =>
+        {
+            enemy.transform.position = PC.transform.position + PC.transform.forward * 5f;
+            return Live<BulletCtrl>().Any(b => b.fireOwner == FireCtrl.TYPE.PC);
+        }, 1.5f);
         Assert.Equal(Plane.PLANESTATE.LIVE, PC.state);
         Assert.Equal(PC.currMaxHP, PC.currHP);
         Assert.Same(PC, WaveManager.Instance.pc);
@@ -540,6 +587,7 @@ public class RunTests : SceneTest
     {
         StartRun();
         EnemySlime slime = ObjectPoolManager.Instance.Get("Enemy_Slime").GetComponent<EnemySlime>();
+        slime.rend.material.SetColor("_Color", Color.green);   // the colour its art gives it
         slime.transform.position = PC.transform.position + PC.transform.forward * 5f;
         EngineLoop.Run(1.1f);
         EngineLoop.Collide(Coll(slime), Coll(PC));
@@ -555,6 +603,30 @@ public class RunTests : SceneTest
         Assert.All(kids, k => Assert.Equal(slime.maxHP * 0.7f, k.currHP, 3));
         Assert.Equal(1, DM.killCnt);
         Assert.Equal(1, DM.score);
+
+        // taken from the pool again, the slime that held the lock is its own colour again and holds
+        // nothing: far off, it leaves alone the lock a plane ahead holds now
+        EnemyBase plane = NextEnemy();
+        RunUntil(() =>
+        {
+            plane.transform.position = PC.transform.position + PC.transform.forward * 5f;
+            foreach (EnemySlime k in kids) k.transform.position = PC.transform.position - PC.transform.forward * 50f;
+            return plane.isLockOn;
+        }, 5f);
+        EnemySlime again = null;
+        for (int i = 0; i < 5 && again != slime; i++)
+        {
+            again = ObjectPoolManager.Instance.Get("Enemy_Slime").GetComponent<EnemySlime>();
+            again.transform.position = PC.transform.position - PC.transform.forward * 50f;
+        }
+        Assert.Same(slime, again);
+        for (int i = 0; i < 3; i++)
+        {
+            plane.transform.position = PC.transform.position + PC.transform.forward * 5f;
+            EngineLoop.RunFrame(Frame);
+            Assert.True(PC.isLockOn);
+        }
+        Assert.Equal(Color.green, slime.rend.material.GetColor("_Color"));
     }
 
     // ---- 19. boss cycle and jigsaw ----
