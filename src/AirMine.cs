@@ -16,6 +16,7 @@ public class AirMine : MonoBehaviour
     private void OnEnable()
     {
         pc = GameManager.Instance.pc;
+        timmerImg.fillAmount = 1f;
         // The camera animator is cached across pool reuse, but the player is fetched again on
         // every enable.
         if(mainCamAnim == null)

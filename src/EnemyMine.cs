@@ -26,6 +26,7 @@ public class EnemyMine : MonoBehaviour
     void OnEnable()
     {
         pcTr = null;
+        dist = 0;
         expVal = 0;
         imgRedZone.fillAmount = expVal;
         isAnimBlink = false;
@@ -81,6 +82,7 @@ public class EnemyMine : MonoBehaviour
                 if (dist < 1)
                 {
                     Explosion();
+                    return;
                 }
 
                 if (expVal < 1)
@@ -96,6 +98,7 @@ public class EnemyMine : MonoBehaviour
                     }
 
                     Explosion();
+                    return;
                 }
 
                 if(!isAnimBlink)
@@ -333,8 +336,8 @@ public class EnemyMine : MonoBehaviour
     }
 
     /// <summary>
-    /// The ring eases toward expVal at a rate of deltaTime*5 rather than jumping to it, and values
-    /// under 0.05 snap to an empty ring.
+    /// The ring eases toward expVal at a rate of deltaTime*5 rather than jumping to it, and once the
+    /// charge has drained, values under 0.05 snap to an empty ring.
     /// </summary>
     IEnumerator LerpDisp()
     {
@@ -346,7 +349,7 @@ public class EnemyMine : MonoBehaviour
 
             yield return null;
 
-            if (currExpVal < 0.05f)
+            if (currExpVal < 0.05f && expVal <= 0)
             {
                 currExpVal = 0;
             }

@@ -56,6 +56,7 @@ public class EnemyMissile : MonoBehaviour
         pcTr = null;
         isEvasionMov = false;
         startDelay = 1;
+        timmerImg.fillAmount = 1;
 
         if (eIcon != null)
         {
@@ -141,7 +142,7 @@ public class EnemyMissile : MonoBehaviour
 
         // On a player reset the icon is hidden and the missile goes back to the pool without
         // exploding, so no reward is given.
-        if (Singleton<GameManager>.Instance.pc.state == Plane.PLANESTATE.RESET)
+        if (Singleton<GameManager>.Instance.pc != null && Singleton<GameManager>.Instance.pc.state == Plane.PLANESTATE.RESET)
         {
             eIcon.isOn = false;
             eIcon.DeletIcon();
@@ -352,7 +353,8 @@ public class EnemyMissile : MonoBehaviour
     /// </summary>
     private void PCDeadMove()
     {
-        movSpeed = pc.maxSpeed * 1.7f;
+        if (pc != null)
+            movSpeed = pc.maxSpeed * 1.7f;
         transform.Translate(Vector3.forward * movSpeed * Time.deltaTime, Space.Self);
 
         Vector3 ahead = Vector3.forward;

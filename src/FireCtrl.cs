@@ -82,7 +82,7 @@ public class FireCtrl : MonoBehaviour
 
         // Effect lists are gathered from child particles only when unassigned. Each fire point
         // needs child objects named Particle_Shell and Particle_MuzzleFlash.
-        if (shellEffs == null)
+        if (shellEffs.Count == 0)
         {
             shellEffs = new List<ParticleSystem>();
             muzzleEffs = new List<ParticleSystem>();
