@@ -35,6 +35,10 @@ public class ADMobCtrl : Singleton<ADMobCtrl>
         rewardAd.OnAdRewarded += HandleRewardBasedVideoRewarded;
         rewardAd.OnAdClosed += HandleRewardBasedVideoClosed;
         rewardAd.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+
+        // The first ads are loaded here; each close handler loads the next one.
+        RequestInterstitialAd();
+        RequestRewardAd();
     }    
 
 

@@ -69,7 +69,7 @@ public class PlaneInfoDispCtrl : MonoBehaviour
         if (Singleton<RandomBoxManager>.Instance.bossPlanes.Count > 0)
         {
             // Jigsaw pieces are shown only when the plane id is one of the boss planes.
-            for (int i = 0; i < DataManager.Instance.planes.bossPlanes.Length; i++)
+            for (int i = 0; i < Singleton<RandomBoxManager>.Instance.bossPlanes.Count; i++)
             {
                 if (Singleton<RandomBoxManager>.Instance.bossPlanes[i] == currPlane.id)
                 {                    

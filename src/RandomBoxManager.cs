@@ -38,12 +38,13 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
     }
 
     /// <summary>
-    /// Runs five seconds after enabling, presumably so DataManager has loaded planes and save data;
-    /// calling RandomMachine before then meets a null totalPlanes.
+    /// Builds the plane lists one frame after enabling, once every object is awake, so a draw soon
+    /// after the scene starts finds them; remainPlanes is trimmed five seconds later, presumably so
+    /// DataManager has loaded the save data.
     /// </summary>
     IEnumerator SysDelay()
     {
-        yield return new WaitForSeconds(5);
+        yield return null;
 
         // Lists are rebuilt on every enable, so repeated enables do not accumulate duplicate
         // indices.
@@ -102,6 +103,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
                 }
             }
         }
+        yield return new WaitForSeconds(5);
         // 처음 시작 시 remainPlane에  goodsPlanes, payPlanes, challPlanes, bossPlanes에 추가된 비행기 것들 삭제 해줌
         for (int i = 0; i < goodsPlanes.Count; i++)
         {
@@ -285,10 +287,8 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
                     }
                 }
 
-                // Range with int bounds excludes the upper value and here starts at 1, so
-                // tempTotal[0] is never drawn; with one entry Range(1,1) returns 1 and the index
-                // is out of range.
-                rndIdx = tempTotal[UnityEngine.Random.Range(1, tempTotal.Count)];
+                // Range with int bounds excludes the upper value, so every entry can be drawn.
+                rndIdx = tempTotal[UnityEngine.Random.Range(0, tempTotal.Count)];
 
                 // Coin draws can repeat an owned plane; isNew stays true only when rndIdx is not
                 // yet in getPlanes.

@@ -72,6 +72,8 @@ public class GarageShopTests : SceneTest
     [Fact]
     public void GarageShowsOwnedPlanesAndGoToPlayEquipsTheOneChosen()
     {
+        // an empty slot left in the boss-plane list: it matches no plane
+        DataManager.Instance.planes.bossPlanes = DataManager.Instance.planes.bossPlanes.Append(null).ToArray();
         Own(3, 9);
         OpenGarage();
         Assert.Equal(GameManager.ROOMSTATE.GARAGE, Game.roomState);
@@ -283,6 +285,37 @@ public class GarageShopTests : SceneTest
         Assert.Equal(10, Saved().chars[0].getGems);
         Assert.Equal(6, Data.getPlanes.Count);
         Assert.True(Garage.imgOverlap.activeSelf);
+
+        // With planes 15..19 above the cutoff the coin pool holds plane 0 alone: it is drawn.
+        foreach (int id in new[] { 15, 16, 17, 18, 19 }) DataManager.Instance.planes.pcPlanes[id].GetComponent<PlaneBase>().planeLv = 2;
+        Char.getCoins = 200;
+        Game.RandomBoxBtn();
+        Box.OnClickBuy();
+        Object.FindObjectOfType<AnimEvent>().RandomBoxGetPlane();
+        EngineLoop.Run(2f);
+        Assert.Equal(0, Data.selPlaneId);
+        Assert.Equal(20, Char.getGems);
+    }
+
+    // A returning player with the coins who opens the box in the first seconds after the start gets a plane.
+    [Fact]
+    public void CoinBoxRightAfterTheStartDrawsAPlane()
+    {
+        Data.isFirst = false;
+        Char.getCoins = 200;
+        DataManager.Instance.Save();
+        Launch();
+        MainScene.Build();
+        EngineLoop.Run(0.5f);
+        GameObject.Find("GRP_Canvas/Canvas_Title").GetComponent<AnimEvent>().StartLoading();
+        while (!Game.loadingDone) EngineLoop.RunFrame(1f / 60f);
+        EngineLoop.Run(1f);
+        Game.RandomBoxBtn();
+        Box.OnClickBuy();
+        Assert.True(Time.time < 5f, "at " + Time.time);
+        Assert.Equal(0, Char.getCoins);
+        Assert.Contains(Data.selPlaneId, new[] { 0, 15, 16, 17, 18, 19 });
+        Assert.Equal(Data.selPlaneId, Saved().selPlaneId);
     }
 
     [Theory]
@@ -386,6 +419,11 @@ public class GarageShopTests : SceneTest
         Assert.False(BannerView.last.shown);
         Garage.GOToPlay();
         Assert.True(BannerView.last.shown);
+
+        // the interstitial and the rewarded video were requested at the start, so either can be shown
+        Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
+        ADMobCtrl.Instance.ShowInterstitialAd();
+        ADMobCtrl.Instance.ShowRewardAd();
     }
 
     [Fact]
