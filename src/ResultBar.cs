@@ -44,7 +44,7 @@ public class ResultBar : MonoBehaviour {
     // Use this for initialization
     void OnEnable() {
         // References are refetched on every enable; the original font size and text position are
-        // captured here so MakeBar and ReMakeBar can restore them.
+        // captured on the first enable only, so MakeBar and ReMakeBar can restore them.
         anim = transform.GetComponent<Animator>();
         textInfo = transform.Find("Text").GetComponent<Text>();
         imgBar = GetComponent<Image>();
@@ -53,8 +53,11 @@ public class ResultBar : MonoBehaviour {
 
         textInfo.text = string.Empty;
 
-        orgFntSize = textInfo.fontSize;
-        orgPos = textInfo.rectTransform.localPosition;
+        if (orgFntSize == 0)
+        {
+            orgFntSize = textInfo.fontSize;
+            orgPos = textInfo.rectTransform.localPosition;
+        }
     }
 
     public void MakeBar()

@@ -59,7 +59,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
     /// </summary>
     public void ResultMake()
     {
-        madeBars = new List<ResultBar>();
+        List<ResultBar> bars = madeBars = new List<ResultBar>();
         // The challenge medal bar shows only outside BASIC play and only for fewer than 3 medals.
         if (Singleton<GameManager>.Instance.playType != GameManager.PLAYTYPE.BASIC)
         {
@@ -167,7 +167,11 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
         {
             LineMake(2);
         }
-        BarAnimStart(true);
+        // A rebuild from line 0's fallback has made new bars and started their animations itself.
+        if (bars == madeBars)
+        {
+            BarAnimStart(true);
+        }
     }
 
     /// <summary>
@@ -238,7 +242,8 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             resultBars[lineIndex].lineIndex = lineIndex;
             madeBars.Add(resultBars[lineIndex]);
             isLevelUp = false;
-            // The level-up reward is marked as taken as soon as its bar is built.
+            // The level-up reward stays pending in the save from the moment its bar is built until
+            // GameManager.LevelUpResult pays it, so an unclaimed reward comes back next round.
             DataManager.Instance.gameData.isGetlvUpReward = true;
             madeBars[lineIndex].MakeBar();
             tmp = true;
@@ -310,7 +315,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             {
                 timeADCycle = System.DateTime.Now;
                 // The recursive rebuild makes a new madeBars list and starts its own animations.
-                // After it returns this call still goes on to line 1.
+                // After it returns this call makes no more lines and starts no animations.
                 ResultMake();
             }
         }

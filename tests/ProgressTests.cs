@@ -143,12 +143,14 @@ public class ProgressTests : ProgressTest
     }
 
     // Bars by priority, three at most: level-up, garage (200 coins), daily; free coin not after a level-up
-    // or daily bar; the coin ad not after a free-coin or daily bar.
+    // or daily bar; the coin ad not after a free-coin or daily bar. With nothing due line 0 falls back (here
+    // to a rebuild with a sale due). Each bar slides in once.
     [Theory]
     [InlineData(true, 200, true, true, true, "REWARD_LevUp,SP_Garage,REWARD_Daily")]
     [InlineData(false, 0, true, true, true, "REWARD_Daily")]
     [InlineData(false, 0, false, true, true, "REWARD_FreeCoin")]
     [InlineData(false, 0, false, false, true, "REWARD_AD")]
+    [InlineData(false, 0, false, false, false, "AD_NOVIDEO,AD_NOVIDEO")]
     public void ResultBarsComeInOrderOfPriority(bool levelUp, int coins, bool daily, bool freeCoin, bool coinAd, string bars)
     {
         Data.isGetlvUpReward = levelUp;
@@ -159,6 +161,8 @@ public class ProgressTests : ProgressTest
         Bars.timeGetCoinAD = coinAd ? DateTime.Now.AddMinutes(-1) : DateTime.Now.AddMinutes(5);
         Bars.ResultMake();
         Assert.Equal(bars, string.Join(",", Bars.madeBars.Select(b => b.type)));
+        EngineLoop.Run(2f);
+        Assert.All(Bars.madeBars, b => Assert.Single(b.anim.triggers, t => t.EndsWith("toM")));
     }
 
     // With 200 coins the garage bar leads to the random box.
