@@ -37,19 +37,17 @@ public class JoysticOption : MonoBehaviour
         if (joyPos == JOYPOSITION.LEFT)
         {
             selectImgTr.SetParent(leftBtn.transform);
-            // x is set in local space but y and z come from the world position, so they only hold
-            // if the parent sits at the world origin with no scale.
-            joysticTr.localPosition = new Vector3(-220, joysticTr.position.y, joysticTr.position.z);
+            joysticTr.localPosition = new Vector3(-220, joysticTr.localPosition.y, joysticTr.localPosition.z);
         }
         else if (joyPos == JOYPOSITION.RIGHT)
         {
             selectImgTr.SetParent(rightBtn.transform);
-            joysticTr.localPosition = new Vector3(220, joysticTr.position.y, joysticTr.position.z);
+            joysticTr.localPosition = new Vector3(220, joysticTr.localPosition.y, joysticTr.localPosition.z);
         }
         else
         {
             selectImgTr.SetParent(middleBtn.transform);
-            joysticTr.localPosition = new Vector3(0, joysticTr.position.y, joysticTr.position.z);
+            joysticTr.localPosition = new Vector3(0, joysticTr.localPosition.y, joysticTr.localPosition.z);
         }
         // Centres the selection mark on its new parent button.
         selectImgTr.localPosition = Vector3.zero;

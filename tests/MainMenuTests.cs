@@ -120,14 +120,18 @@ public class MainMenuTests : SceneTest
     {
         JoysticOption option = Object.FindObjectOfType<JoysticOption>();
         Transform joy = option.joysticTr;
+        // A screen canvas sits scaled at the screen's centre, the joystick low on it; clicks keep its height.
+        joy.parent.position = new Vector3(640f, 360f, 0f);
+        joy.parent.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        joy.localPosition = new Vector3(0f, -250f, 0f);
 
         option.OnClickRight();
-        Assert.Equal(220f, joy.localPosition.x);
+        Assert.Equal(new Vector3(220f, -250f, 0f), joy.localPosition);
         option.OnClickLeft();
         Assert.Equal(-220f, joy.localPosition.x);
         Assert.Equal(JoysticOption.JOYPOSITION.LEFT, Data.joyPos);
         option.OnClickMiddle();
-        Assert.Equal(0f, joy.localPosition.x);
+        Assert.Equal(new Vector3(0f, -250f, 0f), joy.localPosition);
 
         option.OnClickRight();
         Restart();
