@@ -440,10 +440,14 @@ public class DataManager : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(dataPath, FileMode.Open);
-            DataInfo.GameData data = bf.Deserialize(file) as DataInfo.GameData;
+            DataInfo.GameData data = null;
+            // A corrupt save, or one from another version, leaves the fresh data that DataProcess
+            // set up.
+            try { data = bf.Deserialize(file) as DataInfo.GameData; }
+            catch (System.Runtime.Serialization.SerializationException) { }
             file.Close();
 
-            gameData = data;
+            if (data != null) gameData = data;
         }
 
 		if (gameData.chars.Count == 0)

@@ -283,11 +283,11 @@ public class GarageManager : Singleton<GarageManager>
             garagePlanesTr.Translate(Vector3.right * movSpeed * 0.3f * Time.deltaTime, Space.Self);
             yield return null;
         }
-        // Slerp is applied to a position here. Once within 0.05 units it snaps exactly to
+        // Eases the position toward targetPos; once within 0.05 units it snaps exactly to
         // targetPos.
         while(Mathf.Abs(targetPos.x - garagePlanesTr.localPosition.x) > 0.05f && dragStart == false)
         {
-            garagePlanesTr.localPosition = Vector3.Slerp(garagePlanesTr.localPosition, targetPos, Time.deltaTime * 20f);
+            garagePlanesTr.localPosition = Vector3.Lerp(garagePlanesTr.localPosition, targetPos, Time.deltaTime * 20f);
             yield return null;
         }
         garagePlanesTr.localPosition = targetPos;
@@ -338,7 +338,7 @@ public class GarageManager : Singleton<GarageManager>
         #region 전투기 텀에 따라 다음/이전 전투기 조작 delta값 추가 (보유 전투기중에서만 이동 가능)
         if (isNext)
         {
-            if (atGetPlanesIdx < DataManager.Instance.gameData.getPlanes.Count-1)
+            if (atGetPlanesIdx < DataManager.Instance.gameData.getPlanes.Count-1 || selPlane.id < DataManager.Instance.gameData.getPlanes[atGetPlanesIdx])
             {
                 // If the selected plane is below the owned entry at this index, that entry is
                 // already the next plane, so the index is kept rather than advanced. The same
@@ -351,13 +351,13 @@ public class GarageManager : Singleton<GarageManager>
             else
             {
                 // Wraps from the last owned plane to the first, and from the first to the last
-                // below.
+                // below; an unowned plane short of that end entry moves to it instead.
                 atGetPlanesIdx = 0;
             }
         }
         else
         {
-            if(atGetPlanesIdx > 0)
+            if(atGetPlanesIdx > 0 || selPlane.id > DataManager.Instance.gameData.getPlanes[atGetPlanesIdx])
             {
                 if (selPlane.id <= DataManager.Instance.gameData.getPlanes[atGetPlanesIdx])
                 {

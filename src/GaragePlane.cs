@@ -23,11 +23,16 @@ public class GaragePlane : MonoBehaviour
     private Vector3 targetPos = new Vector3(0f, 2.5f, -4f);
 
     private bool isFirst = false;
+    private GameObject shadowObj;
     private void OnEnable()
     {
         tableTr = transform.Find("Table").GetComponent<Transform>();
         StartCoroutine(FindPlane());
-        Instantiate(shadow, transform);
+        // The shadow is made on the first enable only.
+        if (shadowObj == null)
+        {
+            shadowObj = Instantiate(shadow, transform);
+        }
     }
     /// <summary>
     /// Polls every frame until a PlaneBase appears under the table, because the model is spawned
