@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Issue 6, jobs 28-34: garage, upgrade, plane purchase, random box, shop, ads, Play Games.</summary>
+/// <summary>Garage, upgrade, plane purchase, random box, shop, ads and Play Games.</summary>
 public class GarageShopTests : SceneTest
 {
     // The products behind ShopManager.OnClickPakage1..10, in that order.

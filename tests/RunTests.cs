@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A normal run (jobs 10-20): StartBtn from the main menu, the waves, shooting, damage, items, continue and payout.
+/// <summary>A normal run: StartBtn from the main menu, the waves, shooting, damage, items, continue and payout.
 /// There is no physics engine: the test calls OnTriggerEnter/OnCollisionEnter on the objects the game made.</summary>
 public class RunTests : SceneTest
 {
