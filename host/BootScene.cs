@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 public static class BootScene
 {
-    public const string MainSceneName = "Main";
-
     /// <summary>A GameObject with LoadManager, its Texts, Animator and fonts as blanks.</summary>
     public static LoadManager Build()
     {
@@ -13,7 +11,7 @@ public static class BootScene
         GameObject go = new GameObject("LoadManager");
         LoadManager lm = go.AddComponent<LoadManager>();
         lm.anim = go.AddComponent<Animator>();
-        lm.nextLoadLevel = MainSceneName;
+        lm.nextLoadLevel = MainScene.Name;
         lm.engFont = new Font();
         lm.korFont = new Font();
         lm.japFont = new Font();

@@ -27,6 +27,6 @@ public class BootTests : EngineTest
         Assert.Null(Application.RequestedLevel);
 
         EngineLoop.Run(0.3f, 0.1f);
-        Assert.Equal(BootScene.MainSceneName, Application.RequestedLevel);
+        Assert.Equal(MainScene.Name, Application.RequestedLevel);
     }
 }
