@@ -50,7 +50,7 @@ public class EnemyBase : Plane
 
     private bool isPCMissile;
 
-    private bool tmp;
+    private bool wasPcDead;
     private bool isPcRemake;
 
     private bool isFireCheck;
@@ -95,7 +95,7 @@ public class EnemyBase : Plane
     private void Update()
     {
         // pcTr is rebuilt when it is missing, and again once after the player dies and comes back.
-        // isPcRemake is raised one frame after tmp, which marks that the player was dead.
+        // isPcRemake is raised one frame after wasPcDead, which marks that the player was dead.
         if(pcTr == null || isPcRemake)
         {
             if(Singleton<GameManager>.Instance.pc != null)
@@ -124,14 +124,14 @@ public class EnemyBase : Plane
 
         if (Singleton<GameManager>.Instance.isPause == false)
         {
-            // While the player is dead, the enemy only drifts through PCDeadMove and arms tmp for
-            // the reacquire step above.
+            // While the player is dead, the enemy only drifts through PCDeadMove and arms wasPcDead
+            // for the reacquire step above.
             if (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
             {
-                if (tmp)
+                if (wasPcDead)
                 {
                     isPcRemake = true;
-                    tmp = false;
+                    wasPcDead = false;
                 }
 
                 if (state == PLANESTATE.LIVE)
@@ -179,7 +179,7 @@ public class EnemyBase : Plane
             else
             {
                 PCDeadMove();
-                tmp = true;                
+                wasPcDead = true;                
             }
             IconCtrl();
         }
