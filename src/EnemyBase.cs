@@ -833,17 +833,17 @@ public class EnemyBase : Plane
 
             if (eType == ENEMYTYPE.BOSS1 || eType == ENEMYTYPE.BOSS2 || eType==ENEMYTYPE.BOSS3)
             {
-                int rnd = 0;
+                int bossSlot = 0;
                 // Each boss type maps to its slot in RandomBoxManager.bossPlanes: 0, 1 or 2.
                 if(eType==ENEMYTYPE.BOSS1)              
-                rnd = 0;              
+                bossSlot = 0;              
                 else if(eType==ENEMYTYPE.BOSS2)
-                    rnd = 1;
+                    bossSlot = 1;
                 else if (eType == ENEMYTYPE.BOSS3)
-                    rnd = 2;
+                    bossSlot = 2;
 
                 DataInfo.PlaneData data = DataManager.Instance.gameData.
-                    chars[DataManager.Instance.gameData.selChar].pDatas[Singleton<RandomBoxManager>.Instance.bossPlanes[rnd]];
+                    chars[DataManager.Instance.gameData.selChar].pDatas[Singleton<RandomBoxManager>.Instance.bossPlanes[bossSlot]];
 
                 // Pieces are counted up to 10. The tenth unlocks the boss plane, and later kills
                 // add nothing more.
@@ -858,7 +858,7 @@ public class EnemyBase : Plane
 
                         DataManager.Instance.gameData.getBossPlane = true;
 
-                        Singleton<RandomBoxManager>.Instance.bossIdx = rnd;
+                        Singleton<RandomBoxManager>.Instance.bossIdx = bossSlot;
                     }
                     else
                     {
