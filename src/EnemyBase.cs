@@ -723,17 +723,17 @@ public class EnemyBase : Plane
 
     IEnumerator TargetXOffset()
     {
-        float rnd = 5;
+        float offsetRange = 5;
 
         // The side offset switches sides every 2 seconds, between 0..5 and -5..0 along the
         // player's right axis. This gives a weaving approach.
         while(Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
         {          
-            xOffset = pcTr.TransformVector(Vector3.right * Random.Range(0,rnd));          
+            xOffset = pcTr.TransformVector(Vector3.right * Random.Range(0,offsetRange));          
 
             yield return new WaitForSeconds(2f);
 
-            rnd *= -1;
+            offsetRange *= -1;
         }
     }
 
