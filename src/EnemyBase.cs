@@ -322,8 +322,8 @@ public class EnemyBase : Plane
 
     bool FireEnableCheck(Vector3 _pos)
     {
-        Vector3 vtemp = _pos - transform.position;
-        float angle = Vector3.Angle(vtemp, transform.forward);
+        Vector3 toTarget = _pos - transform.position;
+        float angle = Vector3.Angle(toTarget, transform.forward);
 
         float xAngleRange = 25;
 
@@ -364,7 +364,7 @@ public class EnemyBase : Plane
             // so "behind" is the 140..220 band around 180 degrees.
             if(eType == ENEMYTYPE.BOSS2)
             {
-                Vector3 _dir = transform.InverseTransformDirection(vtemp);
+                Vector3 _dir = transform.InverseTransformDirection(toTarget);
 
                 float _y = Mathf.Atan2(_dir.x, _dir.z) * Mathf.Rad2Deg;
 
@@ -1274,9 +1274,9 @@ public class EnemyBase : Plane
         float _angle = 20;
         float _dist = 2;
 
-        Vector3 vtemp = transform.position - _plane.transform.position;
+        Vector3 fromPlane = transform.position - _plane.transform.position;
 
-        float posAngle = Vector3.Angle(vtemp, _plane.transform.forward);
+        float posAngle = Vector3.Angle(fromPlane, _plane.transform.forward);
 
         if (dist < _plane.fireRange)
         {
