@@ -161,11 +161,11 @@ public class EnemyMine : MonoBehaviour
 
         anim.SetTrigger("Tri_Stop");
 
-        GameObject obj = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode_Mine");
+        GameObject eff = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode_Mine");
 
-        obj.transform.position = transform.position;
+        eff.transform.position = transform.position;
 
-        Singleton<ObjectPoolManager>.Instance.EffectFree(obj, 3.0f);
+        Singleton<ObjectPoolManager>.Instance.EffectFree(eff, 3.0f);
         Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
 
         // The loop bound is evaluated again on each pass, so the number of coin bursts changes
@@ -186,10 +186,10 @@ public class EnemyMine : MonoBehaviour
 
         Singleton<SoundManager>.Instance.Mine();
 
-        int val = 0;
+        int hitCnt = 0;
         // The search radius is 6, but each tag has a tighter cutoff: the player 3.5, mines 4,
         // missiles 5, while every enemy plane in the sphere is damaged.
-        Collider[] colls = Physics.OverlapSphere(obj.transform.position, 6.0f);
+        Collider[] colls = Physics.OverlapSphere(eff.transform.position, 6.0f);
         for (int i = 0; i < colls.Length; i++)
         {
             if (colls[i].CompareTag("Player"))
@@ -207,7 +207,7 @@ public class EnemyMine : MonoBehaviour
 
                 enemy.OnDamage(1, 1, 100, true, false);
 
-                val++;
+                hitCnt++;
 
                 #region TASK19
                 if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
@@ -241,21 +241,21 @@ public class EnemyMine : MonoBehaviour
                 if (Vector3.Distance(transform.position, colls[i].GetComponent<Transform>().position) < 5f)
                 {
                     colls[i].GetComponent<EnemyMissile>().BoomMissile();
-                    val++;
+                    hitCnt++;
                 }
             }
         }
 
-        // val counts enemy planes and missiles caught in the blast and feeds the multi-hit display
-        // and the two-kill task below.
-        if (val > 0)
+        // hitCnt counts enemy planes and missiles caught in the blast and feeds the multi-hit
+        // display and the two-kill task below.
+        if (hitCnt > 0)
         {
-            Singleton<UIManager>.Instance.BombHitDisp(val);
+            Singleton<UIManager>.Instance.BombHitDisp(hitCnt);
         }
 
 
         #region TASK28
-        if (val >= 2)
+        if (hitCnt >= 2)
         {
             if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
             {
