@@ -304,14 +304,14 @@ public class EnemyMissile : MonoBehaviour
     {
         // The sign flips every 3 s, so the offset swaps between the player's right and left,
         // anywhere from 0 to 5 units.
-        float rnd = 5f;
+        float offsetRange = 5f;
         while (true)
         {
             if (pcTr != null)
             {
                 if (dist > 10)
                 {
-                    xOffset = pcTr.TransformVector(Vector3.right * UnityEngine.Random.Range(0f, rnd));
+                    xOffset = pcTr.TransformVector(Vector3.right * UnityEngine.Random.Range(0f, offsetRange));
                 }
                 else
                 {
@@ -319,7 +319,7 @@ public class EnemyMissile : MonoBehaviour
                 }
             }
             yield return new WaitForSeconds(3f);
-            rnd *= -1;
+            offsetRange *= -1;
         }
     }
 
@@ -392,9 +392,9 @@ public class EnemyMissile : MonoBehaviour
 
             // The icon is rotated to match the missile's heading seen from above, measured from
             // world z.
-            float ebj = Mathf.Atan2(transform.forward.x, transform.forward.z) * Mathf.Rad2Deg;
+            float heading = Mathf.Atan2(transform.forward.x, transform.forward.z) * Mathf.Rad2Deg;
 
-            eIcon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -ebj));
+            eIcon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -heading));
 
         }
         else
