@@ -411,14 +411,14 @@ public class EnemyMissile : MonoBehaviour
     #region COMMON
     private void Explosion()
     {
-        GameObject obj = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode");
+        GameObject eff = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode");
 
-        obj.transform.position = transform.position;
+        eff.transform.position = transform.position;
 
-        Singleton<ObjectPoolManager>.Instance.EffectFree(obj, 1.5f);
+        Singleton<ObjectPoolManager>.Instance.EffectFree(eff, 1.5f);
 
-        int val = 0;
-        Collider[] colls = Physics.OverlapSphere(obj.transform.position, 4f);
+        int hitCnt = 0;
+        Collider[] colls = Physics.OverlapSphere(eff.transform.position, 4f);
 
         for (int i = 0; i < colls.Length; i++)
         {
@@ -426,7 +426,7 @@ public class EnemyMissile : MonoBehaviour
             {
                 EnemyBase enemy = colls[i].GetComponent<EnemyBase>();
                 enemy.OnDamage(1, 1, 100, true, false);
-                val++;
+                hitCnt++;
 
                 #region TASK25
                 if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
@@ -454,9 +454,9 @@ public class EnemyMissile : MonoBehaviour
             }
         }
 
-        if (val > 0)
+        if (hitCnt > 0)
         {
-            Singleton<UIManager>.Instance.BombHitDisp(val);
+            Singleton<UIManager>.Instance.BombHitDisp(hitCnt);
         }
     }
     #endregion
