@@ -357,10 +357,9 @@ public class EnemyMissile : MonoBehaviour
             movSpeed = pc.maxSpeed * 1.7f;
         transform.Translate(Vector3.forward * movSpeed * Time.deltaTime, Space.Self);
 
-        Vector3 ahead = Vector3.forward;
-        Vector3 localAhead = transform.TransformVector(ahead);
+        Vector3 worldAhead = transform.TransformVector(Vector3.forward);
 
-        Quaternion rotationTr = Quaternion.LookRotation(localAhead);
+        Quaternion rotationTr = Quaternion.LookRotation(worldAhead);
 
         transform.rotation = Quaternion.Slerp(transform.rotation,
         rotationTr, Time.deltaTime * rotSpeed * 0.08f);
