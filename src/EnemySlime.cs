@@ -162,12 +162,12 @@ public class EnemySlime : MonoBehaviour
     {
         // Steers towards movTarget rather than the player itself, turning at a rate of 2 per
         // second and moving 2 units per second forward.
-        Vector3 dist = movTarget - transform.position;
+        Vector3 toTarget = movTarget - transform.position;
         // LookRotation needs a non-zero vector; once the slime sits on its target it keeps its
         // heading.
-        if (dist != Vector3.zero)
+        if (toTarget != Vector3.zero)
         {
-            var targetRotation = Quaternion.LookRotation(dist);
+            var targetRotation = Quaternion.LookRotation(toTarget);
             transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 2f);
         }
         transform.Translate(Vector3.forward * Time.deltaTime * 2f, Space.Self);
@@ -196,7 +196,7 @@ public class EnemySlime : MonoBehaviour
     {
         float dist = Vector3.Distance(_plane.transform.position, this.transform.position);
         float angle = 20f;
-        float offset = 2f;
+        float minDist = 2f;
         Vector3 dir = this.transform.position - _plane.transform.position;
         // This is the angle between the player's nose and the line from the player to this slime;
         // 0 means dead ahead.
@@ -245,8 +245,8 @@ public class EnemySlime : MonoBehaviour
 
                 // Lock-on cone is 60° for Type8 and 25° otherwise, and a slime closer than 1 unit
                 // does not count.
-                offset = 1;
-                if (fireAngle < angle && dist > offset)
+                minDist = 1;
+                if (fireAngle < angle && dist > minDist)
                 {
                     // Only one slime holds the lock at a time, and isFireTarget marks that this
                     // slime is the holder.
