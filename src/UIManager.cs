@@ -377,11 +377,11 @@ public class UIManager : Singleton<UIManager>
 			Text uiCoin = Singleton<UIManager>.Instance.textCoinVal;
 			string strCoin = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins.ToString();
 
-			Singleton<GameManager>.Instance.textCoinVal.text = strCoin; strCoin = strCoin;
-			Singleton<RewardRoomManager>.Instance.textCoinVal.text = strCoin; strCoin = strCoin;
-			Singleton<LogBookManager>.Instance.coins.text = strCoin; strCoin = strCoin;
-			Singleton<ShopManager>.Instance.textCoinVal.text = strCoin; strCoin = strCoin;
-			Singleton<GarageManager>.Instance.textCoinVal.text = strCoin; strCoin = strCoin;
+			Singleton<GameManager>.Instance.textCoinVal.text = strCoin;
+			Singleton<RewardRoomManager>.Instance.textCoinVal.text = strCoin;
+			Singleton<LogBookManager>.Instance.coins.text = strCoin;
+			Singleton<ShopManager>.Instance.textCoinVal.text = strCoin;
+			Singleton<GarageManager>.Instance.textCoinVal.text = strCoin;
 			Singleton<RandomBoxManager>.Instance.textCoinVal.text = strCoin; 
 
 			uiCoin.text = strCoin;
@@ -390,11 +390,11 @@ public class UIManager : Singleton<UIManager>
 			Text uiGem = Singleton<UIManager>.Instance.textGemVal;
 			string strGem = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getGems.ToString();
 
-			Singleton<GameManager>.Instance.textGemVal.text = strGem; strGem = strGem;
-			Singleton<RewardRoomManager>.Instance.textGemVal.text = strGem; strGem = strGem;
-			Singleton<LogBookManager>.Instance.gems.text = strGem; strGem = strGem;
-			Singleton<ShopManager>.Instance.textGemVal.text = strGem; strGem = strGem;
-			Singleton<GarageManager>.Instance.textGemVal.text = strGem; strGem = strGem;
+			Singleton<GameManager>.Instance.textGemVal.text = strGem;
+			Singleton<RewardRoomManager>.Instance.textGemVal.text = strGem;
+			Singleton<LogBookManager>.Instance.gems.text = strGem;
+			Singleton<ShopManager>.Instance.textGemVal.text = strGem;
+			Singleton<GarageManager>.Instance.textGemVal.text = strGem;
 			Singleton<RandomBoxManager>.Instance.textGemVal.text = strGem;
 
 			uiGem.text = strGem; 
