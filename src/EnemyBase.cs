@@ -50,7 +50,7 @@ public class EnemyBase : Plane
 
     private bool isPCMissile;
 
-    private bool tmp;
+    private bool wasPcDead;
     private bool isPcRemake;
 
     private bool isFireCheck;
@@ -95,7 +95,7 @@ public class EnemyBase : Plane
     private void Update()
     {
         // pcTr is rebuilt when it is missing, and again once after the player dies and comes back.
-        // isPcRemake is raised one frame after tmp, which marks that the player was dead.
+        // isPcRemake is raised one frame after wasPcDead, which marks that the player was dead.
         if(pcTr == null || isPcRemake)
         {
             if(Singleton<GameManager>.Instance.pc != null)
@@ -124,14 +124,14 @@ public class EnemyBase : Plane
 
         if (Singleton<GameManager>.Instance.isPause == false)
         {
-            // While the player is dead, the enemy only drifts through PCDeadMove and arms tmp for
-            // the reacquire step above.
+            // While the player is dead, the enemy only drifts through PCDeadMove and arms wasPcDead
+            // for the reacquire step above.
             if (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
             {
-                if (tmp)
+                if (wasPcDead)
                 {
                     isPcRemake = true;
-                    tmp = false;
+                    wasPcDead = false;
                 }
 
                 if (state == PLANESTATE.LIVE)
@@ -179,7 +179,7 @@ public class EnemyBase : Plane
             else
             {
                 PCDeadMove();
-                tmp = true;                
+                wasPcDead = true;                
             }
             IconCtrl();
         }
@@ -322,8 +322,8 @@ public class EnemyBase : Plane
 
     bool FireEnableCheck(Vector3 _pos)
     {
-        Vector3 vtemp = _pos - transform.position;
-        float angle = Vector3.Angle(vtemp, transform.forward);
+        Vector3 toTarget = _pos - transform.position;
+        float angle = Vector3.Angle(toTarget, transform.forward);
 
         float xAngleRange = 25;
 
@@ -364,7 +364,7 @@ public class EnemyBase : Plane
             // so "behind" is the 140..220 band around 180 degrees.
             if(eType == ENEMYTYPE.BOSS2)
             {
-                Vector3 _dir = transform.InverseTransformDirection(vtemp);
+                Vector3 _dir = transform.InverseTransformDirection(toTarget);
 
                 float _y = Mathf.Atan2(_dir.x, _dir.z) * Mathf.Rad2Deg;
 
@@ -723,17 +723,17 @@ public class EnemyBase : Plane
 
     IEnumerator TargetXOffset()
     {
-        float rnd = 5;
+        float offsetRange = 5;
 
         // The side offset switches sides every 2 seconds, between 0..5 and -5..0 along the
         // player's right axis. This gives a weaving approach.
         while(Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
         {          
-            xOffset = pcTr.TransformVector(Vector3.right * Random.Range(0,rnd));          
+            xOffset = pcTr.TransformVector(Vector3.right * Random.Range(0,offsetRange));          
 
             yield return new WaitForSeconds(2f);
 
-            rnd *= -1;
+            offsetRange *= -1;
         }
     }
 
@@ -833,17 +833,17 @@ public class EnemyBase : Plane
 
             if (eType == ENEMYTYPE.BOSS1 || eType == ENEMYTYPE.BOSS2 || eType==ENEMYTYPE.BOSS3)
             {
-                int rnd = 0;
+                int bossSlot = 0;
                 // Each boss type maps to its slot in RandomBoxManager.bossPlanes: 0, 1 or 2.
                 if(eType==ENEMYTYPE.BOSS1)              
-                rnd = 0;              
+                bossSlot = 0;              
                 else if(eType==ENEMYTYPE.BOSS2)
-                    rnd = 1;
+                    bossSlot = 1;
                 else if (eType == ENEMYTYPE.BOSS3)
-                    rnd = 2;
+                    bossSlot = 2;
 
                 DataInfo.PlaneData data = DataManager.Instance.gameData.
-                    chars[DataManager.Instance.gameData.selChar].pDatas[Singleton<RandomBoxManager>.Instance.bossPlanes[rnd]];
+                    chars[DataManager.Instance.gameData.selChar].pDatas[Singleton<RandomBoxManager>.Instance.bossPlanes[bossSlot]];
 
                 // Pieces are counted up to 10. The tenth unlocks the boss plane, and later kills
                 // add nothing more.
@@ -858,7 +858,7 @@ public class EnemyBase : Plane
 
                         DataManager.Instance.gameData.getBossPlane = true;
 
-                        Singleton<RandomBoxManager>.Instance.bossIdx = rnd;
+                        Singleton<RandomBoxManager>.Instance.bossIdx = bossSlot;
                     }
                     else
                     {
@@ -1274,9 +1274,9 @@ public class EnemyBase : Plane
         float _angle = 20;
         float _dist = 2;
 
-        Vector3 vtemp = transform.position - _plane.transform.position;
+        Vector3 fromPlane = transform.position - _plane.transform.position;
 
-        float posAngle = Vector3.Angle(vtemp, _plane.transform.forward);
+        float posAngle = Vector3.Angle(fromPlane, _plane.transform.forward);
 
         if (dist < _plane.fireRange)
         {

@@ -304,14 +304,14 @@ public class EnemyMissile : MonoBehaviour
     {
         // The sign flips every 3 s, so the offset swaps between the player's right and left,
         // anywhere from 0 to 5 units.
-        float rnd = 5f;
+        float offsetRange = 5f;
         while (true)
         {
             if (pcTr != null)
             {
                 if (dist > 10)
                 {
-                    xOffset = pcTr.TransformVector(Vector3.right * UnityEngine.Random.Range(0f, rnd));
+                    xOffset = pcTr.TransformVector(Vector3.right * UnityEngine.Random.Range(0f, offsetRange));
                 }
                 else
                 {
@@ -319,7 +319,7 @@ public class EnemyMissile : MonoBehaviour
                 }
             }
             yield return new WaitForSeconds(3f);
-            rnd *= -1;
+            offsetRange *= -1;
         }
     }
 
@@ -357,10 +357,9 @@ public class EnemyMissile : MonoBehaviour
             movSpeed = pc.maxSpeed * 1.7f;
         transform.Translate(Vector3.forward * movSpeed * Time.deltaTime, Space.Self);
 
-        Vector3 ahead = Vector3.forward;
-        Vector3 localAhead = transform.TransformVector(ahead);
+        Vector3 worldAhead = transform.TransformVector(Vector3.forward);
 
-        Quaternion rotationTr = Quaternion.LookRotation(localAhead);
+        Quaternion rotationTr = Quaternion.LookRotation(worldAhead);
 
         transform.rotation = Quaternion.Slerp(transform.rotation,
         rotationTr, Time.deltaTime * rotSpeed * 0.08f);
@@ -392,9 +391,9 @@ public class EnemyMissile : MonoBehaviour
 
             // The icon is rotated to match the missile's heading seen from above, measured from
             // world z.
-            float ebj = Mathf.Atan2(transform.forward.x, transform.forward.z) * Mathf.Rad2Deg;
+            float heading = Mathf.Atan2(transform.forward.x, transform.forward.z) * Mathf.Rad2Deg;
 
-            eIcon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -ebj));
+            eIcon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -heading));
 
         }
         else
@@ -411,14 +410,14 @@ public class EnemyMissile : MonoBehaviour
     #region COMMON
     private void Explosion()
     {
-        GameObject obj = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode");
+        GameObject eff = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode");
 
-        obj.transform.position = transform.position;
+        eff.transform.position = transform.position;
 
-        Singleton<ObjectPoolManager>.Instance.EffectFree(obj, 1.5f);
+        Singleton<ObjectPoolManager>.Instance.EffectFree(eff, 1.5f);
 
-        int val = 0;
-        Collider[] colls = Physics.OverlapSphere(obj.transform.position, 4f);
+        int hitCnt = 0;
+        Collider[] colls = Physics.OverlapSphere(eff.transform.position, 4f);
 
         for (int i = 0; i < colls.Length; i++)
         {
@@ -426,7 +425,7 @@ public class EnemyMissile : MonoBehaviour
             {
                 EnemyBase enemy = colls[i].GetComponent<EnemyBase>();
                 enemy.OnDamage(1, 1, 100, true, false);
-                val++;
+                hitCnt++;
 
                 #region TASK25
                 if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
@@ -454,9 +453,9 @@ public class EnemyMissile : MonoBehaviour
             }
         }
 
-        if (val > 0)
+        if (hitCnt > 0)
         {
-            Singleton<UIManager>.Instance.BombHitDisp(val);
+            Singleton<UIManager>.Instance.BombHitDisp(hitCnt);
         }
     }
     #endregion
