@@ -11,8 +11,7 @@ using UnityEngine.UI;
 public class Item : MonoBehaviour
 {
     /// <summary>
-    /// init compares type with 0, so BULLET must stay the first member; reordering the enum changes
-    /// which pickups spawn at random near the player.
+    /// type defaults to 0, so BULLET must stay the first member.
     /// </summary>
     public enum ITEMTYPE
 
@@ -125,10 +124,9 @@ public class Item : MonoBehaviour
             itemAnim.SetFloat("f_rotId", Random.Range(0, 2));
         }
 
-        // ITEMTYPE value 0 is BULLET, so only bullet pickups scatter around the player; every
-        // other type is moved to the spot ItemManager stored as itemPos, such as where an enemy
-        // fell.
-        if (type == 0)
+        // Only bullet pickups scatter around the player; every other type is moved to the spot
+        // ItemManager stored as itemPos, such as where an enemy fell.
+        if (type == ITEMTYPE.BULLET)
             RandomItemEnable();
         else
             DestroyItemEnable();
