@@ -1092,7 +1092,7 @@ public class Item : MonoBehaviour
     IEnumerator MagnetMov()
     {
         float _speed = 0;
-        float tmp = 0;
+        float pullTime = 0;
 
         
 
@@ -1109,9 +1109,9 @@ public class Item : MonoBehaviour
                 if (Vector3.Distance(GameManager.Instance.pc.transform.position, transform.position) < GameManager.Instance.pc.magnet * 1.3f)
                 {
                     // Inside the radius the speed grows by 0.6 per frame for magnetTime seconds,
-                    // then falls by 0.15 per frame. Once tmp passes five times magnetTime, it
+                    // then falls by 0.15 per frame. Once pullTime passes five times magnetTime, it
                     // restarts and the pull begins again.
-                    if (tmp < GameManager.Instance.pc.magnetTime)
+                    if (pullTime < GameManager.Instance.pc.magnetTime)
                     {
                         _speed += 0.6f;
                     }
@@ -1122,13 +1122,13 @@ public class Item : MonoBehaviour
                         else
                             _speed = 0;
 
-                        if (tmp > GameManager.Instance.pc.magnetTime * 5)
+                        if (pullTime > GameManager.Instance.pc.magnetTime * 5)
                         {
-                            tmp = 0;
+                            pullTime = 0;
                         }
                     }
 
-                    tmp += Time.deltaTime;
+                    pullTime += Time.deltaTime;
                 }
                 else
                 {
@@ -1139,7 +1139,7 @@ public class Item : MonoBehaviour
 
                     // Leaving the radius resets the timer, so coming back in starts a fresh
                     // acceleration.
-                    tmp = 0;
+                    pullTime = 0;
                 }
 
                 // The step is a fraction of the remaining gap, so the item slows as it gets close.
