@@ -510,8 +510,6 @@ public class Item : MonoBehaviour
 
         objBomb.transform.position = pos;
 
-        Vector3 bombPos = pos;
-
         //-- 폭발 범위 내 콜라이더 검사
         Collider[] colls = Physics.OverlapSphere(objBomb.transform.position, 14f);
 
