@@ -476,21 +476,21 @@ public class Item : MonoBehaviour
         }
     }
 
-    void GetTimer(float val) //타임 어택용
+    void GetTimer(float seconds) //타임 어택용
     {
         if (getItemIcon == null)
         {
             // Only 15, 30 and 60 are passed in; any other value would leave getItemIcon null
             // before GetComponent.
-            if(val == 15f)
+            if(seconds == 15f)
             {
                 getItemIcon = ItemManager.Instance.secondCam.transform.Find("GetItem_Timer15").gameObject;
             }
-            else if(val == 30f)
+            else if(seconds == 30f)
             {
                 getItemIcon = ItemManager.Instance.secondCam.transform.Find("GetItem_Timer30").gameObject;
             }
-            else if(val == 60f)
+            else if(seconds == 60f)
             {
                 getItemIcon = ItemManager.Instance.secondCam.transform.Find("GetItem_Timer60").gameObject;
             }
@@ -498,7 +498,7 @@ public class Item : MonoBehaviour
             animGetItemIcon = getItemIcon.GetComponent<Animator>();
         }
 
-        StartCoroutine(GetTimerCtrl(val));
+        StartCoroutine(GetTimerCtrl(seconds));
     }
     void GetBomb()
     {
@@ -820,7 +820,7 @@ public class Item : MonoBehaviour
         DelItem();
     }
 
-    IEnumerator GetTimerCtrl(float val)
+    IEnumerator GetTimerCtrl(float seconds)
     {
         getItemIcon.SetActive(true);
 
@@ -832,7 +832,7 @@ public class Item : MonoBehaviour
 
         yield return new WaitForSeconds(0.6f);
 
-        UIManager.Instance.TimeAttTimeCtrl(val);
+        UIManager.Instance.TimeAttTimeCtrl(seconds);
 
         getItemIcon.SetActive(false);
         DelItem();
