@@ -670,7 +670,7 @@ public class WaveManager : Singleton<WaveManager>
     /// </summary>
     IEnumerator TimeAttItem()
     {
-        float _time = 0;
+        float extraDelay = 0;
         yield return new WaitForSeconds(20);
         while (GameManager.Instance.pc.state != Plane.PLANESTATE.DEAD)
         {
@@ -687,8 +687,8 @@ public class WaveManager : Singleton<WaveManager>
                 {
                     Singleton<ItemManager>.Instance.MakeBombItem();
                 }
-                yield return new WaitForSeconds(Random.Range(20 + _time, 40 + _time));
-                _time += 5;
+                yield return new WaitForSeconds(Random.Range(20 + extraDelay, 40 + extraDelay));
+                extraDelay += 5;
             }
         }
     }
