@@ -403,10 +403,10 @@ public class Plane : MonoBehaviour {
 	//   :::::: T R A I L : C T R l : :    :     :        :          :
 	// ──────────────────────────────────────────────────────────────────────────────
 	bool isTrailOn;
-	public void TrailCtrl(float tmp) {
+	public void TrailCtrl(float rotY) {
 		bool isOn;
 		// A value below 1 fades the trails out; 1 or more grows them back toward trailTime.
-		if(tmp < 1.0f) {
+		if(rotY < 1.0f) {
 			isOn = false;
 		} else {
 			isOn = true;
