@@ -664,9 +664,9 @@ public class PlaneBase : Plane {
         }
     }
 
-    IEnumerator BulletPlusBlend(int _val)
+    IEnumerator BulletPlusBlend(int targetCnt)
     {
-        while (currBulletCnt < _val)
+        while (currBulletCnt < targetCnt)
         {
             // Counts up 2 per frame for the bar animation; it can pass an odd target by one, so
             // the exact value is set after the loop.
@@ -677,7 +677,7 @@ public class PlaneBase : Plane {
             Singleton<UIManager>.Instance.imgBulletBar.fillAmount = (float)currBulletCnt / (float)lastBulletCnt;
         }
 
-        currBulletCnt = _val;
+        currBulletCnt = targetCnt;
     }
 
     //힐
