@@ -228,39 +228,39 @@ public class WingManBase : Plane
   }
 
   /// <summary>
-  /// Every 0.1 s, a tick with a fire request raises val and clears the request, and an idle tick
+  /// Every 0.1 s, a tick with a fire request raises fireCnt and clears the request, and an idle tick
   /// lowers it. Sustained fire reaches 6 in 0.6 s, and the next request locks firing for 2 s.
   /// </summary>
   IEnumerator FireCheck()
   {
     float interval = 0.1f;
-    int val = 0;
+    int fireCnt = 0;
 
     while (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
     {
       if (isFire && !fireLock)
       {
-        if (val < 6)
+        if (fireCnt < 6)
         {
-          val++;
+          fireCnt++;
         }
         else
         {
           fireLock = true;
-          val = 0;
+          fireCnt = 0;
           StartCoroutine(FireCoolTime());
         }
         isFire = false;
       }
       else
       {
-        if (val > 0)
+        if (fireCnt > 0)
         {
-          val--;
+          fireCnt--;
         }
         else
         {
-          val = 0;
+          fireCnt = 0;
         }
       }
       yield return new WaitForSeconds(interval);
@@ -309,18 +309,18 @@ public class WingManBase : Plane
   {
     // The sign flips each pass, so the offset alternates between 0–5 right and 0–5 left of trWing.
     // Each offset holds for 0–2 s.
-    float rnd = 5;
+    float offsetRange = 5;
 
     while (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
     {
       if (trWing != null)
       {
-        xOffset = trWing.TransformVector(Vector3.right * Random.Range(0, rnd));
+        xOffset = trWing.TransformVector(Vector3.right * Random.Range(0, offsetRange));
       }
 
       yield return new WaitForSeconds(Random.Range(0f, 2f));
 
-      rnd *= -1;
+      offsetRange *= -1;
     }
   }
 
