@@ -101,8 +101,8 @@ public class Plane : MonoBehaviour {
 			yield return null;
 		}
 
-		psSmoke1 = Singleton<ObjectPoolManager>.Instance.Get("Eff_Smoke_1").GetComponent<ParticleSystem>();
-		psSmoke2 = Singleton<ObjectPoolManager>.Instance.Get("Eff_Smoke_2").GetComponent<ParticleSystem>();
+		psSmoke1 = ObjectPoolManager.Instance.Get("Eff_Smoke_1").GetComponent<ParticleSystem>();
+		psSmoke2 = ObjectPoolManager.Instance.Get("Eff_Smoke_2").GetComponent<ParticleSystem>();
 	
 		psSmoke1.transform.SetParent(transform);
 		psSmoke2.transform.SetParent(transform);
@@ -164,7 +164,7 @@ public class Plane : MonoBehaviour {
 			if(isFree){
 				StopAllCoroutines();
 				psSmoke2.Stop();
-				Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+				ObjectPoolManager.Instance.Free(transform.gameObject);
 			}
 
 		}

@@ -186,7 +186,7 @@ public class PlaneBase : Plane {
         // Cached so EvasionFlight can restore the collider after shrinking it to zero.
         collRadius = bodyColl.radius;
 
-        joyStick = Singleton<GameManager>.Instance.canvasMain.transform.Find("Group_Joystick").GetComponent<Joystick>();
+        joyStick = GameManager.Instance.canvasMain.transform.Find("Group_Joystick").GetComponent<Joystick>();
         joyRecTr = joyStick.GetComponent<RectTransform>();
 
         if (attType == ATTTYPE.Type11 || attType == ATTTYPE.Type13 || attType == ATTTYPE.Type14 ||
@@ -224,7 +224,7 @@ public class PlaneBase : Plane {
     {
         yield return new WaitForSeconds(2.0f);
 
-        if(Singleton<TaskManager>.Instance.taskClear[2])
+        if(TaskManager.Instance.taskClear[2])
             taskEvasionCheck = false;
         else
             taskEvasionCheck = true;
@@ -298,7 +298,7 @@ public class PlaneBase : Plane {
     {
         while (true)
         {
-            if(!Singleton<GameManager>.Instance.isPause)
+            if(!GameManager.Instance.isPause)
             {
                 if (state == PLANESTATE.LIVE)
                 {
@@ -327,7 +327,7 @@ public class PlaneBase : Plane {
 
         while (effShield == null)
         {
-            effShield = Singleton<ObjectPoolManager>.Instance.Get("Eff_Shield");
+            effShield = ObjectPoolManager.Instance.Get("Eff_Shield");
             yield return new WaitForSeconds(0.5f);
         }
 
@@ -339,7 +339,7 @@ public class PlaneBase : Plane {
 
         while (effShieldBreak == null)
         {
-            effShieldBreak = Singleton<ObjectPoolManager>.Instance.Get("Eff_Shield_Break");
+            effShieldBreak = ObjectPoolManager.Instance.Get("Eff_Shield_Break");
             yield return new WaitForSeconds(0.5f);
         }
 
@@ -426,9 +426,9 @@ public class PlaneBase : Plane {
         pastRotY = transform.rotation.eulerAngles.y;
         pastDir = transform.forward;
 
-        if (Singleton<BackGroundManager>.Instance.pcTargetTr != null)
+        if (BackGroundManager.Instance.pcTargetTr != null)
         {
-            Vector3 dir = Singleton<BackGroundManager>.Instance.pcTargetTr.position - transform.position;
+            Vector3 dir = BackGroundManager.Instance.pcTargetTr.position - transform.position;
             Quaternion lookRot = Quaternion.LookRotation(dir);
 
             transform.Translate(Vector3.forward * currSpeed * Time.deltaTime, Space.Self);
@@ -517,8 +517,8 @@ public class PlaneBase : Plane {
         TrailCtrl(rotY);
 
         //좌우로 이동시 FOV를 강제로 넓혀줌.
-        if ((!isLockOn && !Singleton<GameManager>.Instance.isEvasion) || Singleton<GameManager>.Instance.pc.currBulletCnt == 0
-            || Singleton<GameManager>.Instance.missileCnt > 0 || Singleton<GameManager>.Instance.hitAreaInEnemyCnt > 0)
+        if ((!isLockOn && !GameManager.Instance.isEvasion) || GameManager.Instance.pc.currBulletCnt == 0
+            || GameManager.Instance.missileCnt > 0 || GameManager.Instance.hitAreaInEnemyCnt > 0)
         {
             float checkVal = 1.0f;
             if (angle > 60.0f && angle < 120.0f)
@@ -526,7 +526,7 @@ public class PlaneBase : Plane {
 
             // Moves one degree per frame toward the cap, so once there it alternates around the
             // cap and CamFovCtrl smooths it out.
-            if (targetFov < Singleton<GameManager>.Instance.maxCamFov * checkVal)
+            if (targetFov < GameManager.Instance.maxCamFov * checkVal)
                 targetFov += 1;
             else
                 targetFov -= 1;
@@ -568,23 +568,23 @@ public class PlaneBase : Plane {
         if (shieldVal == 0)
         {
             mainCamAnim.SetTrigger("Tri_Hit");
-            Singleton<UIManager>.Instance.HPUIReset();
+            UIManager.Instance.HPUIReset();
 
             if (currHP <= 0.0f)
             {
-                Singleton<GameManager>.Instance.PCDestroied();
-                Singleton<SoundManager>.Instance.DeathPC();
+                GameManager.Instance.PCDestroied();
+                SoundManager.Instance.DeathPC();
             }
         }
         else
         {
             // In MISSILE play type any hit removes the whole shield at once.
-            if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.MISSILE)
+            if (GameManager.Instance.playType == GameManager.PLAYTYPE.MISSILE)
                 shieldVal = 0;
             else
                 shieldVal--;
 
-            Singleton<UseItemGroup>.Instance.ShieldFillDisplay();
+            UseItemGroup.Instance.ShieldFillDisplay();
 
             if (shieldVal <= 0)
             {
@@ -598,13 +598,13 @@ public class PlaneBase : Plane {
             }
 
             //쉴드 소리
-            Singleton<SoundManager>.Instance.ShieldHit();
+            SoundManager.Instance.ShieldHit();
         }
 
         //파편 발생
-        GameObject go = Singleton<ObjectPoolManager>.Instance.Get("EFF_DMG_PC");
+        GameObject go = ObjectPoolManager.Instance.Get("EFF_DMG_PC");
         go.transform.position = transform.position;
-        Singleton<ObjectPoolManager>.Instance.EffectFree(go, 1.0f);
+        ObjectPoolManager.Instance.EffectFree(go, 1.0f);
     }
 
     IEnumerator ShieldDmg()
@@ -647,7 +647,7 @@ public class PlaneBase : Plane {
                 //만약에 비행기 총알이 부족했다면
                 if (fireCtrl.isEmptyAnim)
                 {
-                    Singleton<UIManager>.Instance.EmptyMessageCtrl(false);
+                    UIManager.Instance.EmptyMessageCtrl(false);
                     fireCtrl.isEmptyAnim = false;
                 }
             }
@@ -660,7 +660,7 @@ public class PlaneBase : Plane {
             else
                 currBulletCnt = 0;
 
-            Singleton<UIManager>.Instance.imgBulletBar.fillAmount = (float)currBulletCnt / (float)lastBulletCnt;
+            UIManager.Instance.imgBulletBar.fillAmount = (float)currBulletCnt / (float)lastBulletCnt;
         }
     }
 
@@ -674,7 +674,7 @@ public class PlaneBase : Plane {
 
             yield return null;
 
-            Singleton<UIManager>.Instance.imgBulletBar.fillAmount = (float)currBulletCnt / (float)lastBulletCnt;
+            UIManager.Instance.imgBulletBar.fillAmount = (float)currBulletCnt / (float)lastBulletCnt;
         }
 
         currBulletCnt = targetCnt;
@@ -701,8 +701,8 @@ public class PlaneBase : Plane {
                 currHP = currMaxHP;
             }
 
-            Singleton<UIManager>.Instance.HPUIReset();
-            Singleton<UIManager>.Instance.OnDanger(false);
+            UIManager.Instance.HPUIReset();
+            UIManager.Instance.OnDanger(false);
         }
 
         // The smoke update runs even when HP was already full.
@@ -780,12 +780,12 @@ public class PlaneBase : Plane {
             bodyColl.radius = 0.0f;
             isEvasion = true;
 
-            Singleton<SoundManager>.Instance.EvasionFlight(0);
+            SoundManager.Instance.EvasionFlight(0);
 
             // The evasion effect is pooled once, parented to the plane and reused on later rolls.
             if (effEvasion == null)
             {
-                effEvasion = Singleton<ObjectPoolManager>.Instance.Get("EFF_Evasion").GetComponent<ParticleSystem>();
+                effEvasion = ObjectPoolManager.Instance.Get("EFF_Evasion").GetComponent<ParticleSystem>();
                 effEvasion.transform.SetParent(transform);
                 effEvasion.transform.localPosition = Vector3.zero;
                 effEvasion.transform.localScale = Vector3.one;              
@@ -803,12 +803,12 @@ public class PlaneBase : Plane {
     //PC미사일 - 특정 주기마다 쏴줌
     public void MissileFire()
     {
-        GameObject go = Singleton<ObjectPoolManager>.Instance.Get("pc_Missile");
+        GameObject go = ObjectPoolManager.Instance.Get("pc_Missile");
         go.transform.position = transform.position;
         go.transform.rotation = transform.rotation;
         go.GetComponent<PCMissile>().MissileStart(missileLockTarget.transform);
 
-        Singleton<SoundManager>.Instance.MissileFire();
+        SoundManager.Instance.MissileFire();
     }
 
     //불릿 캔슬 GOOD표시
@@ -816,19 +816,19 @@ public class PlaneBase : Plane {
     {
         // The offset is kept so the Good canvas follows the plane for as long as it stays active.
         Vector3 offset = position - transform.position;
-        GameObject go = Singleton<ObjectPoolManager>.Instance.Get("Canvas_Good");
+        GameObject go = ObjectPoolManager.Instance.Get("Canvas_Good");
 
         StartCoroutine(GoodDispMov(go, offset));
 
-        Singleton<SoundManager>.Instance.GetItem(3);
+        SoundManager.Instance.GetItem(3);
 
         //작살내기 미션
-        if (!Singleton<TaskManager>.Instance.taskClear[2])
+        if (!TaskManager.Instance.taskClear[2])
         {
             // Each bullet cancel counts 5 toward task 2 while it is the current task.
             int taskInt = 2;
-            if (Singleton<TaskManager>.Instance.CurrTaskCheck(taskInt))
-                Singleton<TaskManager>.Instance.TaskCheck(taskInt, 5);
+            if (TaskManager.Instance.CurrTaskCheck(taskInt))
+                TaskManager.Instance.TaskCheck(taskInt, 5);
         }
     }
 

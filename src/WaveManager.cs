@@ -476,17 +476,17 @@ public class WaveManager : Singleton<WaveManager>
 
         if (id == -2)
         {
-            obj = Singleton<ObjectPoolManager>.Instance.Get("E_Plane_Easy");
+            obj = ObjectPoolManager.Instance.Get("E_Plane_Easy");
         }
         else if (id == -1)
         {
             if (stageLv == 1)
             {
-                obj = Singleton<ObjectPoolManager>.Instance.Get("E_Plane_WW1_A_0");
+                obj = ObjectPoolManager.Instance.Get("E_Plane_WW1_A_0");
             }
             else
             {
-                obj = Singleton<ObjectPoolManager>.Instance.Get("E_Plane_WW2_A");
+                obj = ObjectPoolManager.Instance.Get("E_Plane_WW2_A");
             }
             basicCnt++;
         }
@@ -494,11 +494,11 @@ public class WaveManager : Singleton<WaveManager>
         {
             if (stageLv == 1)
             {
-                obj = Singleton<ObjectPoolManager>.Instance.Get("E_Plane_WW1_A_1");
+                obj = ObjectPoolManager.Instance.Get("E_Plane_WW1_A_1");
             }
             else
             {
-                obj = Singleton<ObjectPoolManager>.Instance.Get("E_Plane_WW2_B");
+                obj = ObjectPoolManager.Instance.Get("E_Plane_WW2_B");
             }
             basicCnt++;
         }
@@ -506,29 +506,29 @@ public class WaveManager : Singleton<WaveManager>
         {
             if (stageLv == 1)
             {
-                obj = Singleton<ObjectPoolManager>.Instance.Get("EnemyA");
+                obj = ObjectPoolManager.Instance.Get("EnemyA");
             }
             else
             {
-                obj = Singleton<ObjectPoolManager>.Instance.Get("E_Plane_WW2_C");
+                obj = ObjectPoolManager.Instance.Get("E_Plane_WW2_C");
             }
             middleCnt++;
         }
-        if (id == 10) obj = Singleton<ObjectPoolManager>.Instance.Get("EnemyItemA");
-        if (id == 20) obj = Singleton<ObjectPoolManager>.Instance.Get("Enemy_Missile_A");
+        if (id == 10) obj = ObjectPoolManager.Instance.Get("EnemyItemA");
+        if (id == 20) obj = ObjectPoolManager.Instance.Get("Enemy_Missile_A");
         if (id == 30)
         {
-            obj = Singleton<ObjectPoolManager>.Instance.Get("Enemy_Mine");
+            obj = ObjectPoolManager.Instance.Get("Enemy_Mine");
             mineCnt++;
         }
         if (id == 40)
         {
-            obj = Singleton<ObjectPoolManager>.Instance.Get("Enemy_Slime");
+            obj = ObjectPoolManager.Instance.Get("Enemy_Slime");
             slimeCnt++;
         }
-        if (id == 50) obj = Singleton<ObjectPoolManager>.Instance.Get("EnemyBoss_1");
-        if (id == 51) obj = Singleton<ObjectPoolManager>.Instance.Get("EnemyBoss_2");
-        if (id == 52) obj = Singleton<ObjectPoolManager>.Instance.Get("EnemyBoss_3");
+        if (id == 50) obj = ObjectPoolManager.Instance.Get("EnemyBoss_1");
+        if (id == 51) obj = ObjectPoolManager.Instance.Get("EnemyBoss_2");
+        if (id == 52) obj = ObjectPoolManager.Instance.Get("EnemyBoss_3");
 
         // Spawns at the player's height, offset on the XZ plane, so enemies appear around the
         // player rather than above or below.
@@ -551,7 +551,7 @@ public class WaveManager : Singleton<WaveManager>
             if (!GameManager.Instance.isPause && isWaveRun)
             {
                 yield return new WaitForSeconds(delay);
-                Singleton<ObjectPoolManager>.Instance.Get("ItemBullet");
+                ObjectPoolManager.Instance.Get("ItemBullet");
             }
         }
     }
@@ -678,14 +678,14 @@ public class WaveManager : Singleton<WaveManager>
             if (!GameManager.Instance.isPause)
             {
                 int rnd = Random.Range(0, 8);
-                Singleton<ItemManager>.Instance.RandomItemEnable();
+                ItemManager.Instance.RandomItemEnable();
                 if (rnd == 0 && powItem < 3)
                 {
-                    Singleton<ItemManager>.Instance.MakePowUp();
+                    ItemManager.Instance.MakePowUp();
                 }
                 else
                 {
-                    Singleton<ItemManager>.Instance.MakeBombItem();
+                    ItemManager.Instance.MakeBombItem();
                 }
                 yield return new WaitForSeconds(Random.Range(20 + extraDelay, 40 + extraDelay));
                 extraDelay += 5;
@@ -765,10 +765,10 @@ public class WaveManager : Singleton<WaveManager>
             if (!GameManager.Instance.isPause)
             {
                 int rnd = Random.Range(0, 5);
-                Singleton<ItemManager>.Instance.RandomItemEnable();
+                ItemManager.Instance.RandomItemEnable();
                 if (rnd == 0)
                 {
-                    Singleton<ItemManager>.Instance.MakeShieldItem();
+                    ItemManager.Instance.MakeShieldItem();
                 }
                 yield return new WaitForSeconds(Random.Range(20, 30));
             }            

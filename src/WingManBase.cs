@@ -29,7 +29,7 @@ public class WingManBase : Plane
   {
     base.OnEnable();
     // With no player plane yet, setup is skipped, so neither coroutine starts for this activation.
-    if (Singleton<GameManager>.Instance.pc != null)
+    if (GameManager.Instance.pc != null)
     {
       Inite();
     }
@@ -61,22 +61,22 @@ public class WingManBase : Plane
 
   void Start()
   {
-    mainCanvas = Singleton<UIManager>.Instance.mainCanvas;
+    mainCanvas = UIManager.Instance.mainCanvas;
     eIcon = Instantiate(eIconSource, mainCanvas.transform.Find("Group_EIcon").transform).GetComponent<IconMov>();
   }
 
   // Update is called once per frame
   void Update()
   {
-    if (!Singleton<GameManager>.Instance.isPause)
+    if (!GameManager.Instance.isPause)
     {
       // Entering the MAIN room returns the wingman to the pool, whatever its state.
-      if (Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.MAIN)
+      if (GameManager.Instance.roomState == GameManager.ROOMSTATE.MAIN)
       {
         Free();
       }
 
-      if (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
+      if (GameManager.Instance.pc.state != PLANESTATE.DEAD)
       {
         if (state == PLANESTATE.LIVE)
         {
@@ -236,7 +236,7 @@ public class WingManBase : Plane
     float interval = 0.1f;
     int fireCnt = 0;
 
-    while (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
+    while (GameManager.Instance.pc.state != PLANESTATE.DEAD)
     {
       if (isFire && !fireLock)
       {
@@ -282,7 +282,7 @@ public class WingManBase : Plane
     {
       eIcon.DeletIcon();
       bodyColl.enabled = false;
-      Singleton<GameManager>.Instance.pc.wingMans.Remove(this);
+      GameManager.Instance.pc.wingMans.Remove(this);
       StopAllCoroutines();
     }
   }
@@ -311,7 +311,7 @@ public class WingManBase : Plane
     // Each offset holds for 0–2 s.
     float offsetRange = 5;
 
-    while (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
+    while (GameManager.Instance.pc.state != PLANESTATE.DEAD)
     {
       if (trWing != null)
       {
@@ -334,9 +334,9 @@ public class WingManBase : Plane
   {
     eIcon.DeletIcon();
     bodyColl.enabled = false;
-    Singleton<GameManager>.Instance.pc.wingMans.Remove(this);
+    GameManager.Instance.pc.wingMans.Remove(this);
     // Coroutines stop before pooling so none carries into the next activation.
     StopAllCoroutines();
-    Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+    ObjectPoolManager.Instance.Free(transform.gameObject);
   }
 }
