@@ -11,8 +11,7 @@ using UnityEngine.UI;
 public class Item : MonoBehaviour
 {
     /// <summary>
-    /// init compares type with 0, so BULLET must stay the first member; reordering the enum changes
-    /// which pickups spawn at random near the player.
+    /// type defaults to 0, so BULLET must stay the first member.
     /// </summary>
     public enum ITEMTYPE
 
@@ -125,10 +124,9 @@ public class Item : MonoBehaviour
             itemAnim.SetFloat("f_rotId", Random.Range(0, 2));
         }
 
-        // ITEMTYPE value 0 is BULLET, so only bullet pickups scatter around the player; every
-        // other type is moved to the spot ItemManager stored as itemPos, such as where an enemy
-        // fell.
-        if (type == 0)
+        // Only bullet pickups scatter around the player; every other type is moved to the spot
+        // ItemManager stored as itemPos, such as where an enemy fell.
+        if (type == ITEMTYPE.BULLET)
             RandomItemEnable();
         else
             DestroyItemEnable();
@@ -478,21 +476,21 @@ public class Item : MonoBehaviour
         }
     }
 
-    void GetTimer(float val) //타임 어택용
+    void GetTimer(float seconds) //타임 어택용
     {
         if (getItemIcon == null)
         {
             // Only 15, 30 and 60 are passed in; any other value would leave getItemIcon null
             // before GetComponent.
-            if(val == 15f)
+            if(seconds == 15f)
             {
                 getItemIcon = ItemManager.Instance.secondCam.transform.Find("GetItem_Timer15").gameObject;
             }
-            else if(val == 30f)
+            else if(seconds == 30f)
             {
                 getItemIcon = ItemManager.Instance.secondCam.transform.Find("GetItem_Timer30").gameObject;
             }
-            else if(val == 60f)
+            else if(seconds == 60f)
             {
                 getItemIcon = ItemManager.Instance.secondCam.transform.Find("GetItem_Timer60").gameObject;
             }
@@ -500,7 +498,7 @@ public class Item : MonoBehaviour
             animGetItemIcon = getItemIcon.GetComponent<Animator>();
         }
 
-        StartCoroutine(GetTimerCtrl(val));
+        StartCoroutine(GetTimerCtrl(seconds));
     }
     void GetBomb()
     {
@@ -511,8 +509,6 @@ public class Item : MonoBehaviour
         Vector3 pos = GameManager.Instance.pc.transform.position - 3f * GameManager.Instance.pc.transform.forward;
 
         objBomb.transform.position = pos;
-
-        Vector3 bombPos = pos;
 
         //-- 폭발 범위 내 콜라이더 검사
         Collider[] colls = Physics.OverlapSphere(objBomb.transform.position, 14f);
@@ -824,7 +820,7 @@ public class Item : MonoBehaviour
         DelItem();
     }
 
-    IEnumerator GetTimerCtrl(float val)
+    IEnumerator GetTimerCtrl(float seconds)
     {
         getItemIcon.SetActive(true);
 
@@ -836,7 +832,7 @@ public class Item : MonoBehaviour
 
         yield return new WaitForSeconds(0.6f);
 
-        UIManager.Instance.TimeAttTimeCtrl(val);
+        UIManager.Instance.TimeAttTimeCtrl(seconds);
 
         getItemIcon.SetActive(false);
         DelItem();
@@ -1094,7 +1090,7 @@ public class Item : MonoBehaviour
     IEnumerator MagnetMov()
     {
         float _speed = 0;
-        float tmp = 0;
+        float pullTime = 0;
 
         
 
@@ -1111,9 +1107,9 @@ public class Item : MonoBehaviour
                 if (Vector3.Distance(GameManager.Instance.pc.transform.position, transform.position) < GameManager.Instance.pc.magnet * 1.3f)
                 {
                     // Inside the radius the speed grows by 0.6 per frame for magnetTime seconds,
-                    // then falls by 0.15 per frame. Once tmp passes five times magnetTime, it
+                    // then falls by 0.15 per frame. Once pullTime passes five times magnetTime, it
                     // restarts and the pull begins again.
-                    if (tmp < GameManager.Instance.pc.magnetTime)
+                    if (pullTime < GameManager.Instance.pc.magnetTime)
                     {
                         _speed += 0.6f;
                     }
@@ -1124,13 +1120,13 @@ public class Item : MonoBehaviour
                         else
                             _speed = 0;
 
-                        if (tmp > GameManager.Instance.pc.magnetTime * 5)
+                        if (pullTime > GameManager.Instance.pc.magnetTime * 5)
                         {
-                            tmp = 0;
+                            pullTime = 0;
                         }
                     }
 
-                    tmp += Time.deltaTime;
+                    pullTime += Time.deltaTime;
                 }
                 else
                 {
@@ -1141,7 +1137,7 @@ public class Item : MonoBehaviour
 
                     // Leaving the radius resets the timer, so coming back in starts a fresh
                     // acceleration.
-                    tmp = 0;
+                    pullTime = 0;
                 }
 
                 // The step is a fraction of the remaining gap, so the item slows as it gets close.

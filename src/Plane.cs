@@ -101,8 +101,8 @@ public class Plane : MonoBehaviour {
 			yield return null;
 		}
 
-		psSmoke1 = Singleton<ObjectPoolManager>.Instance.Get("Eff_Smoke_1").GetComponent<ParticleSystem>();
-		psSmoke2 = Singleton<ObjectPoolManager>.Instance.Get("Eff_Smoke_2").GetComponent<ParticleSystem>();
+		psSmoke1 = ObjectPoolManager.Instance.Get("Eff_Smoke_1").GetComponent<ParticleSystem>();
+		psSmoke2 = ObjectPoolManager.Instance.Get("Eff_Smoke_2").GetComponent<ParticleSystem>();
 	
 		psSmoke1.transform.SetParent(transform);
 		psSmoke2.transform.SetParent(transform);
@@ -164,7 +164,7 @@ public class Plane : MonoBehaviour {
 			if(isFree){
 				StopAllCoroutines();
 				psSmoke2.Stop();
-				Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+				ObjectPoolManager.Instance.Free(transform.gameObject);
 			}
 
 		}
@@ -403,10 +403,10 @@ public class Plane : MonoBehaviour {
 	//   :::::: T R A I L : C T R l : :    :     :        :          :
 	// ──────────────────────────────────────────────────────────────────────────────
 	bool isTrailOn;
-	public void TrailCtrl(float tmp) {
+	public void TrailCtrl(float rotY) {
 		bool isOn;
 		// A value below 1 fades the trails out; 1 or more grows them back toward trailTime.
-		if(tmp < 1.0f) {
+		if(rotY < 1.0f) {
 			isOn = false;
 		} else {
 			isOn = true;
