@@ -503,8 +503,8 @@ public class GameManager : Singleton<GameManager>
 		if(pc == null){
 			pPos = spawnTr.position;
 		}else{
-			Vector3 pcPos = BackGroundManager.Instance.ccPatchTr.position;
-			pPos = new Vector3(pcPos.x, spawnTr.position.y, pcPos.z);
+			Vector3 patchPos = BackGroundManager.Instance.ccPatchTr.position;
+			pPos = new Vector3(patchPos.x, spawnTr.position.y, patchPos.z);
 			Singleton<ObjectPoolManager>.Instance.Free(pc.gameObject);
 		}
 		//pc 생성.
