@@ -1567,7 +1567,7 @@ public class GameManager : Singleton<GameManager>
 		if(data.chars[data.selChar].kill < 10000){
 			Singleton<GPGSManager>.Instance.AchievGodOfDogfight(data.chars[data.selChar].kill);
 		}
-		if(data.chars[data.selChar].mineDestroy < PLANE_GEM_PRICE){
+		if(data.chars[data.selChar].mineDestroy < 100){
 			Singleton<GPGSManager>.Instance.AchievMineHunter(data.chars[data.selChar].mineDestroy);
 		}
 		if(data.getPlanes.Count < 40){
