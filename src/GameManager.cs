@@ -728,7 +728,7 @@ public class GameManager : Singleton<GameManager>
 
 		// The garage background is shared by the garage and the random box, so it stays on if
 		// either one is on.
-		if(_randombox == true || _garage == true){
+		if(_randombox || _garage){
 			canvasGarageBack.enabled = true; 
 			camGarageBack.enabled = true; 
 		}else{
