@@ -409,8 +409,8 @@ public class DataManager : MonoBehaviour
 
     void KillCntHistory(int val, int reward)
 	{
-        string temp = LanguageInput.Instance.popTotal + val.ToString() + LanguageInput.Instance.popKill;
-        GameManager.Instance.MakePopUpRecord(temp, reward, 2);
+        string message = LanguageInput.Instance.popTotal + val.ToString() + LanguageInput.Instance.popKill;
+        GameManager.Instance.MakePopUpRecord(message, reward, 2);
     }
 
     IEnumerator ChallOnehitOneKillUnlock()
