@@ -11,7 +11,7 @@ public class LanguageBtn : MonoBehaviour
     private Image btnImg;
     private Color offColor = new Color(0.67f,0.67f, 0.67f);          //선택이 아님
     /// <summary>
-    /// A fully selected button shows this orange; others the grey above.
+    /// The selected button shows this orange; the others show the grey above.
     /// </summary>
     private Color onColor = new Color(1f, 0.72f, 0);                //선택일때 => Resoucrs Color Code : E0AC38
     private Button btn;
