@@ -503,8 +503,8 @@ public class GameManager : Singleton<GameManager>
 		if(pc == null){
 			pPos = spawnTr.position;
 		}else{
-			Vector3 pcPos = BackGroundManager.Instance.ccPatchTr.position;
-			pPos = new Vector3(pcPos.x, spawnTr.position.y, pcPos.z);
+			Vector3 patchPos = BackGroundManager.Instance.ccPatchTr.position;
+			pPos = new Vector3(patchPos.x, spawnTr.position.y, patchPos.z);
 			Singleton<ObjectPoolManager>.Instance.Free(pc.gameObject);
 		}
 		//pc 생성.
@@ -728,7 +728,7 @@ public class GameManager : Singleton<GameManager>
 
 		// The garage background is shared by the garage and the random box, so it stays on if
 		// either one is on.
-		if(_randombox == true || _garage == true){
+		if(_randombox || _garage){
 			canvasGarageBack.enabled = true; 
 			camGarageBack.enabled = true; 
 		}else{
@@ -1567,7 +1567,7 @@ public class GameManager : Singleton<GameManager>
 		if(data.chars[data.selChar].kill < 10000){
 			Singleton<GPGSManager>.Instance.AchievGodOfDogfight(data.chars[data.selChar].kill);
 		}
-		if(data.chars[data.selChar].mineDestroy < PLANE_GEM_PRICE){
+		if(data.chars[data.selChar].mineDestroy < 100){
 			Singleton<GPGSManager>.Instance.AchievMineHunter(data.chars[data.selChar].mineDestroy);
 		}
 		if(data.getPlanes.Count < 40){
