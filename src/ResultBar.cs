@@ -133,9 +133,9 @@ public class ResultBar : MonoBehaviour {
                 else
                 {
                     textInfo.text = Singleton<LanguageInput>.Instance.resultUFO;
-                    // lanType 0 shrinks longer texts to fit the bar; other languages keep the
+                    // English shrinks longer texts to fit the bar; other languages keep the
                     // original size.
-                    if((int)DataManager.Instance.gameData.lanType == 0)
+                    if(DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 20;
                     }
@@ -164,7 +164,7 @@ public class ResultBar : MonoBehaviour {
                 else
                 {
                     textInfo.text = Singleton<LanguageInput>.Instance.resultNoVideoAD;
-                    if ((int)DataManager.Instance.gameData.lanType == 0)
+                    if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 23;
                     }
@@ -193,7 +193,7 @@ public class ResultBar : MonoBehaviour {
                 else
                 {
                     textInfo.text = Singleton<LanguageInput>.Instance.resultPPackage;
-                    if ((int)DataManager.Instance.gameData.lanType == 0)
+                    if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 20;
                     }
@@ -236,7 +236,7 @@ public class ResultBar : MonoBehaviour {
                 break;
             case ResultBarCtrl.BarType.SP_Garage:
                 textInfo.text = Singleton<LanguageInput>.Instance.resultRndBox;
-                if((int)DataManager.Instance.gameData.lanType == 0)
+                if(DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                 {
                     textInfo.fontSize = 66;
                 }
@@ -338,7 +338,7 @@ public class ResultBar : MonoBehaviour {
                 case ResultBarCtrl.BarType.REWARD_FreeCoin:
                     // The next free coin is always shown as 5 hours.
                     textInfo.text = Singleton<LanguageInput>.Instance.resultNextFree + 5.ToString() + Singleton<LanguageInput>.Instance.resultTime;// 5시간 뒤
-                    if ((int)DataManager.Instance.gameData.lanType == 0)
+                    if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 25;
                     }
@@ -346,7 +346,7 @@ public class ResultBar : MonoBehaviour {
                     break;
                 case ResultBarCtrl.BarType.REWARD_Daily:
                     textInfo.text = Singleton<LanguageInput>.Instance.resultNextDaily + Singleton<ResultBarCtrl>.Instance.nextDailyTime.ToString() + Singleton<LanguageInput>.Instance.resultTime;
-                    if ((int)DataManager.Instance.gameData.lanType == 0)
+                    if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 20;
                     }
@@ -361,7 +361,7 @@ public class ResultBar : MonoBehaviour {
                             (200 - DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins).ToString()
                             + Singleton<LanguageInput>.Instance.resultCoin;
                         BarAnim(true);
-                        if ((int)DataManager.Instance.gameData.lanType == 0)
+                        if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                         {
                             textInfo.fontSize = orgFntSize - 15;
                         }
