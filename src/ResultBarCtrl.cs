@@ -76,32 +76,32 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
         {
             // Candidate sale offers: 1 no-ad, 2 no-video, 3 UFO plane, 4 plane package, each only
             // if not yet owned.
-            List<int> tmp = new List<int>();
+            List<int> saleOffers = new List<int>();
             if (!isSellNOAD)
             {
-                tmp.Add(1);
+                saleOffers.Add(1);
             }
             if (!isSellNoVideoAD)
             {
-                tmp.Add(2);
+                saleOffers.Add(2);
             }
             if (!isSellUFO)
             {
-                tmp.Add(3);
+                saleOffers.Add(3);
             }
             if (!isPlanePakage)
             {
-                tmp.Add(4);
+                saleOffers.Add(4);
             }
             // With everything owned no sale bar is offered, and the cycle timer is not reset, so
             // this check repeats every round.
-            if (tmp.Count == 0)
+            if (saleOffers.Count == 0)
             {
                 isADAble = false;
             }
             else
             {
-                float roll = tmp[Random.Range(0, tmp.Count)];
+                int roll = saleOffers[Random.Range(0, saleOffers.Count)];
                 if (roll == 1)
                 {
                     isNoAdDisp = true;
@@ -180,7 +180,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
     /// </summary>
     private bool LineMake(int lineIndex)
     {
-        bool tmp = false;
+        bool isMade = false;
         if (isChallMedal)
         {
             resultBars[lineIndex].type = BarType.CHALLENGE_Result;
@@ -191,7 +191,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             // madeBars[lineIndex] matches the bar just added only while every earlier line added
             // exactly one bar.
             madeBars[lineIndex].MakeBar();
-            tmp = true;
+            isMade = true;
         }
         else if (isADAble)
         {
@@ -232,7 +232,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             resultBars[lineIndex].lineIndex = lineIndex;
             madeBars.Add(resultBars[lineIndex]);
             madeBars[lineIndex].MakeBar();
-            tmp = true;
+            isMade = true;
             noAd = true;
         }
         else if (isLevelUp)
@@ -246,7 +246,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             // GameManager.LevelUpResult pays it, so an unclaimed reward comes back next round.
             DataManager.Instance.gameData.isGetlvUpReward = true;
             madeBars[lineIndex].MakeBar();
-            tmp = true;
+            isMade = true;
             lvUp = true;
         }
         else if (isGarage)
@@ -257,7 +257,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             madeBars.Add(resultBars[lineIndex]);
             isGarage = false;
             madeBars[lineIndex].MakeBar();
-            tmp = true;
+            isMade = true;
             gara = true;
         }
         else if (isDaily)
@@ -268,7 +268,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             madeBars.Add(resultBars[lineIndex]);
             isDaily = false;
             madeBars[lineIndex].MakeBar();
-            tmp = true;
+            isMade = true;
             dGift = true;
         }
         else if (isFreeCoin && !lvUp && !dGift)
@@ -279,7 +279,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             madeBars.Add(resultBars[lineIndex]);
             isFreeCoin = false;
             madeBars[lineIndex].MakeBar();
-            tmp = true;
+            isMade = true;
             freeCoin = true;
         }
         else if (isGetCoinAD && !freeCoin && !dGift)
@@ -290,13 +290,13 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
             madeBars.Add(resultBars[lineIndex]);
             isGetCoinAD = false;
             madeBars[lineIndex].MakeBar();
-            tmp = true;
+            isMade = true;
             getCoin = true;
         }
 
         // Line 0 never stays empty: it falls back to a level-up or coin-ad bar half the time.
         // Otherwise it forces the sale timer due and rebuilds everything.
-        if (lineIndex == 0 && !tmp)
+        if (lineIndex == 0 && !isMade)
         {
             int ran = Random.Range(0, 4);
             if (ran == 0)
@@ -319,7 +319,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
                 ResultMake();
             }
         }
-        return tmp;
+        return isMade;
     }
 
     public void BarAnimStart(bool isIn)
