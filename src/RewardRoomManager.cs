@@ -75,7 +75,7 @@ public class RewardRoomManager : Singleton<RewardRoomManager>
         Singleton<SoundManager>.Instance.FireWorks();
         rewardEff.Play();
         yield return new WaitForSeconds(0.1f);
-        int tmp = 0;
+        int stepCnt = 0;
         while (rewardVal > 0)
         {
             if (isCoin)
@@ -96,7 +96,7 @@ public class RewardRoomManager : Singleton<RewardRoomManager>
             {
                 delay = Time.deltaTime;
             }
-            if (++tmp > 30)
+            if (++stepCnt > 30)
             {
                 if (isCoin)
                 {

@@ -319,7 +319,7 @@ public class ShopManager : Singleton<ShopManager>
     private IEnumerator PlusEffect(int _rewardVal, bool isCoin)
     {
         int rewardVal = _rewardVal;
-        int tmp = 0;
+        int stepCnt = 0;
         yield return new WaitForSeconds(1f);
         while (rewardVal > 0)
         {
@@ -333,7 +333,7 @@ public class ShopManager : Singleton<ShopManager>
             }
             rewardVal--;
             yield return new WaitForSeconds(0.07f);
-            if (++tmp > 30)
+            if (++stepCnt > 30)
             {
                 if (isCoin)
                 {
