@@ -305,7 +305,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
             {
                 int rndNum = UnityEngine.Random.Range(0, DataManager.Instance.gameData.remainPlanes.Count);
                 rndIdx = DataManager.Instance.gameData.remainPlanes[rndNum];
-            };
+            }
         }
         else if (_type == 1)
         {
@@ -340,18 +340,18 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
             // getPlanes is kept sorted ascending; this rebuilds it with rndIdx merged in place.
             // E.g. [2,5,9] with 6 gives [2,5,6,9].
             List<int> orderTemp = new List<int>();
-            bool ic = false;
+            bool isInserted = false;
             for (int i = 0; i < DataManager.Instance.gameData.getPlanes.Count; i++)
             {
                 // 소팅 되어있음.
 
-                if (!ic)
+                if (!isInserted)
                 {
                     if (DataManager.Instance.gameData.getPlanes[i] > rndIdx)
                     {
                         orderTemp.Add(rndIdx);
                         orderTemp.Add(DataManager.Instance.gameData.getPlanes[i]);
-                        ic = true;
+                        isInserted = true;
                     }
                     else
                     {
