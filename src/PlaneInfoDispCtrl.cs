@@ -83,7 +83,7 @@ public class PlaneInfoDispCtrl : MonoBehaviour
                             jicsaws[k].SetImage(true);
                         else
                             jicsaws[k].SetImage(false);
-                    };
+                    }
                     break;
                 }
             }
