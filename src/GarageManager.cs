@@ -297,7 +297,7 @@ public class GarageManager : Singleton<GarageManager>
         // Moves atGetPlanesIdx to the owned entry nearest the plane the swipe landed on, scanning
         // up or down from its current value. This relies on getPlanes being sorted ascending by
         // id.
-        int tmp = atGetPlanesIdx;
+        int nearestIdx = atGetPlanesIdx;
 
         // Throws if getPlanes is empty, because getPlanes[atGetPlanesIdx] is read.
         if(selPlane.id > DataManager.Instance.gameData.getPlanes[atGetPlanesIdx])
@@ -306,14 +306,14 @@ public class GarageManager : Singleton<GarageManager>
             {
                 if(DataManager.Instance.gameData.getPlanes[i]<=selPlane.id)
                 {
-                    tmp = i;
+                    nearestIdx = i;
                 }
                 else
                 {
                     break;
                 }
             }
-            atGetPlanesIdx = tmp;
+            atGetPlanesIdx = nearestIdx;
 
         }
         else if (selPlane.id < DataManager.Instance.gameData.getPlanes[atGetPlanesIdx])
@@ -322,14 +322,14 @@ public class GarageManager : Singleton<GarageManager>
             {
                 if (DataManager.Instance.gameData.getPlanes[i] >= selPlane.id)
                 {
-                    tmp = i;
+                    nearestIdx = i;
                 }
                 else
                 {
                     break;
                 }
             }
-            atGetPlanesIdx = tmp;
+            atGetPlanesIdx = nearestIdx;
         }
         #endregion
     }
@@ -548,16 +548,15 @@ public class GarageManager : Singleton<GarageManager>
     }
     public void RandomPlay()
     {        
-        // The chosen plane is picked only from owned planes. The local getPlaneIdx hides the field
-        // of the same name.
+        // The chosen plane is picked only from owned planes.
         if (selPlane != null)
         {
             selPlane.EndSelected();
         }
 
         #region 보유중인 전투기 중에서 랜덤으로 전투기 index 선정
-        int getPlaneIdx = UnityEngine.Random.Range(0, DataManager.Instance.gameData.getPlanes.Count);
-        int selPlaneIdx = DataManager.Instance.gameData.getPlanes[getPlaneIdx];
+        int rndIdx = UnityEngine.Random.Range(0, DataManager.Instance.gameData.getPlanes.Count);
+        int selPlaneIdx = DataManager.Instance.gameData.getPlanes[rndIdx];
 
         targetPos = new Vector3(-pSpacing * selPlaneIdx, 0f, 0f);
         #endregion
