@@ -541,8 +541,7 @@ public class GarageManager : Singleton<GarageManager>
                 buyBtn.SetActive(true);
                 // Only reached for unowned planes that are not rewards. This reads selPlane.plane,
                 // which is null until FindPlane has found the model.
-                string priceVal = Singleton<IAPManager>.Instance.SetPlaneLocalPrice(selPlane.plane.iapId);
-                textPrice.text = priceVal;
+                textPrice.text = Singleton<IAPManager>.Instance.SetPlaneLocalPrice(selPlane.plane.iapId);
             }
         }
     }
