@@ -151,8 +151,8 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
     {
         // Prices shown here must match the 200 coins and 100 gems charged in OnClickBuy and
         // OnClickNoOverLap.
-        coinPrice.text = 200.ToString();
-        gemPrice.text = 100.ToString();
+        coinPrice.text = GameManager.PLANE_COIN_PRICE.ToString();
+        gemPrice.text = GameManager.PLANE_GEM_PRICE.ToString();
 
         backBtn.SetActive(true);
 
@@ -172,7 +172,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
     {
         // The coin check reads the selected character's balance before CoinCtrl deducts, so the
         // draw only happens when the full 200 is available.
-        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins < 200)
+        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins < GameManager.PLANE_COIN_PRICE)
         {
             Singleton<LanguageInput>.Instance.rndBoxMessage = "coinLack";
             Singleton<LanguageInput>.Instance.RandomBoxMessage();
@@ -184,7 +184,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
         }
         else
         {
-            DataManager.Instance.CoinCtrl(-200);
+            DataManager.Instance.CoinCtrl(-GameManager.PLANE_COIN_PRICE);
             animMachine.SetTrigger("Tri_Start");
             animCoinVal.SetTrigger("Tri_Get");
             RandomMachine(true);
@@ -200,7 +200,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
     /// </summary>
     public void OnClickNoOverLap()
     {
-        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getGems < 100)
+        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getGems < GameManager.PLANE_GEM_PRICE)
         {
             Singleton<LanguageInput>.Instance.rndBoxMessage = "gemLack";
             Singleton<LanguageInput>.Instance.RandomBoxMessage();
@@ -210,7 +210,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
         }
         else
         {
-            DataManager.Instance.GemCtrl(-100);
+            DataManager.Instance.GemCtrl(-GameManager.PLANE_GEM_PRICE);
             animMachine.SetTrigger("Tri_Start");
             animGemVal.SetTrigger("Tri_Get");
             RandomMachine(false);

@@ -358,7 +358,7 @@ public class ResultBar : MonoBehaviour {
                         // Shows the coins still needed for a 200-coin gacha, skipped once a garage
                         // bar was shown this round.
                         textInfo.text = Singleton<LanguageInput>.Instance.resultCoinNext +
-                            (200 - DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins).ToString()
+                            (GameManager.PLANE_COIN_PRICE - DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins).ToString()
                             + Singleton<LanguageInput>.Instance.resultCoin;
                         BarAnim(true);
                         if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
@@ -389,7 +389,7 @@ public class ResultBar : MonoBehaviour {
     {
         // True only with at least 200 coins, no garage bar yet, planes left to win, and neither a
         // challenge bonus nor a boss plane this round.
-        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= 200 && !Singleton<ResultBarCtrl>.Instance.gara && DataManager.Instance.gameData.remainPlanes.Count > 0 && !Singleton<GameManager>.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
+        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= GameManager.PLANE_COIN_PRICE && !Singleton<ResultBarCtrl>.Instance.gara && DataManager.Instance.gameData.remainPlanes.Count > 0 && !Singleton<GameManager>.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
         {
             return true;
         }

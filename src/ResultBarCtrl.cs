@@ -136,7 +136,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
         }
         // The garage deal needs at least 200 coins on the selected character, planes left to
         // unlock, no challenge bonus and no boss plane.
-        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= 200 && DataManager.Instance.gameData.remainPlanes.Count > 0 && !Singleton<GameManager>.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
+        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= GameManager.PLANE_COIN_PRICE && DataManager.Instance.gameData.remainPlanes.Count > 0 && !Singleton<GameManager>.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
         {
             isGarage = true;
         }
