@@ -57,7 +57,7 @@ public class JoysticOption : MonoBehaviour
     {
         SoundManager.Instance.OnClick(0);
         // Writes both the local field and the saved data, then redraws, then saves.
-        joyPos = DataManager.Instance.gameData.joyPos = (JOYPOSITION)JOYPOSITION.LEFT;
+        joyPos = DataManager.Instance.gameData.joyPos = JOYPOSITION.LEFT;
         SetSelPosition();
         DataManager.Instance.Save();
     }
@@ -65,7 +65,7 @@ public class JoysticOption : MonoBehaviour
     public void OnClickRight()
     {
         SoundManager.Instance.OnClick(0);
-        joyPos = DataManager.Instance.gameData.joyPos = (JOYPOSITION)JOYPOSITION.RIGHT;
+        joyPos = DataManager.Instance.gameData.joyPos = JOYPOSITION.RIGHT;
         SetSelPosition();
         DataManager.Instance.Save();
     }
@@ -73,7 +73,7 @@ public class JoysticOption : MonoBehaviour
     public void OnClickMiddle()
     {
         SoundManager.Instance.OnClick(0);
-        joyPos = DataManager.Instance.gameData.joyPos = (JOYPOSITION)JOYPOSITION.MIDDLE;
+        joyPos = DataManager.Instance.gameData.joyPos = JOYPOSITION.MIDDLE;
         SetSelPosition();
         DataManager.Instance.Save();
     }
