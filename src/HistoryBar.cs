@@ -68,7 +68,7 @@ public class HistoryBar : MonoBehaviour
 
         btnImg.enabled = false;
 
-        if(Singleton<UIManager>.Instance.speech2.activeSelf == true)
+        if(Singleton<UIManager>.Instance.speech2.activeSelf)
         {
             StartCoroutine(CloseSpeech2());
         }
