@@ -407,7 +407,7 @@ public class FireCtrl : MonoBehaviour
     IEnumerator FireCamShakeCtrl()
     {
         yield return new WaitForSeconds(0.3f);
-        float val = 0;
+        float shakeVal = 0;
         while (!pc.isGarageModel)
         {
             if (!Singleton<GameManager>.Instance.isPause)
@@ -416,16 +416,16 @@ public class FireCtrl : MonoBehaviour
                 {
                     // Shake eases towards 6 while firing and back to 0 otherwise, once every 0.1
                     // seconds.
-                    val = Mathf.Lerp(val, 6, Time.deltaTime * 0.2f);
+                    shakeVal = Mathf.Lerp(shakeVal, 6, Time.deltaTime * 0.2f);
                 }
                 else
                 {
-                    val = Mathf.Lerp(val, 0, Time.deltaTime * 0.5f);
+                    shakeVal = Mathf.Lerp(shakeVal, 0, Time.deltaTime * 0.5f);
                 }
             }
 
             yield return new WaitForSeconds(0.1f);
-            Singleton<GameManager>.Instance.pc.mainCamAnim.SetFloat("F_FireID", val);
+            Singleton<GameManager>.Instance.pc.mainCamAnim.SetFloat("F_FireID", shakeVal);
         }
 
 
