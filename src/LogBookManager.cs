@@ -54,12 +54,12 @@ public class LogBookManager : Singleton<LogBookManager>
     public void MakeHistory(string _title, DateTime _date, int getCoin, int barColor)  
     {
         List<DataInfo.HistoryData> historys = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].historys;
-        DataInfo.HistoryData tempBar = new DataInfo.HistoryData();
-        tempBar.script = _title;
-        tempBar.getDate = _date;
-        tempBar.getCoin = getCoin;
-        tempBar.barColor = barColor;
-        historys.Add(tempBar);
+        DataInfo.HistoryData newHistory = new DataInfo.HistoryData();
+        newHistory.script = _title;
+        newHistory.getDate = _date;
+        newHistory.getCoin = getCoin;
+        newHistory.barColor = barColor;
+        historys.Add(newHistory);
         newImg.SetActive(true);
 
         HistoryBar bar = Instantiate(barSource, scrollContents.transform);
@@ -144,8 +144,8 @@ public class LogBookManager : Singleton<LogBookManager>
         }
         else
         {
-            TimeSpan currentTime = DateTime.UtcNow.Subtract(combatStartTime);
-            DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].flightHours += currentTime;
+            TimeSpan flightTime = DateTime.UtcNow.Subtract(combatStartTime);
+            DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].flightHours += flightTime;
             DataManager.Instance.Save();
         }
     }
@@ -167,14 +167,14 @@ public class LogBookManager : Singleton<LogBookManager>
     /// </summary>
     private IEnumerator PlusCoin(int coin)
     {
-        int val = coin;
+        int remainCoin = coin;
         yield return new WaitForSeconds(0.3F);
 
-        while (val > 0)
+        while (remainCoin > 0)
         {
            DataManager.Instance.CoinCtrl(1);
            animCoinGrp.SetTrigger("Tri_Get");
-           val--;
+           remainCoin--;
            yield return new WaitForSeconds(0.08F);
         }
     }
