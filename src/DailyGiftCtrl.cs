@@ -44,24 +44,24 @@ public class DailyGiftCtrl : Singleton<DailyGiftCtrl> {
     /// give coins.
     /// </summary>
     void GiftCtrl(int _day,DailyGiftBar _bar) {
-        int cnt = 0;
+        int idx = 0;
         if(_day ==6 || _day ==15 || _day == 30) {
             _bar.giftType = GIFTTYPE.PLANE;
             _bar.giftVal = _day;
         } else if(_day % 3 == 1 && _day > 3) {
             _bar.giftType = GIFTTYPE.GEM;
             // Day 7 gives (7/3-1)%3 = 1, so 40 gems; day 10 gives index 2, so 35.
-            cnt = (_day / 3 -1) % gemVals.Length;
-            _bar.giftVal = gemVals[cnt];
+            idx = (_day / 3 -1) % gemVals.Length;
+            _bar.giftVal = gemVals[idx];
         }else {
             _bar.giftType = GIFTTYPE.COIN;
             // Day 1 is fixed at 120 coins. Other days cycle coinVals: day 2 gives index 1, so 65.
-            cnt = (_day -1) % coinVals.Length;
+            idx = (_day -1) % coinVals.Length;
 
             if(_day == 1) {
                 _bar.giftVal = 120;
             } else {
-                _bar.giftVal = coinVals[cnt];
+                _bar.giftVal = coinVals[idx];
             }
         }
 
