@@ -66,26 +66,26 @@ public class TaskManager : Singleton<TaskManager>
         {
             if (taskDatas[i].completDate == System.DateTime.MinValue)
             {
-                object[] tmpT = new object[2];
-                tmpT[0] = taskDatas[i].id;
-                tmpT[1] = false;
+                object[] task = new object[2];
+                task[0] = taskDatas[i].id;
+                task[1] = false;
 
-                currTasks.Add(tmpT);
+                currTasks.Add(task);
             }
         }
 
         //Task를 3으로 늘린다. CurrTask가 현재 사용 task 데이터임. 현재 비어있는 task는 taskDatas에 새로 추가
         while (currTasks.Count < 3 && taskDatas.Count < taskDic.Count)
         {
-            DataInfo.TaskData tmpD = new DataInfo.TaskData();
-            tmpD.id = taskDatas.Count;
-            taskDatas.Add(tmpD);
+            DataInfo.TaskData data = new DataInfo.TaskData();
+            data.id = taskDatas.Count;
+            taskDatas.Add(data);
 
-            object[] tmpT = new object[2];
-            tmpT[0] = tmpD.id;
-            tmpT[1] = false;
+            object[] task = new object[2];
+            task[0] = data.id;
+            task[1] = false;
 
-            currTasks.Add(tmpT);
+            currTasks.Add(task);
         }
 
         //TaskClear const를 업데이트 시켜줌. taskClear == true일경우 Task를 클리어하여 보상을 받은상태
@@ -128,7 +128,7 @@ public class TaskManager : Singleton<TaskManager>
         for (int i = 0; i < currTasks.Count; i++)
         {
             //각 task의 값을 확인
-            object[] tmp = new object[2];
+            object[] task = new object[2];
             //taskClear[0] = True 라면 Task를 완수 하여 보상을 받았다는 뜻임으로
             //task가 완수되었다면 새로운 task를 추가 시킴 이때 currTaskIdx가 사용되며 task의 개수가 제한 되어있으면 다음 task를 추가하지 않음.
             if (taskClear[(int)currTasks[i][0]])
@@ -140,16 +140,16 @@ public class TaskManager : Singleton<TaskManager>
                     data.id = ++currTaskIdx;
                     taskDatas.Add(data);
 
-                    tmp[0] = data.id;
-                    tmp[1] = true;
-                    tmpCurrTask.Add(tmp);
+                    task[0] = data.id;
+                    task[1] = true;
+                    tmpCurrTask.Add(task);
                 }
             }
             else
             {
-                tmp[0] = currTasks[i][0];
-                tmp[1] = false;
-                tmpCurrTask.Add(tmp);
+                task[0] = currTasks[i][0];
+                task[1] = false;
+                tmpCurrTask.Add(task);
             }
         }
         currTasks = new List<object[]>();
