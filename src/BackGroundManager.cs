@@ -140,13 +140,13 @@ public class BackGroundManager : Singleton<BackGroundManager>
     }
 
     /// <summary>
-    /// val is the sign of the x edge the aircraft nears: positive puts a spare tile at +150 x (RC),
+    /// xVal is the sign of the x edge the aircraft nears: positive puts a spare tile at +150 x (RC),
     /// negative at -150 x (LC), and zVal, when non-zero, adds the matching corner. Zero sends every
     /// tile outside the centre column back to NULL.
     /// </summary>
-    public void MakeXPatch(int val, int zVal)
+    public void MakeXPatch(int xVal, int zVal)
     {
-        if(val != 0)
+        if(xVal != 0)
         {
             for (int i = 0; i < stagePatches.Count; i++)
             {
@@ -156,7 +156,7 @@ public class BackGroundManager : Singleton<BackGroundManager>
                 {
                     stagePatches[i].gameObject.SetActive(true);
 
-                    if (val > 0)
+                    if (xVal > 0)
                     {
                         stagePatches[i].stPos = StageCtrl.STAGEPOS.RC;
                         stagePatches[i].transform.position = new Vector3(ccPatchTr.position.x + 150, ccPatchTr.position.y, ccPatchTr.position.z);
@@ -164,7 +164,7 @@ public class BackGroundManager : Singleton<BackGroundManager>
                         if (zVal != 0)
                             MakeDiagonal(stagePatches[i].stPos, zVal);
                     }
-                    if (val < 0)
+                    if (xVal < 0)
                     {
                         stagePatches[i].stPos = StageCtrl.STAGEPOS.LC;
                         stagePatches[i].transform.position = new Vector3(ccPatchTr.position.x - 150, ccPatchTr.position.y, ccPatchTr.position.z);
@@ -197,9 +197,9 @@ public class BackGroundManager : Singleton<BackGroundManager>
     /// This mirrors MakeXPatch on the z axis: CU sits at +150 z and CD at -150 z, and zero clears
     /// everything outside the centre row.
     /// </summary>
-    public void MakeZPatch(int val, int xVal)
+    public void MakeZPatch(int zVal, int xVal)
     {
-        if(val != 0)
+        if(zVal != 0)
         {
             for (int i = 0; i < stagePatches.Count; i++)
             {
@@ -207,14 +207,14 @@ public class BackGroundManager : Singleton<BackGroundManager>
                 {
                     stagePatches[i].gameObject.SetActive(true);
 
-                    if (val > 0)
+                    if (zVal > 0)
                     {
                         stagePatches[i].stPos = StageCtrl.STAGEPOS.CU;
                         stagePatches[i].transform.position = new Vector3(ccPatchTr.position.x, ccPatchTr.position.y, ccPatchTr.position.z + 150);
                         if (xVal != 0)
                             MakeDiagonal(stagePatches[i].stPos, xVal);
                     }
-                    if (val < 0)
+                    if (zVal < 0)
                     {
                         stagePatches[i].stPos = StageCtrl.STAGEPOS.CD;
                         stagePatches[i].transform.position = new Vector3(ccPatchTr.position.x, ccPatchTr.position.y, ccPatchTr.position.z - 150);
