@@ -31,7 +31,7 @@ public class BackGroundManager : Singleton<BackGroundManager>
         {
             for (int i = 0; i < stagePatches.Count; i++)
             {
-                Singleton<ObjectPoolManager>.Instance.Free(stagePatches[i].gameObject);
+                ObjectPoolManager.Instance.Free(stagePatches[i].gameObject);
             }
         }
 
@@ -79,11 +79,11 @@ public class BackGroundManager : Singleton<BackGroundManager>
         {
             if (isBasic)
             {
-                stagePatches.Add(Singleton<ObjectPoolManager>.Instance.Get(stageSource.stages[rndVal].transform.name).GetComponent<StageCtrl>());
+                stagePatches.Add(ObjectPoolManager.Instance.Get(stageSource.stages[rndVal].transform.name).GetComponent<StageCtrl>());
             }
             else
             {
-                stagePatches.Add(Singleton<ObjectPoolManager>.Instance.Get(stageSource.challStages[rndVal].transform.name).GetComponent<StageCtrl>());
+                stagePatches.Add(ObjectPoolManager.Instance.Get(stageSource.challStages[rndVal].transform.name).GetComponent<StageCtrl>());
             }
             
             if (i == 0)
@@ -126,14 +126,14 @@ public class BackGroundManager : Singleton<BackGroundManager>
 
         // Placed once before the loop, so the target has a position even if the state has already
         // left TITLE.
-        pcTargetTr.position = new Vector3(xPos + rndX, Singleton<GameManager>.Instance.pc.transform.position.y, zPos + rndZ);
+        pcTargetTr.position = new Vector3(xPos + rndX, GameManager.Instance.pc.transform.position.y, zPos + rndZ);
 
-        while (Singleton<GameManager>.Instance.pc.state == Plane.PLANESTATE.TITLE)
+        while (GameManager.Instance.pc.state == Plane.PLANESTATE.TITLE)
         {
             rndX = Random.Range(-20, 20);
             rndZ = Random.Range(-20, 20);
 
-            pcTargetTr.position = new Vector3(xPos + rndX, Singleton<GameManager>.Instance.pc.transform.position.y, zPos + rndZ);
+            pcTargetTr.position = new Vector3(xPos + rndX, GameManager.Instance.pc.transform.position.y, zPos + rndZ);
 
             yield return new WaitForSeconds(2);
         }

@@ -38,40 +38,40 @@ public class BulletCtrl : MonoBehaviour
             if (bulletType == BULLTYPE.GRENADE)
             {
                 Explosion();
-                Singleton<SoundManager>.Instance.HitBig();
+                SoundManager.Instance.HitBig();
             }
             else if(bulletType == BULLTYPE.IRON || bulletType == BULLTYPE.ROKET)
             {
                 IronHit();
                 if(bulletType == BULLTYPE.IRON)
-                    Singleton<SoundManager>.Instance.HitSmall();
+                    SoundManager.Instance.HitSmall();
                 else
-                    Singleton<SoundManager>.Instance.HitBig();
+                    SoundManager.Instance.HitBig();
             }
             else
             {
                 BulletHit();
-                Singleton<SoundManager>.Instance.HitSmall();
+                SoundManager.Instance.HitSmall();
             }
 
-            Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+            ObjectPoolManager.Instance.Free(transform.gameObject);
 
             enemy.OnDamage(bulletSpeed, currBulletSpeed, bulletPower, false, false);
         }
 
         if (fireOwner == FireCtrl.TYPE.ENEMY && _coll.CompareTag("Player"))
         {            
-            Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+            ObjectPoolManager.Instance.Free(transform.gameObject);
 
             _coll.transform.GetComponent<PlaneBase>().OnDamage(bulletSpeed, currBulletSpeed, bulletPower, false, true);
 
             BulletHit(true);
-            Singleton<SoundManager>.Instance.HitSmall();
+            SoundManager.Instance.HitSmall();
         }
 
         if (fireOwner == FireCtrl.TYPE.WINGMAN && _coll.CompareTag("Enemy"))
         {
-            Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+            ObjectPoolManager.Instance.Free(transform.gameObject);
 
             _coll.transform.GetComponent<EnemyBase>().OnDamage(bulletSpeed, currBulletSpeed, bulletPower, false, false);
         }
@@ -94,7 +94,7 @@ public class BulletCtrl : MonoBehaviour
                 BulletHit();
             }
 
-            Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+            ObjectPoolManager.Instance.Free(transform.gameObject);
 
             enemySlime.OnDamage(1, 1, bulletPower, transform.position);            
         }
@@ -122,7 +122,7 @@ public class BulletCtrl : MonoBehaviour
         else
             coll.enabled = true;
 
-        pc = Singleton<GameManager>.Instance.pc;
+        pc = GameManager.Instance.pc;
         enemy = null;
         enemySlime = null;
 
@@ -145,7 +145,7 @@ public class BulletCtrl : MonoBehaviour
         // 10. A shot that starts at or below 10 never moves.
         while (currBulletSpeed > 10)
         {
-            if (!Singleton<GameManager>.Instance.isPause)
+            if (!GameManager.Instance.isPause)
             {                
 
                 transform.Translate(Vector3.forward * currBulletSpeed * Time.deltaTime, Space.Self);
@@ -157,7 +157,7 @@ public class BulletCtrl : MonoBehaviour
                 
 
                 // isEvasion lets an enemy shot trigger BullCancle only once per flight.
-                if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.BASIC && fireOwner == FireCtrl.TYPE.ENEMY
+                if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC && fireOwner == FireCtrl.TYPE.ENEMY
                     && pc.isEvasion && Vector3.Distance(transform.position, pc.transform.position) < 0.7f && !isEvasion)
                 {
                     isEvasion = true;
@@ -178,16 +178,16 @@ public class BulletCtrl : MonoBehaviour
 
         // The 0.5 s wait before freeing keeps the object hidden and without collision first.
         yield return new WaitForSeconds(0.5f);
-        Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+        ObjectPoolManager.Instance.Free(transform.gameObject);
     }
 
     void Explosion()
     {
-        Singleton<SoundManager>.Instance.GrenadeBoom();
+        SoundManager.Instance.GrenadeBoom();
 
-        GameObject eff_Expl = Singleton<ObjectPoolManager>.Instance.Get("Eff_Grenade");
+        GameObject eff_Expl = ObjectPoolManager.Instance.Get("Eff_Grenade");
         eff_Expl.transform.position = transform.position;
-        Singleton<ObjectPoolManager>.Instance.EffectFree(eff_Expl, 1.0f);
+        ObjectPoolManager.Instance.EffectFree(eff_Expl, 1.0f);
 
         Collider[] colls = Physics.OverlapSphere(eff_Expl.transform.position, 2.0f);
 
@@ -217,15 +217,15 @@ public class BulletCtrl : MonoBehaviour
 
     void IronHit()
     {
-        GameObject eff_Impact = Singleton<ObjectPoolManager>.Instance.Get("Eff_BulletIron");
+        GameObject eff_Impact = ObjectPoolManager.Instance.Get("Eff_BulletIron");
         eff_Impact.transform.position = transform.position;
-        Singleton<ObjectPoolManager>.Instance.EffectFree(eff_Impact, 1.0f);
+        ObjectPoolManager.Instance.EffectFree(eff_Impact, 1.0f);
     }
 
     void BulletHit(bool isPC = false)
     {
-        GameObject eff_Impact = Singleton<ObjectPoolManager>.Instance.Get("Eff_DMG");
+        GameObject eff_Impact = ObjectPoolManager.Instance.Get("Eff_DMG");
         eff_Impact.transform.position = transform.position;
-        Singleton<ObjectPoolManager>.Instance.EffectFree(eff_Impact, 1.0f);
+        ObjectPoolManager.Instance.EffectFree(eff_Impact, 1.0f);
     }
 }

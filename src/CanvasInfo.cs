@@ -13,7 +13,7 @@ public class CanvasInfo : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        if (Singleton<GameManager>.Instance.pc != null)
+        if (GameManager.Instance.pc != null)
         {
             init();
         }
@@ -39,7 +39,7 @@ public class CanvasInfo : MonoBehaviour
     {
         yield return new WaitForSeconds(3);
 
-        Singleton<ObjectPoolManager>.Instance.Free(gameObject);
+        ObjectPoolManager.Instance.Free(gameObject);
         transform.localScale = originScale;
     }
 
@@ -47,7 +47,7 @@ public class CanvasInfo : MonoBehaviour
     {
         // Example: if currFov is 20 above minCamFov, the scale is 20/50 + 0.7 = 1.1x. At the
         // minimum FOV it is 0.7x.
-        float scaleVal = (Singleton<GameManager>.Instance.pc.currFov - Singleton<GameManager>.Instance.minCamFov) / 50 + 0.7f;
+        float scaleVal = (GameManager.Instance.pc.currFov - GameManager.Instance.minCamFov) / 50 + 0.7f;
 
         transform.localScale = originScale * scaleVal;
     }

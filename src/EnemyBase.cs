@@ -71,7 +71,7 @@ public class EnemyBase : Plane
 
         // The first spawn before a player exists skips initialisation. Update then acquires the
         // player later.
-        if(Singleton<GameManager>.Instance.pc != null)
+        if(GameManager.Instance.pc != null)
         {
             Inite();
         }
@@ -85,7 +85,7 @@ public class EnemyBase : Plane
 
     private void Start()
     {
-        mainCanvas = Singleton<UIManager>.Instance.mainCanvas;
+        mainCanvas = UIManager.Instance.mainCanvas;
 
         eIcon= Instantiate(eIconSource, mainCanvas.transform.Find("Group_EIcon")).GetComponent<IconMov>();
 
@@ -98,9 +98,9 @@ public class EnemyBase : Plane
         // isPcRemake is raised one frame after wasPcDead, which marks that the player was dead.
         if(pcTr == null || isPcRemake)
         {
-            if(Singleton<GameManager>.Instance.pc != null)
+            if(GameManager.Instance.pc != null)
             {
-                pc =Singleton<GameManager>.Instance.pc;
+                pc =GameManager.Instance.pc;
                 pcTr = pc.transform;
             }
             if(pcTr != null)
@@ -122,11 +122,11 @@ public class EnemyBase : Plane
             }
         }
 
-        if (Singleton<GameManager>.Instance.isPause == false)
+        if (GameManager.Instance.isPause == false)
         {
             // While the player is dead, the enemy only drifts through PCDeadMove and arms wasPcDead
             // for the reacquire step above.
-            if (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
+            if (GameManager.Instance.pc.state != PLANESTATE.DEAD)
             {
                 if (wasPcDead)
                 {
@@ -152,7 +152,7 @@ public class EnemyBase : Plane
                         EscapeMove();
                     }
 
-                    if (Singleton<GameManager>.Instance.pc.wingMans.Count > 0)
+                    if (GameManager.Instance.pc.wingMans.Count > 0)
                     {
                         isWingMan = true;                        
                     }
@@ -168,12 +168,12 @@ public class EnemyBase : Plane
                 }
                 // When the player resets, every enemy hides its icon, stops its coroutines and
                 // returns itself to the pool.
-                if (Singleton<GameManager>.Instance.pc.state == PLANESTATE.RESET)
+                if (GameManager.Instance.pc.state == PLANESTATE.RESET)
                 {
                     eIcon.isOn = false;
                     eIcon.DeletIcon();
                     StopAllCoroutines();
-                    Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
+                    ObjectPoolManager.Instance.Free(this.gameObject);
                 }
             }
             else
@@ -235,7 +235,7 @@ public class EnemyBase : Plane
         // division truncates, so 100/3 gives 33.
         coinPoint = (int)maxHP / (hitCoin + 1) * currHitCoin;
 
-        if (Singleton<GameManager>.Instance.pc.isMissPlane)
+        if (GameManager.Instance.pc.isMissPlane)
         {
             isPCMissile = true;
         }
@@ -259,7 +259,7 @@ public class EnemyBase : Plane
 
     private void SetComponent()
     {
-        pcTr = Singleton<GameManager>.Instance.pc.transform;
+        pcTr = GameManager.Instance.pc.transform;
 
         if(fireCtrl == null)
         {
@@ -346,7 +346,7 @@ public class EnemyBase : Plane
         {
             if (isAttIn == false)
             {
-                Singleton<GameManager>.Instance.hitAreaInEnemyCnt++;
+                GameManager.Instance.hitAreaInEnemyCnt++;
                 isAttIn = true;
             }          
 
@@ -356,7 +356,7 @@ public class EnemyBase : Plane
         {
             if (isAttIn)
             {
-                Singleton<GameManager>.Instance.hitAreaInEnemyCnt--;            
+                GameManager.Instance.hitAreaInEnemyCnt--;            
                 isAttIn = false;
             }
 
@@ -413,7 +413,7 @@ public class EnemyBase : Plane
             // non-empty, or the index is out of range.
             int rnd = Random.Range(0, bossBackAttTrs.Length);
 
-            GameObject enemy=Singleton<ObjectPoolManager>.Instance.Get("E_AirMine");
+            GameObject enemy=ObjectPoolManager.Instance.Get("E_AirMine");
 
             enemy.transform.position = bossBackAttTrs[rnd].position;
 
@@ -430,7 +430,7 @@ public class EnemyBase : Plane
             {
                 isFire = true;
                 StartCoroutine(FireDelay());
-                Singleton<UIManager>.Instance.animWarningImg.SetTrigger("Tri_On");
+                UIManager.Instance.animWarningImg.SetTrigger("Tri_On");
             }
         }
         else
@@ -455,9 +455,9 @@ public class EnemyBase : Plane
         isFireCheck = true;
         yield return null;
 
-        while (Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD
+        while (GameManager.Instance.pc.state != PLANESTATE.DEAD
             && state != PLANESTATE.DEAD
-            && Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.PLAY)
+            && GameManager.Instance.roomState == GameManager.ROOMSTATE.PLAY)
         {
             // BOSS1 fires whenever the player is in range, with no cone check.
             if (dist < fireRange)
@@ -505,8 +505,8 @@ public class EnemyBase : Plane
         // 13 seconds while within 7 units.
         yield return new WaitForSeconds(5f);
 
-        while (state != PLANESTATE.DEAD && Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD
-            && Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.PLAY)
+        while (state != PLANESTATE.DEAD && GameManager.Instance.pc.state != PLANESTATE.DEAD
+            && GameManager.Instance.roomState == GameManager.ROOMSTATE.PLAY)
         {
             if (dist < 7f)
             {
@@ -607,7 +607,7 @@ public class EnemyBase : Plane
     {
         if (escapeMass == null)
         {
-            escapeMass = Singleton<ObjectPoolManager>.Instance.Get("Canvas_EscapeMass");
+            escapeMass = ObjectPoolManager.Instance.Get("Canvas_EscapeMass");
         }
 
         if (isEscapeBlink == false)
@@ -624,15 +624,15 @@ public class EnemyBase : Plane
     IEnumerator DelDelay()
     {
         // The escape marker is freed at once. The enemy itself is freed after 6 seconds.
-        Singleton<ObjectPoolManager>.Instance.Free(escapeMass);
+        ObjectPoolManager.Instance.Free(escapeMass);
         yield return new WaitForSeconds(6f);
         // Leaving play, it leaves the in-range counter too, as the death branch does.
         if (isAttIn)
         {
-            Singleton<GameManager>.Instance.hitAreaInEnemyCnt--;
+            GameManager.Instance.hitAreaInEnemyCnt--;
             isAttIn = false;
         }
-        Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
+        ObjectPoolManager.Instance.Free(this.gameObject);
         eIcon.DeletIcon();
     }
 
@@ -664,7 +664,7 @@ public class EnemyBase : Plane
 
         if (pc == null )
         {
-            pc = Singleton<GameManager>.Instance.pc;
+            pc = GameManager.Instance.pc;
         }
         else if(pc.planeType==PLANETYPE.HELICOPTER && pc.currSpeed < 2)
         {
@@ -727,7 +727,7 @@ public class EnemyBase : Plane
 
         // The side offset switches sides every 2 seconds, between 0..5 and -5..0 along the
         // player's right axis. This gives a weaving approach.
-        while(Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
+        while(GameManager.Instance.pc.state != PLANESTATE.DEAD)
         {          
             xOffset = pcTr.TransformVector(Vector3.right * Random.Range(0,offsetRange));          
 
@@ -769,9 +769,9 @@ public class EnemyBase : Plane
         // roll, to avoid a collision.
         if (dist < 0.7f)
         {
-            if (Singleton<GameManager>.Instance.pc.isRolling == false)
+            if (GameManager.Instance.pc.isRolling == false)
             {
-                Singleton<GameManager>.Instance.pc.RollStart();
+                GameManager.Instance.pc.RollStart();
                 if(eType!=ENEMYTYPE.ITEM && eType != ENEMYTYPE.BOSS1 && eType != ENEMYTYPE.BOSS2)
                 RollStart();
             }
@@ -825,8 +825,8 @@ public class EnemyBase : Plane
         if (state == PLANESTATE.DEAD)
         {
             eIcon.DeletIcon();
-            Singleton<GameManager>.Instance.pc.isFire = false;
-            Singleton<GameManager>.Instance.pc.isLockOn = false;
+            GameManager.Instance.pc.isFire = false;
+            GameManager.Instance.pc.isLockOn = false;
             isFireTarget = false;
             SightCtrl(false);
             grpHpbar.SetActive(false);
@@ -843,7 +843,7 @@ public class EnemyBase : Plane
                     bossSlot = 2;
 
                 DataInfo.PlaneData data = DataManager.Instance.gameData.
-                    chars[DataManager.Instance.gameData.selChar].pDatas[Singleton<RandomBoxManager>.Instance.bossPlanes[bossSlot]];
+                    chars[DataManager.Instance.gameData.selChar].pDatas[RandomBoxManager.Instance.bossPlanes[bossSlot]];
 
                 // Pieces are counted up to 10. The tenth unlocks the boss plane, and later kills
                 // add nothing more.
@@ -853,25 +853,25 @@ public class EnemyBase : Plane
 
                     if (data.getPiece == 10)
                     {
-                        Singleton<GameManager>.Instance.MakePopUpRecord(
-                            Singleton<LanguageInput>.Instance.popGetBoss, 5, 1);
+                        GameManager.Instance.MakePopUpRecord(
+                            LanguageInput.Instance.popGetBoss, 5, 1);
 
                         DataManager.Instance.gameData.getBossPlane = true;
 
-                        Singleton<RandomBoxManager>.Instance.bossIdx = bossSlot;
+                        RandomBoxManager.Instance.bossIdx = bossSlot;
                     }
                     else
                     {
-                        Singleton<GameManager>.Instance.MakePopUpRecord(
-                            Singleton<LanguageInput>.Instance.popBossPiece, 5, 1);
+                        GameManager.Instance.MakePopUpRecord(
+                            LanguageInput.Instance.popBossPiece, 5, 1);
                     }
                     DataManager.Instance.Save();
                 }
             }
 
-            Singleton<SoundManager>.Instance.DeathEnemy();
+            SoundManager.Instance.DeathEnemy();
 
-            if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.BASIC )
+            if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC )
             {
                 if (eType == ENEMYTYPE.BASIC)
                 {
@@ -880,27 +880,27 @@ public class EnemyBase : Plane
                     int _rnd = Random.Range(0, 6);
                     if (_rnd != 0)
                     {
-                        Singleton<ItemManager>.Instance.BasicItemMachine(transform.position);
+                        ItemManager.Instance.BasicItemMachine(transform.position);
                     }
-                    Singleton<WaveManager>.Instance.basicCnt--;
+                    WaveManager.Instance.basicCnt--;
                 }
                 else if (eType == ENEMYTYPE.MIDDLE)
                 {
-                    Singleton<ItemManager>.Instance.MiddleItemMachine(this.transform.position);
-                    Singleton<WaveManager>.Instance.middleCnt--;
+                    ItemManager.Instance.MiddleItemMachine(this.transform.position);
+                    WaveManager.Instance.middleCnt--;
                 }
                 else if (eType == ENEMYTYPE.BOSS1 || eType == ENEMYTYPE.BOSS2 || eType == ENEMYTYPE.BOSS3)
                 {
-                    Singleton<WaveManager>.Instance.RestartBossSys();
-                    Singleton<ItemManager>.Instance.BossBurst(this.transform.position);
+                    WaveManager.Instance.RestartBossSys();
+                    ItemManager.Instance.BossBurst(this.transform.position);
                     DataInfo.GameData data = DataManager.Instance.gameData;
 
                     if (data.chars[data.selChar].isBoss1Kill == false)
                     {
                         data.chars[data.selChar].isBoss1Kill = true;
 
-                        Singleton<GameManager>.Instance.MakePopUpRecord(
-                            Singleton<LanguageInput>.Instance.popBoss1Kill,5,2);
+                        GameManager.Instance.MakePopUpRecord(
+                            LanguageInput.Instance.popBoss1Kill,5,2);
 
                         DataManager.Instance.Save();
                     }
@@ -910,90 +910,90 @@ public class EnemyBase : Plane
                 {
                     if(escapeMass!= null)
                     {
-                        Singleton<ObjectPoolManager>.Instance.Free(escapeMass);
+                        ObjectPoolManager.Instance.Free(escapeMass);
                     }
-                    Singleton<ItemManager>.Instance.ItemEnemyItemMachine(this.transform.position);
+                    ItemManager.Instance.ItemEnemyItemMachine(this.transform.position);
 
                     //황금비행기 동시잡기 퀘스트 
-                    if (!Singleton<TaskManager>.Instance.taskClear[5])
+                    if (!TaskManager.Instance.taskClear[5])
                     {
                         int _tk5 = 5;
 
-                        if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk5))
+                        if (TaskManager.Instance.CurrTaskCheck(_tk5))
                         {                 
-                            Singleton<TaskManager>.Instance.TaskCheck(_tk5, 5);
+                            TaskManager.Instance.TaskCheck(_tk5, 5);
                         }
                     }
                     //황금비항기 퀘스트
-                    if (Singleton<TaskManager>.Instance.taskClear[5] && 
-                        !Singleton<TaskManager>.Instance.taskClear[17])
+                    if (TaskManager.Instance.taskClear[5] && 
+                        !TaskManager.Instance.taskClear[17])
                     {
                         int _tk17 = 17; 
 
                         // The counter is raised inside the argument, so the bar shows the new
                         // value.
-                        Singleton<TaskManager>.Instance.TaskBarValCheck(_tk17,
+                        TaskManager.Instance.TaskBarValCheck(_tk17,
                             DataManager.Instance.taskKillItem =
                             DataManager.Instance.taskKillItem + 1);
 
-                        if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk17)
+                        if (TaskManager.Instance.CurrTaskCheck(_tk17)
                             && DataManager.Instance.taskKillItem == 2)
                         {
-                            Singleton<TaskManager>.Instance.TaskCheck(_tk17, 5);
+                            TaskManager.Instance.TaskCheck(_tk17, 5);
                         }
                     }
                 }
 
-                if (!Singleton<TaskManager>.Instance.taskClear[0])
+                if (!TaskManager.Instance.taskClear[0])
                 {
                     int _tk0 = 0;
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk0))
+                    if (TaskManager.Instance.CurrTaskCheck(_tk0))
                     {
-                        Singleton<TaskManager>.Instance.TaskCheck(_tk0, 5);
+                        TaskManager.Instance.TaskCheck(_tk0, 5);
                     }
                 }
 
                 //주차장 지키기
-                if(!Singleton<TaskManager>.Instance.taskClear[4] &&
-                    Singleton<TaskManager>.Instance.taskClear[0])
+                if(!TaskManager.Instance.taskClear[4] &&
+                    TaskManager.Instance.taskClear[0])
                 {
                     int _tk4 = 4;
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk4))
+                    if (TaskManager.Instance.CurrTaskCheck(_tk4))
                     {
                         // Several quests share taskKill. It is reset when a quest completes, so
                         // the next quest in the chain counts from zero.
-                        Singleton<TaskManager>.Instance.TaskBarValCheck(_tk4,
+                        TaskManager.Instance.TaskBarValCheck(_tk4,
                             DataManager.Instance.taskKill =
                             DataManager.Instance.taskKill + 1);
 
                         if (DataManager.Instance.taskKill == 5)
                         {
-                            Singleton<TaskManager>.Instance.TaskCheck(_tk4, 5);
+                            TaskManager.Instance.TaskCheck(_tk4, 5);
                             DataManager.Instance.taskKill = 0;
                         }
                     }
                 }
 
                 //무장(7)
-                if (Singleton<TaskManager>.Instance.taskClear[4] &&
-                    Singleton<TaskManager>.Instance.taskClear[0] &&
-                    !Singleton<TaskManager>.Instance.taskClear[7])
+                if (TaskManager.Instance.taskClear[4] &&
+                    TaskManager.Instance.taskClear[0] &&
+                    !TaskManager.Instance.taskClear[7])
                 {
                     int _tk7 = 7;
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk7))
+                    if (TaskManager.Instance.CurrTaskCheck(_tk7))
                     {
                         if (!DataManager.Instance.isPcDmg)
                         {
-                            Singleton<TaskManager>.Instance.TaskBarValCheck(_tk7,
+                            TaskManager.Instance.TaskBarValCheck(_tk7,
                           DataManager.Instance.taskKill =
                           DataManager.Instance.taskKill + 1);
 
                             if (DataManager.Instance.taskKill == 5)
                             {
-                                Singleton<TaskManager>.Instance.TaskCheck(_tk7, 5);
+                                TaskManager.Instance.TaskCheck(_tk7, 5);
                                 DataManager.Instance.taskKill = 0;
                             }
                         }
@@ -1001,59 +1001,59 @@ public class EnemyBase : Plane
                         {
                             // Taking damage during this quest sends 9999 to its bar instead of
                             // counting the kill.
-                            Singleton<TaskManager>.Instance.TaskBarValCheck(_tk7, 9999);
+                            TaskManager.Instance.TaskBarValCheck(_tk7, 9999);
                         }
 
                     }
                 }
 
                 //전투기 파괴 퀘스트(13)
-                if (Singleton<TaskManager>.Instance.taskClear[4] &&
-                    Singleton<TaskManager>.Instance.taskClear[0] &&
-                    Singleton<TaskManager>.Instance.taskClear[7] &&
-                    !Singleton<TaskManager>.Instance.taskClear[13])
+                if (TaskManager.Instance.taskClear[4] &&
+                    TaskManager.Instance.taskClear[0] &&
+                    TaskManager.Instance.taskClear[7] &&
+                    !TaskManager.Instance.taskClear[13])
                 {
                     int _tk13 = 13;
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk13))
+                    if (TaskManager.Instance.CurrTaskCheck(_tk13))
                     {
-                        Singleton<TaskManager>.Instance.TaskBarValCheck(_tk13,
+                        TaskManager.Instance.TaskBarValCheck(_tk13,
                             DataManager.Instance.taskKill =
                             DataManager.Instance.taskKill + 1);
 
                         if (DataManager.Instance.taskKill == 20)
                         {
-                            Singleton<TaskManager>.Instance.TaskCheck(_tk13, 7);
+                            TaskManager.Instance.TaskCheck(_tk13, 7);
                             DataManager.Instance.taskKill = 0;
                         }
                     }
                 }
 
                 //보너스 스코어 (20)
-                if (Singleton<TaskManager>.Instance.taskClear[4] &&
-                    Singleton<TaskManager>.Instance.taskClear[0] &&
-                    Singleton<TaskManager>.Instance.taskClear[7] &&         
-                    !Singleton<TaskManager>.Instance.taskClear[20])
+                if (TaskManager.Instance.taskClear[4] &&
+                    TaskManager.Instance.taskClear[0] &&
+                    TaskManager.Instance.taskClear[7] &&         
+                    !TaskManager.Instance.taskClear[20])
                 {
                     int _tk20 = 20;
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk20))
+                    if (TaskManager.Instance.CurrTaskCheck(_tk20))
                     {
                         if (!DataManager.Instance.isPcDmg)
                         {
-                            Singleton<TaskManager>.Instance.TaskBarValCheck(_tk20,
+                            TaskManager.Instance.TaskBarValCheck(_tk20,
                           DataManager.Instance.taskKill =
                           DataManager.Instance.taskKill + 1);
 
                             if (DataManager.Instance.taskKill == 10)
                             {
-                                Singleton<TaskManager>.Instance.TaskCheck(_tk20, 10);
+                                TaskManager.Instance.TaskCheck(_tk20, 10);
                                 DataManager.Instance.taskKill = 0;
                             }
                         }
                         else
                         {
-                            Singleton<TaskManager>.Instance.TaskBarValCheck(_tk20, 9999);
+                            TaskManager.Instance.TaskBarValCheck(_tk20, 9999);
                         }
                        
                     }
@@ -1061,55 +1061,55 @@ public class EnemyBase : Plane
 
                 //PART2: 퍼펙트 도요새 
                 //산악지대 보스 잡기 
-                if (Singleton<TaskManager>.Instance.taskClear[4] &&
-                 Singleton<TaskManager>.Instance.taskClear[0] &&
-                 Singleton<TaskManager>.Instance.taskClear[7] &&
-                 Singleton<TaskManager>.Instance.taskClear[13] &&
-                 Singleton<TaskManager>.Instance.taskClear[20] &&
-                 !Singleton<TaskManager>.Instance.taskClear[27])
+                if (TaskManager.Instance.taskClear[4] &&
+                 TaskManager.Instance.taskClear[0] &&
+                 TaskManager.Instance.taskClear[7] &&
+                 TaskManager.Instance.taskClear[13] &&
+                 TaskManager.Instance.taskClear[20] &&
+                 !TaskManager.Instance.taskClear[27])
                 {
                     int _tk27 = 27;
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(_tk27))
+                    if (TaskManager.Instance.CurrTaskCheck(_tk27))
                     {
-                        Singleton<TaskManager>.Instance.TaskBarValCheck(_tk27,
+                        TaskManager.Instance.TaskBarValCheck(_tk27,
                             DataManager.Instance.taskKill =
                             DataManager.Instance.taskKill + 1);
 
                         if (DataManager.Instance.taskKill == 30)
                         {
-                            Singleton<TaskManager>.Instance.TaskCheck(_tk27, 15);
+                            TaskManager.Instance.TaskCheck(_tk27, 15);
                             DataManager.Instance.taskKill = 0;
                         }
                     }
                 }
             }
-            else if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+            else if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
             {
-                Singleton<UIManager>.Instance.TimeAttTimeCtrl(plusTime);
+                UIManager.Instance.TimeAttTimeCtrl(plusTime);
                 // In timed mode a kill drops coins one time in four.
                 int rnd = Random.Range(0, 4);
 
                 if (rnd == 0)
                 {
-                    Singleton<ItemManager>.Instance.CoinBurst(this.transform.position);
+                    ItemManager.Instance.CoinBurst(this.transform.position);
                 }
 
                 TimePlusDisplay();
 
                 if (eType == ENEMYTYPE.BASIC)
                 {
-                    Singleton<WaveManager>.Instance.basicCnt--;
+                    WaveManager.Instance.basicCnt--;
                 }
                 else if (eType == ENEMYTYPE.MIDDLE)
                 {
-                    Singleton<ItemManager>.Instance.TimeAttBurstItem(this.transform.position);
-                    Singleton<WaveManager>.Instance.middleCnt--;
+                    ItemManager.Instance.TimeAttBurstItem(this.transform.position);
+                    WaveManager.Instance.middleCnt--;
                 }
             }
-            else if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.ONEKILL)
+            else if (GameManager.Instance.playType == GameManager.PLAYTYPE.ONEKILL)
             {
-                Singleton<ItemManager>.Instance.OneKillBurstItem(transform.position);
+                ItemManager.Instance.OneKillBurstItem(transform.position);
             }
 
             bodyColl.enabled = false;
@@ -1128,7 +1128,7 @@ public class EnemyBase : Plane
             // A dead enemy must leave the in-range counter, or hitAreaInEnemyCnt stays too high.
             if(isAttIn)
             {
-                Singleton<GameManager>.Instance.hitAreaInEnemyCnt--;             
+                GameManager.Instance.hitAreaInEnemyCnt--;             
                 isAttIn = false;
             }
 
@@ -1144,10 +1144,10 @@ public class EnemyBase : Plane
         }
         else
         {
-            Singleton<UIManager>.Instance.overComboTime += 0.2f;
+            UIManager.Instance.overComboTime += 0.2f;
         }
 
-        if(Singleton<GameManager>.Instance.playType != GameManager.PLAYTYPE.ONEKILL)
+        if(GameManager.Instance.playType != GameManager.PLAYTYPE.ONEKILL)
         HitValDisplay(dmgVal);
 
         if (currHitCoin > 0)
@@ -1169,7 +1169,7 @@ public class EnemyBase : Plane
                     // three.
                     if (Random.Range(0, 3) == 0 || eType==ENEMYTYPE.ITEM)
                     {
-                        Singleton<ItemManager>.Instance.CoinBurst(this.transform.position);
+                        ItemManager.Instance.CoinBurst(this.transform.position);
                     }
 
                     if (currHitCoin == 0)
@@ -1223,11 +1223,11 @@ public class EnemyBase : Plane
 
             if(pc == null)
             {
-                pc = Singleton<GameManager>.Instance.pc;
+                pc = GameManager.Instance.pc;
             }
             else if(pc.missileLockTarget == this)
             {               
-                Singleton<UIManager>.Instance.lockIcon1.dir = dir;
+                UIManager.Instance.lockIcon1.dir = dir;
             }
 
         }
@@ -1235,7 +1235,7 @@ public class EnemyBase : Plane
 
     void TimePlusDisplay()
     {
-        GameObject tempObj = Singleton<ObjectPoolManager>.Instance.Get("Canvas_GetTime");
+        GameObject tempObj = ObjectPoolManager.Instance.Get("Canvas_GetTime");
 
         tempObj.transform.position = transform.position;
 
@@ -1246,7 +1246,7 @@ public class EnemyBase : Plane
 
     void HitValDisplay(float dmgVal)
     {
-        GameObject tempObj = Singleton<ObjectPoolManager>.Instance.Get("Canvas_CharInfo");
+        GameObject tempObj = ObjectPoolManager.Instance.Get("Canvas_CharInfo");
 
         tempObj.transform.position = transform.position;
 
@@ -1260,9 +1260,9 @@ public class EnemyBase : Plane
     IEnumerator EnemyFireAICheck()
     {
         while(state == PLANESTATE.LIVE 
-            && Singleton<GameManager>.Instance.pc.state != PLANESTATE.DEAD)
+            && GameManager.Instance.pc.state != PLANESTATE.DEAD)
         {
-            CheckEnemyTarget(Singleton<GameManager>.Instance.pc);
+            CheckEnemyTarget(GameManager.Instance.pc);
          
             yield return new WaitForSeconds(0.1f);
         }
@@ -1288,25 +1288,25 @@ public class EnemyBase : Plane
             {
                 if (posAngle < 60f)
                 {
-                    if (Singleton<GameManager>.Instance.pc.autoTarget == null)
+                    if (GameManager.Instance.pc.autoTarget == null)
                     {
-                        Singleton<GameManager>.Instance.pc.autoTarget = transform;
+                        GameManager.Instance.pc.autoTarget = transform;
 
                     }
                     else
                     {
-                        Vector3 _dir = Singleton<GameManager>.Instance.pc.fireCtrl.firePoints[0].forward;
-                        Vector3 targetDir = Singleton<GameManager>.Instance.pc.autoTarget.transform.position
-                            - Singleton<GameManager>.Instance.pc.fireCtrl.firePoints[0].position;
+                        Vector3 _dir = GameManager.Instance.pc.fireCtrl.firePoints[0].forward;
+                        Vector3 targetDir = GameManager.Instance.pc.autoTarget.transform.position
+                            - GameManager.Instance.pc.fireCtrl.firePoints[0].position;
                         Vector3 enemyDir = transform.position
-                            - Singleton<GameManager>.Instance.pc.fireCtrl.firePoints[0].position;
+                            - GameManager.Instance.pc.fireCtrl.firePoints[0].position;
 
                         float _targetAngle = Vector3.Angle(_dir, targetDir);
                         float _enemyAngle = Vector3.Angle(_dir, enemyDir);
 
                         if (_targetAngle > _enemyAngle)
                         {
-                            Singleton<GameManager>.Instance.pc.autoTarget = transform;
+                            GameManager.Instance.pc.autoTarget = transform;
                         }
 
                     }
@@ -1341,7 +1341,7 @@ public class EnemyBase : Plane
                     
                 }
 
-                if(isFireTarget == true || Singleton<GameManager>.Instance.missileCnt == 0 ||Singleton<GameManager>.Instance.hitAreaInEnemyCnt==0)
+                if(isFireTarget == true || GameManager.Instance.missileCnt == 0 ||GameManager.Instance.hitAreaInEnemyCnt==0)
                 {  
                     FovCtrl(_plane);
                 }
@@ -1362,7 +1362,7 @@ public class EnemyBase : Plane
 
         }
 
-        else if (_plane == Singleton<GameManager>.Instance.pc)
+        else if (_plane == GameManager.Instance.pc)
         {
             if (_plane.isLockOn && isFireTarget==true)
             {
@@ -1376,8 +1376,8 @@ public class EnemyBase : Plane
 
         // A missile lock is taken only while the lock icon's cooldown is full. The target must be
         // 7 to 40 units away and within 45 degrees, and only if no other enemy holds the lock.
-        if (Singleton<UIManager>.Instance.lockIcon1.coolTime
-        == Singleton<UIManager>.Instance.lockIcon1.maxCoolTime)
+        if (UIManager.Instance.lockIcon1.coolTime
+        == UIManager.Instance.lockIcon1.maxCoolTime)
         {
             if (isPCMissile == true)
             {
@@ -1385,25 +1385,25 @@ public class EnemyBase : Plane
                 {
                     if (pc == null)
                     {
-                        pc = Singleton<GameManager>.Instance.pc;
+                        pc = GameManager.Instance.pc;
                     }
                     if (pc.missileLockTarget == null)
                     {
                         pc.missileLockTarget = this;
 
-                        Singleton<UIManager>.Instance.lockIcon1.OnOff(true);
+                        UIManager.Instance.lockIcon1.OnOff(true);
                     }
                 }
                 else
                 {
                     if (pc == null)
                     {
-                        pc = Singleton<GameManager>.Instance.pc;
+                        pc = GameManager.Instance.pc;
                     }
                     if (pc.missileLockTarget == this)
                     {
                         pc.missileLockTarget = null;
-                        Singleton<UIManager>.Instance.lockIcon1.OnOff(false);
+                        UIManager.Instance.lockIcon1.OnOff(false);
                     }
 
                 }
@@ -1412,12 +1412,12 @@ public class EnemyBase : Plane
             {
                 if (pc == null)
                 {
-                    pc = Singleton<GameManager>.Instance.pc;
+                    pc = GameManager.Instance.pc;
                 }
                 if (pc.missileLockTarget == this)
                 {
                     pc.missileLockTarget = null;
-                    Singleton<UIManager>.Instance.lockIcon1.OnOff(false);
+                    UIManager.Instance.lockIcon1.OnOff(false);
                 }
             }
 

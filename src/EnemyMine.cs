@@ -43,8 +43,8 @@ public class EnemyMine : MonoBehaviour
     {
         StopAllCoroutines();
 
-        Singleton<WaveManager>.Instance.mineCnt--;
-        Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
+        WaveManager.Instance.mineCnt--;
+        ObjectPoolManager.Instance.Free(this.gameObject);
     }
 
     void Update()
@@ -53,14 +53,14 @@ public class EnemyMine : MonoBehaviour
         // transform is cached.
         if (pcTr == null)
         {
-            if (Singleton<GameManager>.Instance.pc != null)
+            if (GameManager.Instance.pc != null)
             {
-                pcTr = Singleton<GameManager>.Instance.pc.transform;
+                pcTr = GameManager.Instance.pc.transform;
             }
             return;
         }
 
-        if (Singleton<GameManager>.Instance.isPause)
+        if (GameManager.Instance.isPause)
         {
             return;
         }
@@ -70,7 +70,7 @@ public class EnemyMine : MonoBehaviour
             return;
         }
 
-        if (Singleton<GameManager>.Instance.pc.state != Plane.PLANESTATE.DEAD)
+        if (GameManager.Instance.pc.state != Plane.PLANESTATE.DEAD)
         {
             dist = Vector3.Distance(pcTr.position, this.transform.position);
 
@@ -91,9 +91,9 @@ public class EnemyMine : MonoBehaviour
                 }
                 else
                 {
-                    if(Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+                    if(GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
                     {
-                        Singleton<UIManager>.Instance.TimeAttTimeCtrl(3f);
+                        UIManager.Instance.TimeAttTimeCtrl(3f);
                         TimePlusDisplay();
                     }
 
@@ -129,7 +129,7 @@ public class EnemyMine : MonoBehaviour
 
         // When the mine is still close and alive, dist holds the value measured on this frame;
         // otherwise it keeps the last value measured.
-        if (Singleton<GameManager>.Instance.pc.state == Plane.PLANESTATE.RESET || dist > 60)
+        if (GameManager.Instance.pc.state == Plane.PLANESTATE.RESET || dist > 60)
         {
             DelMine();
         }
@@ -137,7 +137,7 @@ public class EnemyMine : MonoBehaviour
 
     void TimePlusDisplay()
     {
-        GameObject time = Singleton<ObjectPoolManager>.Instance.Get("Canvas_GetTime");
+        GameObject time = ObjectPoolManager.Instance.Get("Canvas_GetTime");
         
         time.transform.position = this.transform.position;
         
@@ -156,35 +156,35 @@ public class EnemyMine : MonoBehaviour
         DataManager.Instance.KillCntCtrl(false, true);
 
         isBoom = true;
-        Singleton<WaveManager>.Instance.mineCnt--;
+        WaveManager.Instance.mineCnt--;
         StopAllCoroutines();
 
         anim.SetTrigger("Tri_Stop");
 
-        GameObject eff = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode_Mine");
+        GameObject eff = ObjectPoolManager.Instance.Get("Eff_Explode_Mine");
 
         eff.transform.position = transform.position;
 
-        Singleton<ObjectPoolManager>.Instance.EffectFree(eff, 3.0f);
-        Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
+        ObjectPoolManager.Instance.EffectFree(eff, 3.0f);
+        ObjectPoolManager.Instance.Free(this.gameObject);
 
         // The loop bound is evaluated again on each pass, so the number of coin bursts changes
         // from run to run.
         for (int i = 0; i < Random.Range(1, 3); i++)
         {
-            Singleton<ItemManager>.Instance.CoinBurst(transform.position);
+            ItemManager.Instance.CoinBurst(transform.position);
         }
 
-        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.MISSILE)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.MISSILE)
         {
             if(Random.Range(0,10)==0)
             {
-                Singleton<ItemManager>.Instance.ItemPosOffset(2.0f, GetComponent<Transform>().position);
-                Singleton<ItemManager>.Instance.MakeGemItem();
+                ItemManager.Instance.ItemPosOffset(2.0f, GetComponent<Transform>().position);
+                ItemManager.Instance.MakeGemItem();
             }
         }
 
-        Singleton<SoundManager>.Instance.Mine();
+        SoundManager.Instance.Mine();
 
         int hitCnt = 0;
         // The search radius is 6, but each tag has a tighter cutoff: the player 3.5, mines 4,
@@ -210,17 +210,17 @@ public class EnemyMine : MonoBehaviour
                 hitCnt++;
 
                 #region TASK19
-                if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+                if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
                 {
                     if (enemy.state == Plane.PLANESTATE.DEAD)
                     {
-                        if (!Singleton<TaskManager>.Instance.taskClear[19])
+                        if (!TaskManager.Instance.taskClear[19])
                         {
                             int id = 19;
 
-                            if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                            if (TaskManager.Instance.CurrTaskCheck(id))
                             {
-                                Singleton<TaskManager>.Instance.TaskCheck(id, 5);
+                                TaskManager.Instance.TaskCheck(id, 5);
                             }
                         }
                     }
@@ -250,22 +250,22 @@ public class EnemyMine : MonoBehaviour
         // display and the two-kill task below.
         if (hitCnt > 0)
         {
-            Singleton<UIManager>.Instance.BombHitDisp(hitCnt);
+            UIManager.Instance.BombHitDisp(hitCnt);
         }
 
 
         #region TASK28
         if (hitCnt >= 2)
         {
-            if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+            if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
             {
-                if(!Singleton<TaskManager>.Instance.taskClear[28])
+                if(!TaskManager.Instance.taskClear[28])
                 {
                     int id = 28;
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                    if (TaskManager.Instance.CurrTaskCheck(id))
                     {
-                        Singleton<TaskManager>.Instance.TaskCheck(id, 8);
+                        TaskManager.Instance.TaskCheck(id, 8);
                     }
                 }
             }
@@ -276,55 +276,55 @@ public class EnemyMine : MonoBehaviour
 
         // The three tasks share one mineKill counter, which is reset to 0 when each stage
         // completes, so the stages need 2, then 3, then 5 mine kills.
-        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
         {
-            if (!Singleton<TaskManager>.Instance.taskClear[10])
+            if (!TaskManager.Instance.taskClear[10])
             {
                 int id = 10;
 
-                Singleton<TaskManager>.Instance.TaskBarValCheck(id, ++DataManager.Instance.mineKill);
+                TaskManager.Instance.TaskBarValCheck(id, ++DataManager.Instance.mineKill);
 
                 if (DataManager.Instance.mineKill == 2)
                 {
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                    if (TaskManager.Instance.CurrTaskCheck(id))
                     {
-                        Singleton<TaskManager>.Instance.TaskCheck(id, 5);
+                        TaskManager.Instance.TaskCheck(id, 5);
                         DataManager.Instance.mineKill = 0;
                     }
                 }
             }
 
-            if (Singleton<TaskManager>.Instance.taskClear[10])
+            if (TaskManager.Instance.taskClear[10])
             {
-                if (!Singleton<TaskManager>.Instance.taskClear[15])
+                if (!TaskManager.Instance.taskClear[15])
                 {
                     int id = 15;
 
-                    Singleton<TaskManager>.Instance.TaskBarValCheck(id, ++DataManager.Instance.mineKill);
+                    TaskManager.Instance.TaskBarValCheck(id, ++DataManager.Instance.mineKill);
 
                     if (DataManager.Instance.mineKill == 3)
                     {
-                        if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                        if (TaskManager.Instance.CurrTaskCheck(id))
                         {
-                            Singleton<TaskManager>.Instance.TaskCheck(id, 5);
+                            TaskManager.Instance.TaskCheck(id, 5);
                             DataManager.Instance.mineKill = 0;
                         }
                     }
                 }
             }
 
-            if (Singleton<TaskManager>.Instance.taskClear[10] && Singleton<TaskManager>.Instance.taskClear[15])
+            if (TaskManager.Instance.taskClear[10] && TaskManager.Instance.taskClear[15])
             {
-                if (!Singleton<TaskManager>.Instance.taskClear[26])
+                if (!TaskManager.Instance.taskClear[26])
                 {
                     int id = 26;
 
-                    Singleton<TaskManager>.Instance.TaskBarValCheck(id, ++DataManager.Instance.mineKill);
+                    TaskManager.Instance.TaskBarValCheck(id, ++DataManager.Instance.mineKill);
                     if (DataManager.Instance.mineKill == 5)
                     {
-                        if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                        if (TaskManager.Instance.CurrTaskCheck(id))
                         {
-                            Singleton<TaskManager>.Instance.TaskCheck(id, 8);
+                            TaskManager.Instance.TaskCheck(id, 8);
                             DataManager.Instance.mineKill = 0;
                         }
                     }

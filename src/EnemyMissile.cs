@@ -41,9 +41,9 @@ public class EnemyMissile : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        if (Singleton<GameManager>.Instance != null)
+        if (GameManager.Instance != null)
         {
-            Singleton<GameManager>.Instance.missileCnt--;
+            GameManager.Instance.missileCnt--;
         }
     }
 
@@ -68,7 +68,7 @@ public class EnemyMissile : MonoBehaviour
             eIconAnm.SetTrigger("Tri_Warning");
         }
 
-        Singleton<GameManager>.Instance.missileCnt++;
+        GameManager.Instance.missileCnt++;
 
         StartCoroutine(TargetXOffset());
         StartCoroutine(RotSpeed());
@@ -77,11 +77,11 @@ public class EnemyMissile : MonoBehaviour
 
     void Update()
     {
-        if(Singleton<GameManager>.Instance.pc != null)
+        if(GameManager.Instance.pc != null)
         {
             if (pcTr == null)
             {
-                pcTr = Singleton<GameManager>.Instance.pc.transform;
+                pcTr = GameManager.Instance.pc.transform;
                 pc = pcTr.GetComponent<PlaneBase>();
             }
         }
@@ -93,7 +93,7 @@ public class EnemyMissile : MonoBehaviour
         }
         if (mainCanvas == null)
         {
-            mainCanvas = Singleton<UIManager>.Instance.mainCanvas;
+            mainCanvas = UIManager.Instance.mainCanvas;
         }
         if (eIcon == null)
         {
@@ -105,7 +105,7 @@ public class EnemyMissile : MonoBehaviour
             eIconAnm.SetTrigger("Tri_Warning");
         }
 
-        if (Singleton<GameManager>.Instance.isPause)
+        if (GameManager.Instance.isPause)
         {
             return;
         }
@@ -116,7 +116,7 @@ public class EnemyMissile : MonoBehaviour
         {
             if (pcTr != null)
             {
-                if (Singleton<GameManager>.Instance.pc.state != Plane.PLANESTATE.DEAD)
+                if (GameManager.Instance.pc.state != Plane.PLANESTATE.DEAD)
                 {
                     if (!isEvasionMov)
                     {
@@ -142,13 +142,13 @@ public class EnemyMissile : MonoBehaviour
 
         // On a player reset the icon is hidden and the missile goes back to the pool without
         // exploding, so no reward is given.
-        if (Singleton<GameManager>.Instance.pc != null && Singleton<GameManager>.Instance.pc.state == Plane.PLANESTATE.RESET)
+        if (GameManager.Instance.pc != null && GameManager.Instance.pc.state == Plane.PLANESTATE.RESET)
         {
             eIcon.isOn = false;
             eIcon.DeletIcon();
             StopAllCoroutines();
 
-            Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
+            ObjectPoolManager.Instance.Free(this.gameObject);
         }
 
         IconCtrl();
@@ -174,9 +174,9 @@ public class EnemyMissile : MonoBehaviour
         BoomMissile();
 
         #region TASK18
-        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
         {
-            if(!Singleton<TaskManager>.Instance.taskClear[18])
+            if(!TaskManager.Instance.taskClear[18])
             {
                 int id = 18;
 
@@ -184,34 +184,34 @@ public class EnemyMissile : MonoBehaviour
                 // outlasting count no longer matters.
                 if (DataManager.Instance.isMisDmg == false)
                 {
-                    Singleton<TaskManager>.Instance.TaskBarValCheck(id, ++DataManager.Instance.missileOut);
+                    TaskManager.Instance.TaskBarValCheck(id, ++DataManager.Instance.missileOut);
 
-                    if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                    if (TaskManager.Instance.CurrTaskCheck(id))
                     {
                         if (DataManager.Instance.missileOut == 5)
                         {
-                            Singleton<TaskManager>.Instance.TaskCheck(id, 5);
+                            TaskManager.Instance.TaskCheck(id, 5);
                         }
                     }
                 }
                 else
                 {
-                    Singleton<TaskManager>.Instance.TaskBarValCheck(id, 9999);
+                    TaskManager.Instance.TaskBarValCheck(id, 9999);
                 }
             }
         }
         #endregion
 
-        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
         {
-            Singleton<UIManager>.Instance.TimeAttTimeCtrl(2f);
+            UIManager.Instance.TimeAttTimeCtrl(2f);
             TimePlusDisplay();
         }
     }
 
     void TimePlusDisplay()
     {
-        GameObject time = Singleton<ObjectPoolManager>.Instance.Get("Canvas_GetTime");
+        GameObject time = ObjectPoolManager.Instance.Get("Canvas_GetTime");
 
         time.transform.position = this.transform.position;
 
@@ -252,17 +252,17 @@ public class EnemyMissile : MonoBehaviour
                     pc.OnDamage(0, 0, 0.5f, false, true);
                     DataManager.Instance.isMisDmg = true;
                     #region TASK
-                    if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+                    if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
                     {
                         if (pc.state == Plane.PLANESTATE.DEAD)
                         {
-                            if (!Singleton<TaskManager>.Instance.taskClear[9])
+                            if (!TaskManager.Instance.taskClear[9])
                             {
                                 int id = 9;
 
-                                if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                                if (TaskManager.Instance.CurrTaskCheck(id))
                                 {
-                                    Singleton<TaskManager>.Instance.TaskCheck(id, 5);
+                                    TaskManager.Instance.TaskCheck(id, 5);
                                 }
                             }
                         }
@@ -331,14 +331,14 @@ public class EnemyMissile : MonoBehaviour
     {
         StopAllCoroutines();
 
-        Singleton<SoundManager>.Instance.HitMissile();
+        SoundManager.Instance.HitMissile();
         Explosion();
         mainCamAnim.SetTrigger("Tri_BombSmall");
         eIcon.DeletIcon();
         
-        Singleton<ObjectPoolManager>.Instance.Free(this.gameObject);
+        ObjectPoolManager.Instance.Free(this.gameObject);
 
-        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.MISSILE)
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.MISSILE)
         {
             if (pc.state == Plane.PLANESTATE.LIVE)
             {
@@ -410,11 +410,11 @@ public class EnemyMissile : MonoBehaviour
     #region COMMON
     private void Explosion()
     {
-        GameObject eff = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode");
+        GameObject eff = ObjectPoolManager.Instance.Get("Eff_Explode");
 
         eff.transform.position = transform.position;
 
-        Singleton<ObjectPoolManager>.Instance.EffectFree(eff, 1.5f);
+        ObjectPoolManager.Instance.EffectFree(eff, 1.5f);
 
         int hitCnt = 0;
         Collider[] colls = Physics.OverlapSphere(eff.transform.position, 4f);
@@ -428,17 +428,17 @@ public class EnemyMissile : MonoBehaviour
                 hitCnt++;
 
                 #region TASK25
-                if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
+                if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT)
                 {
-                    if (!Singleton<TaskManager>.Instance.taskClear[25])
+                    if (!TaskManager.Instance.taskClear[25])
                     {
                         int id = 25;
                         
-                        if (Singleton<TaskManager>.Instance.CurrTaskCheck(id))
+                        if (TaskManager.Instance.CurrTaskCheck(id))
                         {
                             if (enemy.state == Plane.PLANESTATE.DEAD)
                             {
-                                Singleton<TaskManager>.Instance.TaskCheck(id, 8);
+                                TaskManager.Instance.TaskCheck(id, 8);
                             }
                         }
                     }
@@ -448,14 +448,14 @@ public class EnemyMissile : MonoBehaviour
 
                 if(enemy.state == Plane.PLANESTATE.DEAD)
                 {
-                    Singleton<GPGSManager>.Instance.AchievCounterAtt();
+                    GPGSManager.Instance.AchievCounterAtt();
                 }
             }
         }
 
         if (hitCnt > 0)
         {
-            Singleton<UIManager>.Instance.BombHitDisp(hitCnt);
+            UIManager.Instance.BombHitDisp(hitCnt);
         }
     }
     #endregion

@@ -53,7 +53,7 @@ public class EnemySlime : MonoBehaviour
     }
     void Start()
     {
-        mainCanvas = Singleton<UIManager>.Instance.mainCanvas;
+        mainCanvas = UIManager.Instance.mainCanvas;
         // The marker is created once per instance under the main canvas, so it survives pool reuse
         // and OnEnable only re-enables it.
         eIcon = Instantiate(eIconSource, mainCanvas.transform.Find("Group_EIcon").transform).GetComponent<IconMov>();
@@ -99,9 +99,9 @@ public class EnemySlime : MonoBehaviour
         // starts the chase and lock-on coroutines that depend on pcTr.
         if (pcTr == null || isPcRemake)
         {
-            if (Singleton<GameManager>.Instance.pc != null)
+            if (GameManager.Instance.pc != null)
             {
-                pcTr = Singleton<GameManager>.Instance.pc.transform;
+                pcTr = GameManager.Instance.pc.transform;
                 pc = pcTr.GetComponent<PlaneBase>();
             }
             if (pcTr != null)
@@ -136,22 +136,22 @@ public class EnemySlime : MonoBehaviour
             }
             isPcRemake = false;
         }
-        if (pcTr != null && !Singleton<GameManager>.Instance.isPause)
+        if (pcTr != null && !GameManager.Instance.isPause)
         {
-            if (Singleton<GameManager>.Instance.pc.state != Plane.PLANESTATE.DEAD)
+            if (GameManager.Instance.pc.state != Plane.PLANESTATE.DEAD)
             {
                 if (state == Plane.PLANESTATE.LIVE)
                 {
                     Move();
                 }
-                if (Singleton<GameManager>.Instance.pc.state == Plane.PLANESTATE.RESET)
+                if (GameManager.Instance.pc.state == Plane.PLANESTATE.RESET)
                 {
                     eIcon.isOn = false;
                     eIcon.DeletIcon();
                     // When the player resets, every live slime stops its coroutines and goes back
                     // to the pool, and its marker is removed first.
                     StopAllCoroutines();
-                    Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+                    ObjectPoolManager.Instance.Free(transform.gameObject);
                 }
             }
             IconCtrl();
@@ -176,7 +176,7 @@ public class EnemySlime : MonoBehaviour
     IEnumerator TargetChange()
     {
         float xOffset = 0, zOffset = 0;
-        while (state == Plane.PLANESTATE.LIVE && Singleton<GameManager>.Instance.pc.state != Plane.PLANESTATE.DEAD)
+        while (state == Plane.PLANESTATE.LIVE && GameManager.Instance.pc.state != Plane.PLANESTATE.DEAD)
         {
             xOffset = Random.Range(-10f, 10f);
             zOffset = Random.Range(-10f, 10f);
@@ -186,9 +186,9 @@ public class EnemySlime : MonoBehaviour
     }
     IEnumerator EnemyFireAICheck()
     {
-        while ((state == Plane.PLANESTATE.LIVE) && Singleton<GameManager>.Instance.pc.state != Plane.PLANESTATE.DEAD)
+        while ((state == Plane.PLANESTATE.LIVE) && GameManager.Instance.pc.state != Plane.PLANESTATE.DEAD)
         {
-            CheckEnemyTarget(Singleton<GameManager>.Instance.pc);
+            CheckEnemyTarget(GameManager.Instance.pc);
             yield return null;
         }
     }
@@ -213,21 +213,21 @@ public class EnemySlime : MonoBehaviour
                 // point's aim line.
                 if (fireAngle < 60)
                 {
-                    if (Singleton<GameManager>.Instance.pc.autoTarget == null)
+                    if (GameManager.Instance.pc.autoTarget == null)
                     {
-                        Singleton<GameManager>.Instance.pc.autoTarget = this.transform;
+                        GameManager.Instance.pc.autoTarget = this.transform;
                     }
                     else
                     {
-                        Vector3 PCFireAngle = Singleton<GameManager>.Instance.pc.fireCtrl.firePoints[0].forward;
-                        Vector3 PCToMonsterAngle = Singleton<GameManager>.Instance.pc.autoTarget.transform.position - Singleton<GameManager>.Instance.pc.fireCtrl.firePoints[0].position;
-                        Vector3 PCToNewMonsterAngle = this.transform.position - Singleton<GameManager>.Instance.pc.fireCtrl.firePoints[0].position;
+                        Vector3 PCFireAngle = GameManager.Instance.pc.fireCtrl.firePoints[0].forward;
+                        Vector3 PCToMonsterAngle = GameManager.Instance.pc.autoTarget.transform.position - GameManager.Instance.pc.fireCtrl.firePoints[0].position;
+                        Vector3 PCToNewMonsterAngle = this.transform.position - GameManager.Instance.pc.fireCtrl.firePoints[0].position;
 
                         float fireAngleToMonster = Vector3.Angle(PCFireAngle, PCToMonsterAngle);
                         float fireAngleToNewMonster = Vector3.Angle(PCFireAngle, PCToNewMonsterAngle);
                         if (fireAngleToMonster > fireAngleToNewMonster)
                         {
-                            Singleton<GameManager>.Instance.pc.autoTarget = this.transform;
+                            GameManager.Instance.pc.autoTarget = this.transform;
                         }
                     }
                 }
@@ -263,7 +263,7 @@ public class EnemySlime : MonoBehaviour
                     }
                     else
                     {
-                        if (Singleton<GameManager>.Instance.missileCnt == 0 || Singleton<GameManager>.Instance.hitAreaInEnemyCnt == 0)
+                        if (GameManager.Instance.missileCnt == 0 || GameManager.Instance.hitAreaInEnemyCnt == 0)
                             FovCtrl(_plane);
                     }
 
@@ -284,7 +284,7 @@ public class EnemySlime : MonoBehaviour
         }
         else
         {
-            if (_plane == Singleton<GameManager>.Instance.pc) //12. 사거리에 이이상일경우
+            if (_plane == GameManager.Instance.pc) //12. 사거리에 이이상일경우
             {
                 if (_plane.isLockOn && isFireTarget)
                 {
@@ -313,8 +313,8 @@ public class EnemySlime : MonoBehaviour
     /* 데미지 계산 */
     public virtual void OnDamage(float bulletSpeed, float cullBullSpeed, float bulletPower, Vector3 pos)
     { 
-        if (Singleton<GameManager>.Instance.pc.attType == Plane.ATTTYPE.Type10 ||
-            Singleton<GameManager>.Instance.pc.attType == Plane.ATTTYPE.Type14) //10.14 == 추격탄 무제한 , 니유 == 스킬 지속 중
+        if (GameManager.Instance.pc.attType == Plane.ATTTYPE.Type10 ||
+            GameManager.Instance.pc.attType == Plane.ATTTYPE.Type14) //10.14 == 추격탄 무제한 , 니유 == 스킬 지속 중
         {
             dmgVal = bulletPower;
         }
@@ -336,7 +336,7 @@ public class EnemySlime : MonoBehaviour
 
     void HitValDisplay(float dmgVal, Vector3 pos)
     {
-        GameObject charInfo = Singleton<ObjectPoolManager>.Instance.Get("Canvas_CharInfo");
+        GameObject charInfo = ObjectPoolManager.Instance.Get("Canvas_CharInfo");
 
         charInfo.transform.position = new Vector3(pos.x, pos.y * 1.1f, pos.z);
 
@@ -386,14 +386,14 @@ public class EnemySlime : MonoBehaviour
     void Dead()
     {
         state = Plane.PLANESTATE.DEAD;
-        GameObject effSlime = Singleton<ObjectPoolManager>.Instance.Get("Eff_SlimeBreak");
+        GameObject effSlime = ObjectPoolManager.Instance.Get("Eff_SlimeBreak");
         effSlime.transform.position = this.transform.position;
         // The break effect goes back to the pool after 1.5 seconds.
-        Singleton<ObjectPoolManager>.Instance.EffectFree(effSlime, 1.5f);
+        ObjectPoolManager.Instance.EffectFree(effSlime, 1.5f);
         eIcon.DeletIcon();
         // The player's lock is released on any slime's death, even one that did not hold it.
-        Singleton<GameManager>.Instance.pc.isFire = false;
-        Singleton<GameManager>.Instance.pc.isLockOn = false;
+        GameManager.Instance.pc.isFire = false;
+        GameManager.Instance.pc.isLockOn = false;
         DataManager.Instance.ComboCtrl();
         DataManager.Instance.ScoreCtrl(score, false);
 
@@ -401,7 +401,7 @@ public class EnemySlime : MonoBehaviour
         // them.
         if (level == 1)
         {
-            Singleton<WaveManager>.Instance.slimeCnt--;
+            WaveManager.Instance.slimeCnt--;
             DataManager.Instance.KillCntCtrl(true, true);
         }
 
@@ -415,9 +415,9 @@ public class EnemySlime : MonoBehaviour
         }
         else
         {
-            Singleton<ItemManager>.Instance.SlimeAttBurstItem(this.transform.position);
+            ItemManager.Instance.SlimeAttBurstItem(this.transform.position);
         }
-        Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+        ObjectPoolManager.Instance.Free(transform.gameObject);
     }
 
     /*id : level == 1 인 Prefab 의 자식 복제*/
@@ -425,7 +425,7 @@ public class EnemySlime : MonoBehaviour
     {
         for (int i = 0; i < 2; i++)
         {
-            GameObject childSlime = Singleton<ObjectPoolManager>.Instance.Get("Enemy_Slime");
+            GameObject childSlime = ObjectPoolManager.Instance.Get("Enemy_Slime");
             EnemySlime childES = childSlime.transform.GetComponent<EnemySlime>();
 
             float xOffset = Random.Range(-3.0f, 3.0f);

@@ -151,41 +151,41 @@ public class FireCtrl : MonoBehaviour
     {
 
         yield return null;
-        while (isFire && Singleton<GameManager>.Instance.pc.state != Plane.PLANESTATE.DEAD)
+        while (isFire && GameManager.Instance.pc.state != Plane.PLANESTATE.DEAD)
         {
-            if (!Singleton<GameManager>.Instance.isPause)
+            if (!GameManager.Instance.isPause)
             {
                 if (type == TYPE.PC && pc != null)
                 {
                     // Set false while the loop runs so FireBtn does not start a second
                     // FireMachine; it becomes true again after the loop.
                     isFireAble = false;
-                    if (Singleton<GameManager>.Instance.pc.currBulletCnt > 0)
+                    if (GameManager.Instance.pc.currBulletCnt > 0)
                     {
                         StartCoroutine(BulletCreate());
-                        if (!Singleton<GameManager>.Instance.pc.isBulletInfinite)
+                        if (!GameManager.Instance.pc.isBulletInfinite)
                         {
-                            if (Singleton<GameManager>.Instance.playType != GameManager.PLAYTYPE.TIMEATT)
+                            if (GameManager.Instance.playType != GameManager.PLAYTYPE.TIMEATT)
                             {
-                                Singleton<GameManager>.Instance.pc.BulletCtrl(false);  //가지고있는 총알 소모
+                                GameManager.Instance.pc.BulletCtrl(false);  //가지고있는 총알 소모
                             }
 
-                            if (Singleton<GameManager>.Instance.missileCnt == 0 && Singleton<GameManager>.Instance.hitAreaInEnemyCnt == 0 && !Singleton<GameManager>.Instance.isEvasion)
+                            if (GameManager.Instance.missileCnt == 0 && GameManager.Instance.hitAreaInEnemyCnt == 0 && !GameManager.Instance.isEvasion)
                             {
                                 if (!tScreenOut)
                                 {
-                                    if (Singleton<GameManager>.Instance.minCamFov < Singleton<GameManager>.Instance.pc.targetFov)
+                                    if (GameManager.Instance.minCamFov < GameManager.Instance.pc.targetFov)
                                     {
                                         // With interval 0.1 this narrows the FOV by 2.4 per shot,
                                         // down to minCamFov.
-                                        Singleton<GameManager>.Instance.pc.targetFov -= 3f * interval * 8;
+                                        GameManager.Instance.pc.targetFov -= 3f * interval * 8;
                                     }
                                 }
                                 else
                                 {
-                                    if (Singleton<GameManager>.Instance.maxCamFov > Singleton<GameManager>.Instance.pc.targetFov)
+                                    if (GameManager.Instance.maxCamFov > GameManager.Instance.pc.targetFov)
                                     {
-                                        Singleton<GameManager>.Instance.pc.targetFov += 2f;
+                                        GameManager.Instance.pc.targetFov += 2f;
                                     }
                                 }
                                 pc.zOffset = Mathf.Lerp(pc.zOffset, 4, Time.deltaTime * 5);
@@ -198,7 +198,7 @@ public class FireCtrl : MonoBehaviour
                         if (!isEmptyAnim)
                         {
                             isEmptyAnim = true;
-                            Singleton<UIManager>.Instance.EmptyMessageCtrl(true);
+                            UIManager.Instance.EmptyMessageCtrl(true);
                         }
                     }
                 }
@@ -224,12 +224,12 @@ public class FireCtrl : MonoBehaviour
         }
         // Cleanup runs once the fire button releases or the player dies, and clears the shake and
         // the empty message.
-        Singleton<GameManager>.Instance.pc.isCamShake = false;
+        GameManager.Instance.pc.isCamShake = false;
         isFireAble = true;
         if (isEmptyAnim)
         {
             isEmptyAnim = false;
-            Singleton<UIManager>.Instance.EmptyMessageCtrl(false);
+            UIManager.Instance.EmptyMessageCtrl(false);
         }
     }
 
@@ -244,7 +244,7 @@ public class FireCtrl : MonoBehaviour
     {
         for (int i = 0; i < firePoints.Length; i++)
         {
-            GameObject _bullet = Singleton<ObjectPoolManager>.Instance.Get(objPoolID);
+            GameObject _bullet = ObjectPoolManager.Instance.Get(objPoolID);
             _bullet.transform.position = firePoints[i].position;
             _bullet.transform.rotation = firePoints[i].rotation;
             // Adds up to ±1.5° of yaw spread per bullet.
@@ -282,21 +282,21 @@ public class FireCtrl : MonoBehaviour
             {
                 if (objPoolID == "bullet_Grenade")
                 {
-                    Singleton<SoundManager>.Instance.GunFire2();
+                    SoundManager.Instance.GunFire2();
                 }
                 else if (objPoolID == "bullet_PC_Roket")
                 {
-                    Singleton<SoundManager>.Instance.RoketFire();
+                    SoundManager.Instance.RoketFire();
                 }
                 else
                 {
                     if (pc.planeType != Plane.PLANETYPE.UFO)
                     {
-                        Singleton<SoundManager>.Instance.GunFire1();
+                        SoundManager.Instance.GunFire1();
                     }
                     else
                     {
-                        Singleton<SoundManager>.Instance.LaserFire();
+                        SoundManager.Instance.LaserFire();
                     }
                 }
 
@@ -305,7 +305,7 @@ public class FireCtrl : MonoBehaviour
             }
             else if (type == TYPE.ENEMY)
             {
-                Singleton<SoundManager>.Instance.GunFireEnemy();
+                SoundManager.Instance.GunFireEnemy();
             }
 
 
@@ -325,7 +325,7 @@ public class FireCtrl : MonoBehaviour
 
         if (type == TYPE.PC)
         {
-            Singleton<GameManager>.Instance.pc.mainCamAnim.SetTrigger("Tri_Fire");
+            GameManager.Instance.pc.mainCamAnim.SetTrigger("Tri_Fire");
         }
 
         if (firePoints_sub.Length > 0)
@@ -340,7 +340,7 @@ public class FireCtrl : MonoBehaviour
     {
         for (int i = 0; i < firePoints_sub.Length; i++)
         {
-            GameObject _bullet = Singleton<ObjectPoolManager>.Instance.Get(objPoolID);
+            GameObject _bullet = ObjectPoolManager.Instance.Get(objPoolID);
             _bullet.transform.position = firePoints_sub[i].position;
             _bullet.transform.rotation = firePoints_sub[i].rotation;
             _bullet.transform.Rotate(Vector3.up * Random.Range(-1.5f, 1.5f));
@@ -365,12 +365,12 @@ public class FireCtrl : MonoBehaviour
 
     public void FireBtn(bool isOn)
     {
-        if (Singleton<GameManager>.Instance.pc.state == Plane.PLANESTATE.LIVE)
+        if (GameManager.Instance.pc.state == Plane.PLANESTATE.LIVE)
         {
             if (type == TYPE.PC)
             {
                 // Player planes with infinite bullets ignore the button.
-                if (!Singleton<GameManager>.Instance.pc.isBulletInfinite)
+                if (!GameManager.Instance.pc.isBulletInfinite)
                 {
                     if (isOn)
                     {
@@ -410,7 +410,7 @@ public class FireCtrl : MonoBehaviour
         float shakeVal = 0;
         while (!pc.isGarageModel)
         {
-            if (!Singleton<GameManager>.Instance.isPause)
+            if (!GameManager.Instance.isPause)
             {
                 if (isFire)
                 {
@@ -425,7 +425,7 @@ public class FireCtrl : MonoBehaviour
             }
 
             yield return new WaitForSeconds(0.1f);
-            Singleton<GameManager>.Instance.pc.mainCamAnim.SetFloat("F_FireID", shakeVal);
+            GameManager.Instance.pc.mainCamAnim.SetFloat("F_FireID", shakeVal);
         }
 
 
@@ -444,10 +444,10 @@ public class FireCtrl : MonoBehaviour
     {
         for (int i = 0; i < firePoints.Length; i++)
         {
-            GameObject missile = Singleton<ObjectPoolManager>.Instance.Get("Enemy_Missile_A");
+            GameObject missile = ObjectPoolManager.Instance.Get("Enemy_Missile_A");
             missile.transform.position = firePoints[i].transform.position;
             missile.transform.rotation = firePoints[i].transform.rotation;
-            Singleton<SoundManager>.Instance.MissileFire();
+            SoundManager.Instance.MissileFire();
             yield return new WaitForSeconds(0.2f);
         }
     }

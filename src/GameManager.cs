@@ -241,7 +241,7 @@ public class GameManager : Singleton<GameManager>
 		if(pause){
 			// 게임 오버가 아닐때 게임중이면.
 			if(roomState == ROOMSTATE.PLAY && pc.state == Plane.PLANESTATE.LIVE){
-				Singleton<UIManager>.Instance.AppPause();
+				UIManager.Instance.AppPause();
 			}
 			Time.timeScale = 0;
 		}
@@ -268,10 +268,10 @@ public class GameManager : Singleton<GameManager>
 			//pause가 아니면.
 			if(!isPause){
 				// pause 호출.
-				Singleton<UIManager>.Instance.PauseBtn();
+				UIManager.Instance.PauseBtn();
 			}else{
 				// replay 호출.
-				Singleton<UIManager>.Instance.ReturnBtn();
+				UIManager.Instance.ReturnBtn();
 			}
 		}
 		//게임 오버 상태면.
@@ -281,12 +281,12 @@ public class GameManager : Singleton<GameManager>
 			GameOverResetGame();
 		}
 		// main 상태 이면.
-		else if(roomState == ROOMSTATE.MAIN && !Singleton<UIManager>.Instance.isOptionOut && !Singleton<UIManager>.Instance.isTutoOn && !Singleton<UIManager>.Instance.isLangOn){
+		else if(roomState == ROOMSTATE.MAIN && !UIManager.Instance.isOptionOut && !UIManager.Instance.isTutoOn && !UIManager.Instance.isLangOn){
 			// 종료 팝업 없으면 
 			if(!isQuitPop){
 				// The first Escape on the main menu only shows the quit popup. A second Escape
 				// while it is open quits. isQuitPop tracks which step we are on.
-				Singleton<UIManager>.Instance.animMainMenuCanvas.SetTrigger("Tri_Quit");
+				UIManager.Instance.animMainMenuCanvas.SetTrigger("Tri_Quit");
 				isQuitPop = true; 
 			}else{ // 있으면. 
 				//quit
@@ -294,27 +294,27 @@ public class GameManager : Singleton<GameManager>
 			}
 		}
 		// 옵션 패널 상태.
-		else if(roomState == ROOMSTATE.MAIN && Singleton<UIManager>.Instance.isOptionOut && !Singleton<UIManager>.Instance.isLangOn ){
+		else if(roomState == ROOMSTATE.MAIN && UIManager.Instance.isOptionOut && !UIManager.Instance.isLangOn ){
 			// 이전 화면으로. 
-			Singleton<UIManager>.Instance.OnClickOptionBtn();
+			UIManager.Instance.OnClickOptionBtn();
 		}
 		// 언어 패널 상태. 
-		else if(roomState == ROOMSTATE.MAIN && !Singleton<UIManager>.Instance.isOptionOut && Singleton<UIManager>.Instance.isLangOn ){
+		else if(roomState == ROOMSTATE.MAIN && !UIManager.Instance.isOptionOut && UIManager.Instance.isLangOn ){
 			// 이전 화면으로.
-			Singleton<UIManager>.Instance.languageCtrl.PopUpClose();
+			UIManager.Instance.languageCtrl.PopUpClose();
 		}
 		// 튜토리얼 패널 상태 .
-		else if(roomState == ROOMSTATE.MAIN && Singleton<UIManager>.Instance.isTutoOn ){
+		else if(roomState == ROOMSTATE.MAIN && UIManager.Instance.isTutoOn ){
 			// 첫 화면이 아니면. 
-			if(!Singleton<UIManager>.Instance.tutorialCtrl.isFirst){
+			if(!UIManager.Instance.tutorialCtrl.isFirst){
 				// 이전 화면으로. 
-				Singleton<UIManager>.Instance.tutorialCtrl.PageClose();
+				UIManager.Instance.tutorialCtrl.PageClose();
 			}
 		}
 		// 도감 화면.
 		else if(roomState == ROOMSTATE.LOGBOOK){
 			// 이전 화면으로.
-			Singleton<UIManager>.Instance.LogBook(false);
+			UIManager.Instance.LogBook(false);
 		}
 		// 상점 화면. 
 		else if(roomState == ROOMSTATE.SHOP){
@@ -324,9 +324,9 @@ public class GameManager : Singleton<GameManager>
 		// 격납고 화면. 
 		else if(roomState == ROOMSTATE.GARAGE){
 			// 구매 팝업 열려있으면. 
-			if(Singleton<GarageManager>.Instance.isBuyPlanePop){
+			if(GarageManager.Instance.isBuyPlanePop){
 				// 구매 팝업만 닫는다. 이전 화면으로.
-				Singleton<GarageManager>.Instance.CloseBuyPlane();
+				GarageManager.Instance.CloseBuyPlane();
 			}else{
 				// 이전 화면으로. 
 				ToMainBackBtn();
@@ -348,7 +348,7 @@ public class GameManager : Singleton<GameManager>
 		if(isQuit){
 			Application.Quit();
 		}else{
-			Singleton<UIManager>.Instance.animMainMenuCanvas.SetTrigger("Tri_QuitCancle");
+			UIManager.Instance.animMainMenuCanvas.SetTrigger("Tri_QuitCancle");
 			isQuitPop = false; 
 		}
 	}
@@ -401,20 +401,20 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	IEnumerator ProgressCtrl()
 	{
-		Singleton<UIManager>.Instance.grpProgress.SetActive(true);
+		UIManager.Instance.grpProgress.SetActive(true);
 		while(!loadingDone){
-			Singleton<UIManager>.Instance.ProgressBarCtrl(currProgVal);
+			UIManager.Instance.ProgressBarCtrl(currProgVal);
 			yield return null;
 		}
 		EndProgress();
 	}
 	public void EndProgress()
 	{
-		Singleton<IAPManager>.Instance.IAPStarter();
+		IAPManager.Instance.IAPStarter();
 		AchievReflash();
 
 		if(!DataManager.Instance.gameData.noAD){
-			Singleton<ADMobCtrl>.Instance.RequestBanner();
+			ADMobCtrl.Instance.RequestBanner();
 		}
 		
 		FadeCtrl(true, true, 0.6f);
@@ -426,7 +426,7 @@ public class GameManager : Singleton<GameManager>
 	public void GotoMainMenu()
 	{
 		MakePC();
-		Singleton<ChallengeManager>.Instance.NewCheck();
+		ChallengeManager.Instance.NewCheck();
 
 		StartCoroutine(MainMenuEnter());
 
@@ -435,15 +435,15 @@ public class GameManager : Singleton<GameManager>
 			StartCoroutine(GuideDelay());
 			isUpGGuideOn = true; 
 			// Text Setting.
-			Singleton<TutorialCtrl>.Instance.texGuide3L1.text = Singleton<LanguageInput>.Instance.guide3L1;
-			Singleton<TutorialCtrl>.Instance.texGuide3L2.text = Singleton<LanguageInput>.Instance.guide3L2;
-			Singleton<TutorialCtrl>.Instance.texGuide4L1.text = Singleton<LanguageInput>.Instance.guide4L1;
-			Singleton<TutorialCtrl>.Instance.texGuide4L2.text = Singleton<LanguageInput>.Instance.guide4L2;
+			TutorialCtrl.Instance.texGuide3L1.text = LanguageInput.Instance.guide3L1;
+			TutorialCtrl.Instance.texGuide3L2.text = LanguageInput.Instance.guide3L2;
+			TutorialCtrl.Instance.texGuide4L1.text = LanguageInput.Instance.guide4L1;
+			TutorialCtrl.Instance.texGuide4L2.text = LanguageInput.Instance.guide4L2;
 			// Save
 			DataManager.Instance.gameData.guideUpgrade = true;
 			DataManager.Instance.Save();
 		}
-		Singleton<SoundManager>.Instance.PlaneBaseSound(8);
+		SoundManager.Instance.PlaneBaseSound(8);
 	}
 	/// <summary>
 	/// The dark overlay is placed right after the option button, and the garage button is moved to
@@ -452,12 +452,12 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	IEnumerator GuideDelay()
 	{
-		Singleton<UIManager>.Instance.guideBlack.transform.SetSiblingIndex(Singleton<UIManager>.Instance.btnOptionTr.GetSiblingIndex()+1);
-		Singleton<UIManager>.Instance.garageBtnTr.SetSiblingIndex(Singleton<UIManager>.Instance.guideBlack.transform.GetSiblingIndex());
+		UIManager.Instance.guideBlack.transform.SetSiblingIndex(UIManager.Instance.btnOptionTr.GetSiblingIndex()+1);
+		UIManager.Instance.garageBtnTr.SetSiblingIndex(UIManager.Instance.guideBlack.transform.GetSiblingIndex());
 		yield return new WaitForSeconds(0.5f);
-		Singleton<UIManager>.Instance.speech3.SetActive(true);
-		Singleton<UIManager>.Instance.guideBlack.SetActive(true);
-		Singleton<UIManager>.Instance.animSpeech3.SetTrigger("Tri_In");
+		UIManager.Instance.speech3.SetActive(true);
+		UIManager.Instance.guideBlack.SetActive(true);
+		UIManager.Instance.animSpeech3.SetTrigger("Tri_In");
 	}
 	IEnumerator MainMenuEnter()
 	{
@@ -469,17 +469,17 @@ public class GameManager : Singleton<GameManager>
 		// shop, gameOver, reward, daily, logbook.
 		PageSwitch(false, true, false, false, false, false, false, false, false, false, false);
 		roomState = ROOMSTATE.MAIN;
-		Singleton<UIManager>.Instance.MainMenuAnim(true);
+		UIManager.Instance.MainMenuAnim(true);
 
 		// First-time players get the tutorial instead of the banner ad.
 		if(DataManager.Instance.gameData.isFirst){
 			// 튜토리얼을 위한 ui 셋팅.
 			yield return new WaitForSeconds(0.3f);
-			Singleton<UIManager>.Instance.TutorialOn(true);
+			UIManager.Instance.TutorialOn(true);
 		}else{
 			//배너 광고 요청.
 			if(!DataManager.Instance.gameData.noAD){
-				Singleton<ADMobCtrl>.Instance.BannerDisplay(true);
+				ADMobCtrl.Instance.BannerDisplay(true);
 			}
 		}
 	}
@@ -505,12 +505,12 @@ public class GameManager : Singleton<GameManager>
 		}else{
 			Vector3 patchPos = BackGroundManager.Instance.ccPatchTr.position;
 			pPos = new Vector3(patchPos.x, spawnTr.position.y, patchPos.z);
-			Singleton<ObjectPoolManager>.Instance.Free(pc.gameObject);
+			ObjectPoolManager.Instance.Free(pc.gameObject);
 		}
 		//pc 생성.
 
 		DataInfo.PlaneData planeData = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].pDatas[DataManager.Instance.gameData.selPlaneId]; 
-		pc = Singleton<ObjectPoolManager>.Instance.Get(DataManager.Instance.planes.pcPlanes[DataManager.Instance.gameData.selPlaneId].name).GetComponent<PlaneBase>();
+		pc = ObjectPoolManager.Instance.Get(DataManager.Instance.planes.pcPlanes[DataManager.Instance.gameData.selPlaneId].name).GetComponent<PlaneBase>();
 		// HP comes straight from the level value. Example: hpLv 3 gives maxHP, currMaxHP and
 		// currHP all equal to 3.
 		pc.maxHP = pc.currMaxHP = pc.currHP = planeData.hpLv; 
@@ -523,7 +523,7 @@ public class GameManager : Singleton<GameManager>
 		if(joyStick == null){
 			joyStick = pc.joyStick;
 		}
-		Singleton<WaveManager>.Instance.pc = pc; 
+		WaveManager.Instance.pc = pc; 
 		// continueCnt is 1 only during a continue. In that case the rebuilt plane must already be
 		// LIVE.
 		if(continueCnt==1){
@@ -531,7 +531,7 @@ public class GameManager : Singleton<GameManager>
 		}
 		BackGroundManager.Instance.StartStage(true);
 
-		Singleton<UIManager>.Instance.UIRemake();
+		UIManager.Instance.UIRemake();
 
 		// The camera has to be retargeted because the old plane object was returned to the pool.
 		camFollow.target = pc.camTarget;
@@ -623,13 +623,13 @@ public class GameManager : Singleton<GameManager>
 		DataManager.Instance.isNewRecord = false;
 
 		// 재화 표시. 
-		Singleton<UIManager>.Instance.GoodsDisp();
+		UIManager.Instance.GoodsDisp();
 
 		// 격납고 초기화.
-		Singleton<GarageManager>.Instance.MakeGarageData();
+		GarageManager.Instance.MakeGarageData();
 
 		// PopUp check - 격납고와 챌린지 다녀온 후 획득 비행기. 
-		Singleton<ADSManager>.Instance.PopCheck();
+		ADSManager.Instance.PopCheck();
 	}
 	/// <summary>
 	/// 게임 시작 -no ads.
@@ -767,19 +767,19 @@ public class GameManager : Singleton<GameManager>
 		isTimeReward = false;
 		playType = PLAYTYPE.BASIC;
 
-		Singleton<UIManager>.Instance.isHpMake = true; 
-		Singleton<UIManager>.Instance.isBullMake = true; 
-		Singleton<WaveManager>.Instance.StartWave();
-		Singleton<UIManager>.Instance.textBest.text = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].bestScore.ToString();
+		UIManager.Instance.isHpMake = true; 
+		UIManager.Instance.isBullMake = true; 
+		WaveManager.Instance.StartWave();
+		UIManager.Instance.textBest.text = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].bestScore.ToString();
 
-		if(Singleton<TaskManager>.Instance.currTasks.Count > 0){
+		if(TaskManager.Instance.currTasks.Count > 0){
 			StartCoroutine(TaskSys());
 		}
 
-		Singleton<UIManager>.Instance.OnDanger(false);
+		UIManager.Instance.OnDanger(false);
 		//앱 활성화 시 Banner광고 
 		if(!DataManager.Instance.gameData.noAD){
-			Singleton<ADMobCtrl>.Instance.BannerDisplay(false);
+			ADMobCtrl.Instance.BannerDisplay(false);
 		}
 
 		// GameStartSystem sets roomState to PLAY. The reward loops started next run only while the
@@ -796,15 +796,15 @@ public class GameManager : Singleton<GameManager>
 	}
 	IEnumerator StartSound()
 	{
-		Singleton<SoundManager>.Instance.OnClick(2);
+		SoundManager.Instance.OnClick(2);
 		yield return new WaitForSeconds(0.2f);
-		Singleton<SoundManager>.Instance.StartPlane();
-		Singleton<SoundManager>.Instance.adoSourceBG.volume = 0.5f;
+		SoundManager.Instance.StartPlane();
+		SoundManager.Instance.adoSourceBG.volume = 0.5f;
 	}
 	IEnumerator TaskSys()
 	{
 		yield return new WaitForSeconds(1f);
-		Singleton<UIManager>.Instance.TaskPopUpStart(true);
+		UIManager.Instance.TaskPopUpStart(true);
 	}
 	/// <summary>
 	/// The one-second wait means the loops begin after roomState is already PLAY. Started earlier,
@@ -829,44 +829,44 @@ public class GameManager : Singleton<GameManager>
 		// 타임어택
 		if(idx == 1){
 			playType = PLAYTYPE.TIMEATT;
-			Singleton<WaveManager>.Instance.StartTimeAttack();
+			WaveManager.Instance.StartTimeAttack();
 
-			Singleton<UIManager>.Instance.textBest.text = DataManager.Instance.gameData.bestChall1.ToString();
+			UIManager.Instance.textBest.text = DataManager.Instance.gameData.bestChall1.ToString();
 		}
 		// 미사일 회피 
 		else if(idx == 2){
 			playType = PLAYTYPE.MISSILE;
-			Singleton<WaveManager>.Instance.StartMissile();
-			Singleton<UIManager>.Instance.textBest.text = DataManager.Instance.gameData.bestChall2.ToString();
+			WaveManager.Instance.StartMissile();
+			UIManager.Instance.textBest.text = DataManager.Instance.gameData.bestChall2.ToString();
 			// The missile and one-kill modes start with 0.5 HP instead of the plane's level value.
 			pc.currHP = 0.5f; 
 		}
 		// 원턴 원킬 
 		else if(idx == 3){
 			playType = PLAYTYPE.ONEKILL;
-			Singleton<WaveManager>.Instance.StartOneHitOneKill();
-			Singleton<UIManager>.Instance.textBest.text = DataManager.Instance.gameData.bestChall3.ToString();
+			WaveManager.Instance.StartOneHitOneKill();
+			UIManager.Instance.textBest.text = DataManager.Instance.gameData.bestChall3.ToString();
 			pc.currHP = 0.5f; 
 		}
 		// 슬라임 어택 
 		else if(idx == 4){
 			playType = PLAYTYPE.SLIME;
-			Singleton<WaveManager>.Instance.StartSlimeAttack();
-			Singleton<UIManager>.Instance.textBest.text = DataManager.Instance.gameData.bestChall4.ToString();
+			WaveManager.Instance.StartSlimeAttack();
+			UIManager.Instance.textBest.text = DataManager.Instance.gameData.bestChall4.ToString();
 		}
 		// An idx outside 1 to 4 still starts the timers and GameStartSystem, but playType keeps
 		// its previous value.
 		StartCoroutine(TimeRewardStart());
 
-		Singleton<UIManager>.Instance.ChallTitleUI(idx);
+		UIManager.Instance.ChallTitleUI(idx);
 		GameStartSystem();
 	}
 
 	void GameStartSystem()
 	{
-		Singleton<UIManager>.Instance.UIDisplayCheck();
+		UIManager.Instance.UIDisplayCheck();
 		// The item chance and score data are reset before each run, whether normal or challenge.
-		Singleton<ItemManager>.Instance.upItemChance = 0; 
+		ItemManager.Instance.upItemChance = 0; 
 
 		// 조이스틱 재활성화.
 		joyStick.StartJoystick();
@@ -877,9 +877,9 @@ public class GameManager : Singleton<GameManager>
 		// mainUI on mainMenu off
 		PageSwitch(false, true, true, false, false, false, false, false, false, false, false);
 		// pause btn on
-		Singleton<UIManager>.Instance.pauseBtn.SetActive(true);
+		UIManager.Instance.pauseBtn.SetActive(true);
 		// 카메라 시작 연출.
-		Singleton<UIManager>.Instance.MainMenuAnim(false);
+		UIManager.Instance.MainMenuAnim(false);
 		animMainCamGrp.SetTrigger("Tri_ToPlay");
 
 		// PC 애니메이션 시작. 
@@ -893,9 +893,9 @@ public class GameManager : Singleton<GameManager>
 		roomState = ROOMSTATE.PLAY;
 
 		// missile off 
-		Singleton<UIManager>.Instance.missileUI.SetActive(false);
+		UIManager.Instance.missileUI.SetActive(false);
 
-		Singleton<LogBookManager>.Instance.FlightHourCheck(true); 
+		LogBookManager.Instance.FlightHourCheck(true); 
 		StartCoroutine(MissileUIDelay());
 	}
 	IEnumerator MissileUIDelay()
@@ -904,9 +904,9 @@ public class GameManager : Singleton<GameManager>
 		yield return new WaitForSeconds(2f);
 		// missile on.
 		if(pc.isMissPlane){
-			Singleton<UIManager>.Instance.missileUI.SetActive(true); 
+			UIManager.Instance.missileUI.SetActive(true); 
 		}else{
-			Singleton<UIManager>.Instance.missileUI.SetActive(false);
+			UIManager.Instance.missileUI.SetActive(false);
 		}
 	}
 
@@ -915,8 +915,8 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void EnterSoundCtrl()
 	{
-		Singleton<SoundManager>.Instance.OnClick(0);
-		Singleton<SoundManager>.Instance.BGSoundOff( );
+		SoundManager.Instance.OnClick(0);
+		SoundManager.Instance.BGSoundOff( );
 	}
 	/// <summary>
 	/// 격납고 열기.
@@ -928,32 +928,32 @@ public class GameManager : Singleton<GameManager>
 	public void GarageBtn(bool fromRndBox)
 	{
 
-		Singleton<UIManager>.Instance.animMainMenuCanvas.SetTrigger("Tri_Out");
+		UIManager.Instance.animMainMenuCanvas.SetTrigger("Tri_Out");
 
-		Singleton<GarageManager>.Instance.GarageInTargetPositionSet(fromRndBox);
+		GarageManager.Instance.GarageInTargetPositionSet(fromRndBox);
 
 		// The state is checked before it is overwritten. This lets the random box room close
 		// itself when the garage is opened from it.
 		if(roomState == ROOMSTATE.RANDOMBOX){
-			Singleton<RandomBoxManager>.Instance.OutRoom();
+			RandomBoxManager.Instance.OutRoom();
 		}
 
 		//격납고으로 룸 상태 변경. 
 		roomState = ROOMSTATE.GARAGE; 
 
-		Singleton<LevelIconCtrl>.Instance.TargetDateRead(DataManager.Instance.gameData.selPlaneId);
-		Singleton<GarageManager>.Instance.PlaneInfoDisp(DataManager.Instance.gameData.selPlaneId);
+		LevelIconCtrl.Instance.TargetDateRead(DataManager.Instance.gameData.selPlaneId);
+		GarageManager.Instance.PlaneInfoDisp(DataManager.Instance.gameData.selPlaneId);
 		StartCoroutine(InGarageRoomDelay());
 
 		//가이드 작동.
 		if(isUpGGuideOn){
-			Singleton<UIManager>.Instance.animSpeech3.SetTrigger("Tri_Out");
-			Singleton<UIManager>.Instance.speech3.SetActive(false);
-			Singleton<UIManager>.Instance.guideBlack.SetActive(false);
-			Singleton<UIManager>.Instance.speech4.SetActive(true);
-			Singleton<UIManager>.Instance.animSpeech4.SetTrigger("Tri_In");
-			Singleton<UIManager>.Instance.garageBlack.SetActive(true);
-			Singleton<UIManager>.Instance.animGarageBlack.SetTrigger("Tri_In3");
+			UIManager.Instance.animSpeech3.SetTrigger("Tri_Out");
+			UIManager.Instance.speech3.SetActive(false);
+			UIManager.Instance.guideBlack.SetActive(false);
+			UIManager.Instance.speech4.SetActive(true);
+			UIManager.Instance.animSpeech4.SetTrigger("Tri_In");
+			UIManager.Instance.garageBlack.SetActive(true);
+			UIManager.Instance.animGarageBlack.SetTrigger("Tri_In3");
 		}
 
 		// 격납고 버튼을 눌렀을때.
@@ -963,7 +963,7 @@ public class GameManager : Singleton<GameManager>
 
 		// 배너 광고 off
 		if(!DataManager.Instance.gameData.noAD){
-			Singleton<ADMobCtrl>.Instance.BannerDisplay(false);
+			ADMobCtrl.Instance.BannerDisplay(false);
 		}
 	}
 	/// <summary>
@@ -979,21 +979,21 @@ public class GameManager : Singleton<GameManager>
 
 		// 일일 보상 출력.
 		if(isDailyBonus){
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popDailyPlane, 5, 1);
+			MakePopUpRecord(LanguageInput.Instance.popDailyPlane, 5, 1);
 			isDailyBonus = false;
 		}
 		// 도전 보상 출력.
 		if(isChallBonus){
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popChallPlane, 5, 1);
+			MakePopUpRecord(LanguageInput.Instance.popChallPlane, 5, 1);
 			isChallBonus = false;
 		}
 		// 결제 보상.
 		if(isPayBonus){
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popBonusPlane, 2, 1);
+			MakePopUpRecord(LanguageInput.Instance.popBonusPlane, 2, 1);
 			isPayBonus = false; 
 		}
 		if(isUFOGet){
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popUfoGet, 2, 1);
+			MakePopUpRecord(LanguageInput.Instance.popUfoGet, 2, 1);
 			isUFOGet = false; 
 		}
 
@@ -1003,7 +1003,7 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void LogBookEnter()
 	{
-		Singleton<UIManager>.Instance.animMainMenuCanvas.SetTrigger("Tri_Out");
+		UIManager.Instance.animMainMenuCanvas.SetTrigger("Tri_Out");
 		roomState = ROOMSTATE.LOGBOOK;
 		StartCoroutine(InLogBookDelay());
 	}
@@ -1013,10 +1013,10 @@ public class GameManager : Singleton<GameManager>
 		PageSwitch(false, false, false, false, false, false, false, false, false, false, true);
 		//배너 광고 off
 		if(!DataManager.Instance.gameData.noAD){
-			Singleton<ADMobCtrl>.Instance.BannerDisplay(false);
+			ADMobCtrl.Instance.BannerDisplay(false);
 		}
 
-		if(Singleton<ADSManager>.Instance.popUpFire){
+		if(ADSManager.Instance.popUpFire){
 			PopupAD();
 		}
 	}
@@ -1025,14 +1025,14 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void ChallengeBtn()
 	{
-		Singleton<UIManager>.Instance.animMainMenuCanvas.SetTrigger("Tri_Out");
+		UIManager.Instance.animMainMenuCanvas.SetTrigger("Tri_Out");
 		roomState = ROOMSTATE.CHALLENGE;
 		StartCoroutine(InChallRoomDelay());
 
-		if(Singleton<ChallengeManager>.Instance.isChallGuide){
-			Singleton<UIManager>.Instance.animSpeech5.SetTrigger("Tri_Out");
-			Singleton<UIManager>.Instance.speech5.SetActive(false);
-			Singleton<UIManager>.Instance.guideBlack.SetActive(false);
+		if(ChallengeManager.Instance.isChallGuide){
+			UIManager.Instance.animSpeech5.SetTrigger("Tri_Out");
+			UIManager.Instance.speech5.SetActive(false);
+			UIManager.Instance.guideBlack.SetActive(false);
 		}
 		EnterSoundCtrl();
 	}
@@ -1041,12 +1041,12 @@ public class GameManager : Singleton<GameManager>
 		yield return new WaitForSeconds(0.3f);
 		//배너 광고 off
 		if(!DataManager.Instance.gameData.noAD){
-			Singleton<ADMobCtrl>.Instance.BannerDisplay(false);
+			ADMobCtrl.Instance.BannerDisplay(false);
 		}
 
 		//[활성화]
 		System.GC.Collect();
-		Singleton<ChallengeManager>.Instance.EnterRoom(true);
+		ChallengeManager.Instance.EnterRoom(true);
 		// * challenge in 애니메이션 video 이벤트 *
 		PageSwitch(false, false, false, false, true, false, false, false, false, false, false);
 	}
@@ -1055,21 +1055,21 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void ChallengeExit()
 	{
-		Singleton<ChallengeManager>.Instance.EnterRoom(false);
+		ChallengeManager.Instance.EnterRoom(false);
 		// Invoke finds ToMain by its name, so renaming ToMain breaks this call without any compile
 		// error.
 		Invoke("ToMain", 0.3f); 
 
-		Singleton<SoundManager>.Instance.OnClick(1);
-		Singleton<SoundManager>.Instance.PlaneBaseSound(8);
+		SoundManager.Instance.OnClick(1);
+		SoundManager.Instance.PlaneBaseSound(8);
 	}
 	/// <summary>
 	/// 격납고, 상점에서 메인으로...
 	/// </summary>
 	public void ToMainBackBtn()
 	{
-		Singleton<SoundManager>.Instance.OnClick(1);
-		Singleton<SoundManager>.Instance.PlaneBaseSound(8);
+		SoundManager.Instance.OnClick(1);
+		SoundManager.Instance.PlaneBaseSound(8);
 		ToMain();
 	}
 	void ToMain()
@@ -1079,13 +1079,13 @@ public class GameManager : Singleton<GameManager>
 
 		// Like GarageBtn, the random box state has to be read before roomState becomes MAIN.
 		if(roomState == ROOMSTATE.RANDOMBOX){
-			Singleton<RandomBoxManager>.Instance.OutRoom();
+			RandomBoxManager.Instance.OutRoom();
 		}
 		roomState = ROOMSTATE.MAIN;
-		Singleton<UIManager>.Instance.MainMenuAnim(true);
+		UIManager.Instance.MainMenuAnim(true);
 
 
-		Singleton<UIManager>.Instance.animMainCanvas.SetTrigger("Tri_OutIdle");
+		UIManager.Instance.animMainCanvas.SetTrigger("Tri_OutIdle");
 
 		//가이드 표시.
 		//가이드 작동.
@@ -1093,10 +1093,10 @@ public class GameManager : Singleton<GameManager>
 			StartCoroutine(GuideDelay());
 			isUpGGuideOn = true; 
 			// Text Setting.
-			Singleton<TutorialCtrl>.Instance.texGuide3L1.text = Singleton<LanguageInput>.Instance.guide3L1;
-			Singleton<TutorialCtrl>.Instance.texGuide3L2.text = Singleton<LanguageInput>.Instance.guide3L2;
-			Singleton<TutorialCtrl>.Instance.texGuide4L1.text = Singleton<LanguageInput>.Instance.guide4L1;
-			Singleton<TutorialCtrl>.Instance.texGuide4L2.text = Singleton<LanguageInput>.Instance.guide4L2;
+			TutorialCtrl.Instance.texGuide3L1.text = LanguageInput.Instance.guide3L1;
+			TutorialCtrl.Instance.texGuide3L2.text = LanguageInput.Instance.guide3L2;
+			TutorialCtrl.Instance.texGuide4L1.text = LanguageInput.Instance.guide4L1;
+			TutorialCtrl.Instance.texGuide4L2.text = LanguageInput.Instance.guide4L2;
 			// Save
 			DataManager.Instance.gameData.guideUpgrade = true;
 			DataManager.Instance.Save();
@@ -1104,7 +1104,7 @@ public class GameManager : Singleton<GameManager>
 
 		//배너 광고 on
 		if(!DataManager.Instance.gameData.noAD){
-			Singleton<ADMobCtrl>.Instance.BannerDisplay(true);
+			ADMobCtrl.Instance.BannerDisplay(true);
 		}
 	}
 	/// <summary>
@@ -1114,12 +1114,12 @@ public class GameManager : Singleton<GameManager>
 	{
 		//[활성화]
 		PageSwitch(false, false, false, false, false, true, false, false, false, false, false);
-		Singleton<UIManager>.Instance.timeAttBar.SetActive(false);
+		UIManager.Instance.timeAttBar.SetActive(false);
 
 		roomState = ROOMSTATE.RANDOMBOX;
-		Singleton<RandomBoxManager>.Instance.InRandomBoxRoom();
+		RandomBoxManager.Instance.InRandomBoxRoom();
 
-		Singleton<SoundManager>.Instance.OnClick(0);
+		SoundManager.Instance.OnClick(0);
 	}
 	/// <summary>	
 	/// 격납고 나가기.  상점으로. 
@@ -1146,38 +1146,38 @@ public class GameManager : Singleton<GameManager>
 		// shopY picks the scroll offset the shop opens at. Values 1 to 4 also turn on the shop's
 		// dark overlay. Values above 6 leave the scroll position as it was.
 		if(shopY == 0){ // gem
-			Singleton<ShopManager>.Instance.RectPosReset(0);
+			ShopManager.Instance.RectPosReset(0);
 		}else if(shopY == 1){ // coinshop1
-			Singleton<ShopManager>.Instance.BlackCtrl(true);
-			Singleton<ShopManager>.Instance.RectPosReset(0);
+			ShopManager.Instance.BlackCtrl(true);
+			ShopManager.Instance.RectPosReset(0);
 		}
 		else if(shopY == 2){ //coinshop2
-			Singleton<ShopManager>.Instance.BlackCtrl(true);
-			Singleton<ShopManager>.Instance.RectPosReset(1740);
+			ShopManager.Instance.BlackCtrl(true);
+			ShopManager.Instance.RectPosReset(1740);
 		}
 		else if(shopY == 3){ //noads
-			Singleton<ShopManager>.Instance.BlackCtrl(true);
-			Singleton<ShopManager>.Instance.RectPosReset(2385);
+			ShopManager.Instance.BlackCtrl(true);
+			ShopManager.Instance.RectPosReset(2385);
 		}
 		else if(shopY == 4){ // all
-			Singleton<ShopManager>.Instance.BlackCtrl(true);
-			Singleton<ShopManager>.Instance.RectPosReset(4340);
+			ShopManager.Instance.BlackCtrl(true);
+			ShopManager.Instance.RectPosReset(4340);
 		}
 		else if(shopY == 5){ // gem
-			Singleton<ShopManager>.Instance.RectPosReset(3000);
+			ShopManager.Instance.RectPosReset(3000);
 		}	
 		else if(shopY == 6){ // 상점 - 전체.
-			Singleton<ShopManager>.Instance.RectPosReset(5500);
+			ShopManager.Instance.RectPosReset(5500);
 		}	
 		// 랜덤 박스에서 왔을때 처리. 
 		if(roomState == ROOMSTATE.RANDOMBOX){
-			Singleton<RandomBoxManager>.Instance.OutRoom();
+			RandomBoxManager.Instance.OutRoom();
 		}
 		roomState = ROOMSTATE.SHOP;
 		// Resetting to 0 means a plain shop visit always opens at the top, whatever offset was
 		// used last time.
 		shopY = 0; 
-		Singleton<SoundManager>.Instance.OnClick(0);
+		SoundManager.Instance.OnClick(0);
 	}
 	/// <summary>
 	///  이어하기 
@@ -1199,7 +1199,7 @@ public class GameManager : Singleton<GameManager>
 		MakePC();
 		StartCoroutine(ContinueDelay());
 		pc.state = Plane.PLANESTATE.LIVE;
-		Singleton<UIManager>.Instance.pauseBtn.SetActive(true);
+		UIManager.Instance.pauseBtn.SetActive(true);
 	}
 	public void CancleContinueAd()
 	{	
@@ -1215,7 +1215,7 @@ public class GameManager : Singleton<GameManager>
 		// Waves resume after a 3-second grace period following the continue. This also unlocks the
 		// camera height.
 		yield return new WaitForSeconds(3f); 
-		Singleton<WaveManager>.Instance.isWaveRun = true;
+		WaveManager.Instance.isWaveRun = true;
 		camFollow.heightLock = false;
 	}
 	/// <summary>
@@ -1230,7 +1230,7 @@ public class GameManager : Singleton<GameManager>
 			if(_isOn){
 				if(currSlowVal >= slowVal)
 				{
-					Singleton<UIManager>.Instance.timeBar.enabled = true;
+					UIManager.Instance.timeBar.enabled = true;
 					// The slowdown reaches everything that uses Time.deltaTime, including this
 					// gauge.
 					Time.timeScale = 0.3f; 
@@ -1255,7 +1255,7 @@ public class GameManager : Singleton<GameManager>
 			// 0.33 game seconds, roughly 1.1 real seconds at timeScale 0.3.
 			currSlowVal -= Time.deltaTime*30;
 			yield return null;
-			Singleton<UIManager>.Instance.timeBar.fillAmount = currSlowVal/slowVal;
+			UIManager.Instance.timeBar.fillAmount = currSlowVal/slowVal;
 		}
 		// timeScale goes back to 1 when the gauge empties or the plane dies, even if the button is
 		// still held.
@@ -1272,12 +1272,12 @@ public class GameManager : Singleton<GameManager>
 			// again stops the refill, because isSlow turns true.
 			currSlowVal += Time.deltaTime*slowVal;
 			yield return null;
-			Singleton<UIManager>.Instance.timeBar.fillAmount = currSlowVal/slowVal;
+			UIManager.Instance.timeBar.fillAmount = currSlowVal/slowVal;
 		}
 		// The bar is hidden only when full or when the plane is no longer alive. A refill that is
 		// interrupted leaves it showing.
 		if(currSlowVal >= slowVal || pc.state != Plane.PLANESTATE.LIVE){
-			Singleton<UIManager>.Instance.timeBar.enabled = false; 
+			UIManager.Instance.timeBar.enabled = false; 
 		}
 	}
 	/// <summary>
@@ -1287,19 +1287,19 @@ public class GameManager : Singleton<GameManager>
 	{
 		// timeScale is reset first, because the plane may die while the game is in slow motion.
 		Time.timeScale = 1f;
-		Singleton<WaveManager>.Instance.StopAllWave(false);
+		WaveManager.Instance.StopAllWave(false);
 		camFollow.heightLock = true; 
 		pc.mainCamAnim.SetTrigger("Tri_Idle");
 
-		Singleton<UIManager>.Instance.pauseBtn.SetActive(false);
+		UIManager.Instance.pauseBtn.SetActive(false);
 		isPause = false; 
 		StartCoroutine(GameOverProcess());
 	}
 	IEnumerator GameOverProcess()
 	{
 		// 게임오버 task 
-		if(playType == PLAYTYPE.BASIC && Singleton<TaskManager>.Instance.currTasks.Count > 0){
-			Singleton<UIManager>.Instance.TaskPopUpStart(false);
+		if(playType == PLAYTYPE.BASIC && TaskManager.Instance.currTasks.Count > 0){
+			UIManager.Instance.TaskPopUpStart(false);
 		}
 
 		PageSwitch(false, false, false, false, false, false, false, true, false, false, false);
@@ -1310,19 +1310,19 @@ public class GameManager : Singleton<GameManager>
 		// the same 3 seconds.
 		if(DataManager.Instance.score >= 30 && continueCnt == 0 && playType == PLAYTYPE.BASIC){
 			yield return new WaitForSeconds(3f);
-			Singleton<UIManager>.Instance.ContinueCntDown(true);
+			UIManager.Instance.ContinueCntDown(true);
 		}else{
 			yield return new WaitForSeconds(3f);
-			if(Singleton<ADSManager>.Instance.popUpFire){
+			if(ADSManager.Instance.popUpFire){
 				PopupAD();
 			}else{
 				StartCoroutine(TimeReward());
 			}
 		}
 
-		Singleton<UpItemGroup>.Instance.ResetGetItem();
-		Singleton<UseItemGroup>.Instance.RemoveAllIcons(); 
-		Singleton<UIManager>.Instance.OnDanger(false);
+		UpItemGroup.Instance.ResetGetItem();
+		UseItemGroup.Instance.RemoveAllIcons(); 
+		UIManager.Instance.OnDanger(false);
 	}
 	/// <summary>
 	/// fade out 시작. 결과 보상화면으로 넘어간다. 
@@ -1369,21 +1369,21 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void ScoreDisp()
 	{
-		Singleton<SoundManager>.Instance.adoSourceBG.volume = 0.3f;
+		SoundManager.Instance.adoSourceBG.volume = 0.3f;
 
-		Singleton<WaveManager>.Instance.StopAllWave(true);
-		Singleton<UIManager>.Instance.resultScore.text = DataManager.Instance.score.ToString();
-		Singleton<UIManager>.Instance.timeAttBar.SetActive(false);
-		Singleton<LogBookManager>.Instance.FlightHourCheck(false);
+		WaveManager.Instance.StopAllWave(true);
+		UIManager.Instance.resultScore.text = DataManager.Instance.score.ToString();
+		UIManager.Instance.timeAttBar.SetActive(false);
+		LogBookManager.Instance.FlightHourCheck(false);
 
 		// Challenge medals are worked out before the best-score check. LevelUpProgress later reads
 		// resultMedal.
 		if(playType != PLAYTYPE.BASIC){
-			Singleton<ChallengeManager>.Instance.MedalCalcul(DataManager.Instance.score);
+			ChallengeManager.Instance.MedalCalcul(DataManager.Instance.score);
 		}
 
 		if(DataManager.Instance.isNewRecord){
-			Singleton<UIManager>.Instance.animScore.SetTrigger("Tri_BestIn");
+			UIManager.Instance.animScore.SetTrigger("Tri_BestIn");
 			// Each mode stores its best in its own field. Normal mode stores it per character.
 			if(playType == PLAYTYPE.BASIC){
 				DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].bestScore = DataManager.Instance.score;
@@ -1398,7 +1398,7 @@ public class GameManager : Singleton<GameManager>
 			}
 			DataManager.Instance.Save();
 		}else{
-			Singleton<UIManager>.Instance.animScore.SetTrigger("Tri_In");
+			UIManager.Instance.animScore.SetTrigger("Tri_In");
 		}
 		DataManager.Instance.isNewRecord = false; 
 
@@ -1411,24 +1411,24 @@ public class GameManager : Singleton<GameManager>
 		// The continue is cleared only once the results are shown, so a continued run cannot offer
 		// a second one.
 		continueCnt = 0; 
-		Singleton<UIManager>.Instance.resultKillCnt.text = DataManager.Instance.killCnt.ToString(); 
-		Singleton<UIManager>.Instance.resultNextLvKillCnt.text = DataManager.Instance.gameData.nextLvKillCnt.ToString();
-		Singleton<UIManager>.Instance.resultCurrKillCnt.text = DataManager.Instance.gameData.currLvKillCnt.ToString();
-		Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_In");
+		UIManager.Instance.resultKillCnt.text = DataManager.Instance.killCnt.ToString(); 
+		UIManager.Instance.resultNextLvKillCnt.text = DataManager.Instance.gameData.nextLvKillCnt.ToString();
+		UIManager.Instance.resultCurrKillCnt.text = DataManager.Instance.gameData.currLvKillCnt.ToString();
+		UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_In");
 
 		yield return new WaitForSeconds(0.1f);
-		Singleton<LevelUpManager>.Instance.CalculateLevelUp();
+		LevelUpManager.Instance.CalculateLevelUp();
 
 		yield return new WaitForSeconds(0.1f); 
 
 		if(DataManager.Instance.gameData.isFullLv){
-			Singleton<ResultBarCtrl>.Instance.ResultMake();	
+			ResultBarCtrl.Instance.ResultMake();	
 		}
 		// 도전 중 획득한 도전의 증표 2단계 해금. 
 		if(playType == PLAYTYPE.TIMEATT){
 			// A silver or gold medal (resultMedal 1 or 2) in time attack unlocks challenge 2 after
 			// 3 seconds, but only if it is still locked.
-			if(Singleton<ChallengeManager>.Instance.resultMedal == 1 || Singleton<ChallengeManager>.Instance.resultMedal == 2){
+			if(ChallengeManager.Instance.resultMedal == 1 || ChallengeManager.Instance.resultMedal == 2){
 				if(DataManager.Instance.gameData.isChall2 == false){
 					StartCoroutine(ChallMissileUnLock());
 				}
@@ -1438,50 +1438,50 @@ public class GameManager : Singleton<GameManager>
 		// 타임 어택이었고. 
 		// 금메달 이상 이었고. 
 		// 이전에 해당 캐릭터가 타임어택 골드메달을 획득하지 않았다면.
-		if(playType == PLAYTYPE.TIMEATT && Singleton<ChallengeManager>.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallTimeAttGold == false){
+		if(playType == PLAYTYPE.TIMEATT && ChallengeManager.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallTimeAttGold == false){
 			// 타임 어택을. bool을 true.
 			// 도전 팝업 on. 
 			DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallTimeAttGold = true;
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popTimeAtt, 7,1);
+			MakePopUpRecord(LanguageInput.Instance.popTimeAtt, 7,1);
 			isChallBonus = true;
 		}
 		// 이번 판이 도전모드였고.
 		// 미사일 회피 였고
 		// 금메달 이상 이었고. 
 		// 이전에 해당 캐릭터가 미사일 회피 골드메달을 획득하지 않았다면.
-		if(playType == PLAYTYPE.MISSILE && Singleton<ChallengeManager>.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallMissGold == false){
+		if(playType == PLAYTYPE.MISSILE && ChallengeManager.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallMissGold == false){
 			// 미사일 회피.
 			// 도전 팝업 on. 
 			DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallMissGold = true;
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popAvoidMissile, 7,1);
+			MakePopUpRecord(LanguageInput.Instance.popAvoidMissile, 7,1);
 			isChallBonus = true;
 		}
 		// 이번 판이 도전모드였고.
 		// 원킬 원턴 이였고
 		// 금메달 이상 이었고. 
 		// 이전에 해당 캐릭터가 원킬원턴 골드메달을 획득하지 않았다면.
-		if(playType == PLAYTYPE.ONEKILL && Singleton<ChallengeManager>.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallOneKillGold == false){
+		if(playType == PLAYTYPE.ONEKILL && ChallengeManager.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallOneKillGold == false){
 			// 원킬 원턴. 
 			// 도전 팝업 on. 
 			DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallOneKillGold = true;
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popOneHit, 7,1);
+			MakePopUpRecord(LanguageInput.Instance.popOneHit, 7,1);
 			isChallBonus = true;
 		}
 		// 이번 판이 도전모드였고.
 		// 슬라임 어택 이였고
 		// 금메달 이상 이었고. 
 		// 이전에 해당 캐릭터가 슬라임 어택 골드메달을 획득하지 않았다면.
-		if(playType == PLAYTYPE.SLIME && Singleton<ChallengeManager>.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallSlimeGold == false){
+		if(playType == PLAYTYPE.SLIME && ChallengeManager.Instance.resultMedal == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallSlimeGold == false){
 			// 슬라임 어택. 
 			// 도전 팝업 on. 
 			DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isChallSlimeGold = true;
-			MakePopUpRecord(Singleton<LanguageInput>.Instance.popSlimeAtt, 7,1);
+			MakePopUpRecord(LanguageInput.Instance.popSlimeAtt, 7,1);
 			isChallBonus = true;
 		}
 
 
 		if(playType == PLAYTYPE.BASIC){
-			Singleton<TaskManager>.Instance.ResetTask();
+			TaskManager.Instance.ResetTask();
 		}
 
 		// A single save covers the gold flags and the task reset made above.
@@ -1490,18 +1490,18 @@ public class GameManager : Singleton<GameManager>
 	IEnumerator ChallMissileUnLock()
 	{
 		yield return new WaitForSeconds(3f);
-		Singleton<ChallengeManager>.Instance.ChallengeUnlock(2);
+		ChallengeManager.Instance.ChallengeUnlock(2);
 	}
 	/// <summary>
 	/// 팝업 셋팅.
 	/// </summary>
 	public void MakePopUpRecord(string message, int _coin, int barColor)
 	{
-		Singleton<SoundManager>.Instance.PopupOn();
-		Singleton<UIManager>.Instance.PopupFire(message);
+		SoundManager.Instance.PopupOn();
+		UIManager.Instance.PopupFire(message);
 		// The history entry records local time together with the coin amount and bar color shown
 		// for it.
-		Singleton<LogBookManager>.Instance.MakeHistory(message, System.DateTime.Now, _coin, barColor);
+		LogBookManager.Instance.MakeHistory(message, System.DateTime.Now, _coin, barColor);
 	}
 	/// <summary>
 	/// game * title
@@ -1511,20 +1511,20 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void GameOverResetGame()
 	{
-		Singleton<UIManager>.Instance.resultDownBtns.SetActive(false);
-		Singleton<ResultBarCtrl>.Instance.BarAnimStart(false);
+		UIManager.Instance.resultDownBtns.SetActive(false);
+		ResultBarCtrl.Instance.BarAnimStart(false);
 
 		// roomState is MAIN from the moment the fade starts, so the back key no longer routes to
 		// the game-over branch.
 		roomState = ROOMSTATE.MAIN;
 		FadeCtrl(true, true, 1f);
 
-		Singleton<UIManager>.Instance.animScore.SetTrigger("Tri_Reset");
-		Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
+		UIManager.Instance.animScore.SetTrigger("Tri_Reset");
+		UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
 		StartCoroutine(ResetCommon(0));
-		Singleton<SoundManager>.Instance.OnClick(1); 
+		SoundManager.Instance.OnClick(1); 
 
-		Singleton<SoundManager>.Instance.BGSoundOff();
+		SoundManager.Instance.BGSoundOff();
 	}
 	/// <summary>
 	/// title * replay
@@ -1540,17 +1540,17 @@ public class GameManager : Singleton<GameManager>
 		// must be cleared here.
 		roomState = ROOMSTATE.MAIN;
 
-		Singleton<UpItemGroup>.Instance.ResetGetItem();
-		Singleton<UseItemGroup>.Instance.RemoveAllIcons(); 
+		UpItemGroup.Instance.ResetGetItem();
+		UseItemGroup.Instance.RemoveAllIcons(); 
 
-		Singleton<UIManager>.Instance.timeAttBar.SetActive(false);
-		Singleton<WaveManager>.Instance.StopAllWave(true);
+		UIManager.Instance.timeAttBar.SetActive(false);
+		WaveManager.Instance.StopAllWave(true);
 
-		Singleton<UseItemGroup>.Instance.RemoveAllIcons();
+		UseItemGroup.Instance.RemoveAllIcons();
 
 		// task 초기화.
 		if(playType == PLAYTYPE.BASIC){
-			Singleton<TaskManager>.Instance.ResetTask();
+			TaskManager.Instance.ResetTask();
 		}
 		
 		continueCnt = 0;
@@ -1562,27 +1562,27 @@ public class GameManager : Singleton<GameManager>
 	{
 		DataInfo.GameData data = DataManager.Instance.gameData;
 		if(data.chars[data.selChar].kill < 3000){
-			Singleton<GPGSManager>.Instance.AchievElitePilot(data.chars[data.selChar].kill);
+			GPGSManager.Instance.AchievElitePilot(data.chars[data.selChar].kill);
 		}
 		if(data.chars[data.selChar].kill < 10000){
-			Singleton<GPGSManager>.Instance.AchievGodOfDogfight(data.chars[data.selChar].kill);
+			GPGSManager.Instance.AchievGodOfDogfight(data.chars[data.selChar].kill);
 		}
 		if(data.chars[data.selChar].mineDestroy < 100){
-			Singleton<GPGSManager>.Instance.AchievMineHunter(data.chars[data.selChar].mineDestroy);
+			GPGSManager.Instance.AchievMineHunter(data.chars[data.selChar].mineDestroy);
 		}
 		if(data.getPlanes.Count < 40){
-			Singleton<GPGSManager>.Instance.AchievCollector(data.getPlanes.Count);
+			GPGSManager.Instance.AchievCollector(data.getPlanes.Count);
 		}
 		// AchievMaster is sent a total step count of 5 steps per level. Example: level 3, step 2
 		// gives 12.
-		Singleton<GPGSManager>.Instance.AchievMaster((data.chars[data.selChar].level-1)*5 + data.chars[data.selChar].levStep);
+		GPGSManager.Instance.AchievMaster((data.chars[data.selChar].level-1)*5 + data.chars[data.selChar].levStep);
 
 		// Leaderboards are always sent the stored bests, even if they have not changed.
-		Singleton<GPGSManager>.Instance.LeaderBoardMainGameSet(data.chars[data.selChar].bestScore);
-		Singleton<GPGSManager>.Instance.LeaderBoardTimeAttackSet(data.bestChall1);
-		Singleton<GPGSManager>.Instance.LeaderBoardAvoidMissileSet(data.bestChall2);
-		Singleton<GPGSManager>.Instance.LeaderBoardOneHitOneKillSet(data.bestChall3);
-		Singleton<GPGSManager>.Instance.LeaderBoardSlimeAttackSet(data.bestChall4);
+		GPGSManager.Instance.LeaderBoardMainGameSet(data.chars[data.selChar].bestScore);
+		GPGSManager.Instance.LeaderBoardTimeAttackSet(data.bestChall1);
+		GPGSManager.Instance.LeaderBoardAvoidMissileSet(data.bestChall2);
+		GPGSManager.Instance.LeaderBoardOneHitOneKillSet(data.bestChall3);
+		GPGSManager.Instance.LeaderBoardSlimeAttackSet(data.bestChall4);
 	}
 	/// <summary>
 	/// reset 관련 공통 함수.
@@ -1598,7 +1598,7 @@ public class GameManager : Singleton<GameManager>
 		AchievReflash();
 		yield return new WaitForSeconds(0.1f);
 
-		Singleton<UIManager>.Instance.LevelUpProgressBar();
+		UIManager.Instance.LevelUpProgressBar();
 		animMainCamGrp.SetTrigger("Tri_ToTitle");
 		// The plane is set to RESET before the score data is reset and saved, 0.1 seconds later.
 		pc.state = Plane.PLANESTATE.RESET; 
@@ -1618,20 +1618,20 @@ public class GameManager : Singleton<GameManager>
 				// machine. The flag is cleared and saved so the drop is not shown twice.
 				if(DataManager.Instance.gameData.getBossPlane){ 
 					DataManager.Instance.gameData.getBossPlane = false; 
-					Singleton<RandomBoxManager>.Instance.RandomMachine(false, 5, true);
+					RandomBoxManager.Instance.RandomMachine(false, 5, true);
 					GarageBtn(true);
-					Singleton<UIManager>.Instance.animJigsaw.SetTrigger("Tri_Get");
-					Singleton<SoundManager>.Instance.PlanePick();
+					UIManager.Instance.animJigsaw.SetTrigger("Tri_Get");
+					SoundManager.Instance.PlanePick();
 					DataManager.Instance.Save();
 				}else{
 					GotoMainMenu();
 				}
 			}else{// 격납고 화면으로 보낸다. 
-				Singleton<ChallengeManager>.Instance.NewCheck();
+				ChallengeManager.Instance.NewCheck();
 				// A challenge gold bonus goes to the garage. Other challenge endings go back to
 				// the challenge room.
 				if(isChallBonus){
-					Singleton<RandomBoxManager>.Instance.RandomMachine(false, 3, true);
+					RandomBoxManager.Instance.RandomMachine(false, 3, true);
 					GarageBtn(true);
 				}else{
 					StartCoroutine(ChallengeEnter());
@@ -1653,7 +1653,7 @@ public class GameManager : Singleton<GameManager>
 		MakePC();
 		playType = PLAYTYPE.BASIC;
 		yield return new WaitForSeconds(1f);
-		Singleton<UIManager>.Instance.animMainCanvas.SetTrigger("Tri_OutIdle");
+		UIManager.Instance.animMainCanvas.SetTrigger("Tri_OutIdle");
 	}
 
 	/// <summary>
@@ -1661,28 +1661,28 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void ContinueAd()
 	{
-		Singleton<UIManager>.Instance.ContinueCntDown(false);
-		Singleton<ADSManager>.Instance.state = ADSManager.ADState.CONTINUE;
+		UIManager.Instance.ContinueCntDown(false);
+		ADSManager.Instance.state = ADSManager.ADState.CONTINUE;
 		// With video ads turned off, the result handler runs directly, so a continue is granted
 		// without an ad.
 		if(!DataManager.Instance.gameData.noVideoADS){
-			Singleton<ADSManager>.Instance.RewardAds();
+			ADSManager.Instance.RewardAds();
 		}else{
-			Singleton<ADSManager>.Instance.ADResult();
+			ADSManager.Instance.ADResult();
 		}
 
-		Singleton<SoundManager>.Instance.OnClick(0);
+		SoundManager.Instance.OnClick(0);
 	}
 	public void NoContinue()
 	{
-		Singleton<SoundManager>.Instance.OnClick(1);
-		Singleton<UIManager>.Instance.ContinueCntDown(false);
+		SoundManager.Instance.OnClick(1);
+		UIManager.Instance.ContinueCntDown(false);
 		StartCoroutine(TimeReward());
 	}
 	public void PopupAD()
 	{
-		Singleton<ADSManager>.Instance.state = ADSManager.ADState.POPUP;
-		Singleton<ADSManager>.Instance.PoupAds();
+		ADSManager.Instance.state = ADSManager.ADState.POPUP;
+		ADSManager.Instance.PoupAds();
 	}
 	public void PopupExit()
 	{
@@ -1706,26 +1706,26 @@ public class GameManager : Singleton<GameManager>
 		roomState = ROOMSTATE.REWARD; 
 		// 0 코인. 1 젬.
 		if(type == 0){
-			Singleton<RewardRoomManager>.Instance.CoinRewardEffect();
+			RewardRoomManager.Instance.CoinRewardEffect();
 		}else if(type == 1){
-			Singleton<RewardRoomManager>.Instance.GemRewardEffect();
+			RewardRoomManager.Instance.GemRewardEffect();
 		}		
 	}
 	public void CloseRewardRoom()
 	{
-		Singleton<RewardRoomManager>.Instance.backBtn.SetActive(false);
+		RewardRoomManager.Instance.backBtn.SetActive(false);
 		PageSwitch(false, false, false, false, false, false, false, true, false, false, false);
 		// Goes back to the PLAY state, which the result screen uses, and not to MAIN.
 		roomState = ROOMSTATE.PLAY; 
-		Singleton<RewardRoomManager>.Instance.animRewardTxt.SetTrigger("Tri_Reset");
-		Singleton<ResultBarCtrl>.Instance.RewardLineReflash();
-		Singleton<SoundManager>.Instance.OnClick(1);
+		RewardRoomManager.Instance.animRewardTxt.SetTrigger("Tri_Reset");
+		ResultBarCtrl.Instance.RewardLineReflash();
+		SoundManager.Instance.OnClick(1);
 	}
 	public void NoADGetCoin()
 	{
 		PageSwitch(false, false, false, false, false, false, false, true, false, false, false);
 		roomState = ROOMSTATE.PLAY; 
-		Singleton<ResultBarCtrl>.Instance.RewardLineReflash();
+		ResultBarCtrl.Instance.RewardLineReflash();
 	}
 	/// <summary>
 	/// 카메라 쉐이크를 멈춘다.
@@ -1759,7 +1759,7 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	public void FreeCoinPresent(int index)
 	{
-		Singleton<ResultBarCtrl>.Instance.isFreeCoin = false;
+		ResultBarCtrl.Instance.isFreeCoin = false;
 		ResultReward(50, index, 0.5f, 0);
 		// The next free coin is set 5 hours ahead in UTC.
 		DataManager.Instance.gameData.freeCoinTime = System.DateTime.UtcNow.AddHours(5);
@@ -1776,23 +1776,23 @@ public class GameManager : Singleton<GameManager>
 	}
 	IEnumerator DailyGiftRoomDelay()
 	{		
-		Singleton<ResultBarCtrl>.Instance.madeBars[lineIndex].BarAnim(false);
-		Singleton<DailyGiftCtrl>.Instance.MakeDailyGiftBars();
-		Singleton<UIManager>.Instance.resultDownBtns.SetActive(false);
+		ResultBarCtrl.Instance.madeBars[lineIndex].BarAnim(false);
+		DailyGiftCtrl.Instance.MakeDailyGiftBars();
+		UIManager.Instance.resultDownBtns.SetActive(false);
 		yield return new WaitForSeconds(0.5f);
 		roomState = ROOMSTATE.DAILYGIFT;
 		PageSwitch(false, false, false, false, false, false, false, false, false, true, false);
 	}
 	public void ToRandomBoxRoom()
 	{
-		Singleton<UIManager>.Instance.resultDownBtns.SetActive(false);
-		Singleton<ResultBarCtrl>.Instance.BarAnimStart(false);
+		UIManager.Instance.resultDownBtns.SetActive(false);
+		ResultBarCtrl.Instance.BarAnimStart(false);
 		FadeCtrl(false, true, 0.3f);
 
 		roomState = ROOMSTATE.RANDOMBOX;
 
-		Singleton<UIManager>.Instance.animScore.SetTrigger("Tri_Reset");
-		Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
+		UIManager.Instance.animScore.SetTrigger("Tri_Reset");
+		UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
 		StartCoroutine(ResetCommon(1));
 	}
 
@@ -1802,20 +1802,20 @@ public class GameManager : Singleton<GameManager>
 	public void RewardCoinAd(int index)
 	{
 		lineIndex = index; 
-		Singleton<RewardRoomManager>.Instance.lineIndex = lineIndex; 
-		Singleton<ADSManager>.Instance.state = ADSManager.ADState.REWARD_COIN;
-		Singleton<ADSManager>.Instance.RewardAds();
+		RewardRoomManager.Instance.lineIndex = lineIndex; 
+		ADSManager.Instance.state = ADSManager.ADState.REWARD_COIN;
+		ADSManager.Instance.RewardAds();
 	}
 	public void RewarCoinPresent(int index)
 	{
 		canvasADS.enabled = false;
 		camADS.enabled = false;
 		lineIndex = index; 
-		Singleton<RewardRoomManager>.Instance.lineIndex = lineIndex;
+		RewardRoomManager.Instance.lineIndex = lineIndex;
 		// 서버광고 재생 준비, 보상 전달, 광고 시작. 
 		ResultReward(50, lineIndex, 0, 0);
 		// 다음 시간 셋팅.
-		Singleton<ResultBarCtrl>.Instance.timeGetCoinAD = System.DateTime.Now.AddMinutes(6);
+		ResultBarCtrl.Instance.timeGetCoinAD = System.DateTime.Now.AddMinutes(6);
 	}
 	public void DailyGiftResult()
 	{
@@ -1834,20 +1834,20 @@ public class GameManager : Singleton<GameManager>
 		DataManager.Instance.gameData.getDailyTime = DateTime.Now;
 		DataManager.Instance.gameData.playDay++;
 		// Whole hours left until local midnight. Example: at 15:40 this gives 9.
-		Singleton<ResultBarCtrl>.Instance.nextDailyTime = 24-DateTime.Now.Hour; 
-		Singleton<SoundManager>.Instance.OnClick(3);
+		ResultBarCtrl.Instance.nextDailyTime = 24-DateTime.Now.Hour; 
+		SoundManager.Instance.OnClick(3);
 	}
 	/// <summary>
 	/// 리워드 코인 & 젬을 받으러 리워드 룸에 들어간다.
 	/// </summary>
 	public void ResultReward(int val, int index, float waitTime, int rewardType)
 	{
-		Singleton<RewardRoomManager>.Instance.rewardVal = val; 
-		Singleton<RewardRoomManager>.Instance.lineIndex = index; 
+		RewardRoomManager.Instance.rewardVal = val; 
+		RewardRoomManager.Instance.lineIndex = index; 
 		// The daily gift room has no result bar or buttons to hide, so that step is skipped there.
 		if(roomState != ROOMSTATE.DAILYGIFT){
-			Singleton<ResultBarCtrl>.Instance.madeBars[index].BarAnim(false);
-			Singleton<UIManager>.Instance.resultDownBtns.SetActive(false);
+			ResultBarCtrl.Instance.madeBars[index].BarAnim(false);
+			UIManager.Instance.resultDownBtns.SetActive(false);
 		}
 		StartCoroutine(ToRewardRoom(waitTime,rewardType));
 
@@ -1855,12 +1855,12 @@ public class GameManager : Singleton<GameManager>
 	void DailyRewardGetPlane()
 	{
 		FadeFlashBang(1);
-		Singleton<UIManager>.Instance.resultDownBtns.SetActive(false);
-		Singleton<ResultBarCtrl>.Instance.BarAnimStart(false);
-		Singleton<UIManager>.Instance.animScore.SetTrigger("Tri_Reset");
-		Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
+		UIManager.Instance.resultDownBtns.SetActive(false);
+		ResultBarCtrl.Instance.BarAnimStart(false);
+		UIManager.Instance.animScore.SetTrigger("Tri_Reset");
+		UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
 		isDailyBonus = true;
-		Singleton<RandomBoxManager>.Instance.RandomMachine(false, 1, true);
+		RandomBoxManager.Instance.RandomMachine(false, 1, true);
 		StartCoroutine(ResetCommon(2));
 	}
 	/// <summary>
@@ -1871,12 +1871,12 @@ public class GameManager : Singleton<GameManager>
 		// idx is used as the shop offset code read by ShopBtn (see the offsets there).
 		// ResetCommon(3) opens the shop.
 		shopY = idx; 
-		Singleton<UIManager>.Instance.resultDownBtns.SetActive(false);
-		Singleton<ResultBarCtrl>.Instance.BarAnimStart(false);
+		UIManager.Instance.resultDownBtns.SetActive(false);
+		ResultBarCtrl.Instance.BarAnimStart(false);
 
 		FadeCtrl(true, true, 1f);
-		Singleton<UIManager>.Instance.animScore.SetTrigger("Tri_Reset");
-		Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
+		UIManager.Instance.animScore.SetTrigger("Tri_Reset");
+		UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_Reset");
 		StartCoroutine(ResetCommon(3));
 	}
 	#endregion ...result 버튼 .
@@ -1926,7 +1926,7 @@ public class GameManager : Singleton<GameManager>
 					getRewardCoin++; 
 					animGetReCoin.SetTrigger("Tri_Get2");
 					textRewardGetCoin.text = getRewardCoin.ToString();
-					Singleton<SoundManager>.Instance.GetItem(0);
+					SoundManager.Instance.GetItem(0);
 					yield return new WaitForSeconds(0.5f);
 				}
 			}else{
@@ -1955,7 +1955,7 @@ public class GameManager : Singleton<GameManager>
 					getRewardGem++; 
 					animGetReGem.SetTrigger("Tri_Get2");
 					textRewardGetGem.text = getRewardGem.ToString();
-					Singleton<SoundManager>.Instance.GetItem(0);
+					SoundManager.Instance.GetItem(0);
 					yield return new WaitForSeconds(0.5f);
 				}
 			}else{

@@ -155,7 +155,7 @@ public class GarageManager : Singleton<GarageManager>
             {
                 NewMessageCtrl(true, true);
                 effGet.Play();
-                Singleton<SoundManager>.Instance.FireWorks();
+                SoundManager.Instance.FireWorks();
             }
             else
             {
@@ -172,34 +172,34 @@ public class GarageManager : Singleton<GarageManager>
             if (DataManager.Instance.gameData.getPlanes.Count == 2 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isFirstPlane == false)
             {
                 DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isFirstPlane = true;
-                Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popFirstPlane, 5, 1);
+                GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popFirstPlane, 5, 1);
             }
             if (DataManager.Instance.gameData.getPlanes.Count == 10 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane10 == false)
             {
                 DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane10 = true;
-                Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popPlane10, 5, 1);
+                GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popPlane10, 5, 1);
             }
             if (DataManager.Instance.gameData.getPlanes.Count == 20 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane20 == false)
             {
                 DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane20 = true;
-                Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popPlane20, 5, 1);
+                GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popPlane20, 5, 1);
             }
             if (DataManager.Instance.gameData.getPlanes.Count == 30 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane30 == false)
             {
                 DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane30 = true;
-                Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popPlane30, 5, 1);
+                GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popPlane30, 5, 1);
             }
             if (DataManager.Instance.gameData.getPlanes.Count == 50 && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane50 == false)
             {
                 DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlane50 = true;
-                Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popPlane50, 5, 1);
+                GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popPlane50, 5, 1);
             }
             // Checked last, so when the total is 10, 20, 30 or 50 both that milestone and the
             // all-planes one are awarded together.
             if (DataManager.Instance.gameData.getPlanes.Count == DataManager.Instance.planes.pcPlanes.Length && DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlaneFull == false)
             {
                 DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isPlaneFull = true;
-                Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popAllPlane, 5, 1);
+                GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popAllPlane, 5, 1);
             }
             #endregion
         }
@@ -273,7 +273,7 @@ public class GarageManager : Singleton<GarageManager>
         }
 
         // Recorded before the glide, since targetIndex is not recomputed while coasting.
-        Singleton<RandomBoxManager>.Instance.currPlaneIdx = targetIndex;
+        RandomBoxManager.Instance.currPlaneIdx = targetIndex;
 
         // Both loops exit right away if a new touch sets dragStart, handing control back to
         // DragCtrl.
@@ -381,7 +381,7 @@ public class GarageManager : Singleton<GarageManager>
         DragUp();
         NewMessageCtrl(false, true);
 
-        Singleton<SoundManager>.Instance.OnClick(2);
+        SoundManager.Instance.OnClick(2);
     }
     /// <summary>
     /// Works out the snap target from the row's current x. Outside [rPosLimit, 0] it clamps to an
@@ -445,7 +445,7 @@ public class GarageManager : Singleton<GarageManager>
                 garPlanePoints[i].transform.localPosition = Vector3.zero;
 
                 garPlanePoints[i].StartSelect();
-                Singleton<LevelIconCtrl>.Instance.TargetDateRead(garPlanePoints[i].id);
+                LevelIconCtrl.Instance.TargetDateRead(garPlanePoints[i].id);
                 PlaneInfoDisp(i);
             }
             else
@@ -466,14 +466,14 @@ public class GarageManager : Singleton<GarageManager>
     }
     public void GOToPlay()
     {
-        Singleton<GameManager>.Instance.FadeCtrl(false, true, 0.3f);
+        GameManager.Instance.FadeCtrl(false, true, 0.3f);
         if (selPlane.id != DataManager.Instance.gameData.selPlaneId)
         {
             DataManager.Instance.gameData.selPlaneId = selPlane.id;
-            Singleton<GameManager>.Instance.MakePC();
+            GameManager.Instance.MakePC();
         }
         DataManager.Instance.Save();
-        Singleton<GameManager>.Instance.ToMainBackBtn();
+        GameManager.Instance.ToMainBackBtn();
     }
     public void PlayBtnCtrl(bool isGet)
     {
@@ -490,43 +490,43 @@ public class GarageManager : Singleton<GarageManager>
             bool isLock = false;
             playBtn.SetActive(false);
 
-            for (int i = 0; i < Singleton<RandomBoxManager>.Instance.goodsPlanes.Count; i++)
+            for (int i = 0; i < RandomBoxManager.Instance.goodsPlanes.Count; i++)
             {
-                if(selPlane.id == Singleton<RandomBoxManager>.Instance.goodsPlanes[i])
+                if(selPlane.id == RandomBoxManager.Instance.goodsPlanes[i])
                 {
                     isLock = true;
-                    Singleton<LanguageInput>.Instance.garMessage = "messDaily";
-                    Singleton<LanguageInput>.Instance.GarageMessage();
+                    LanguageInput.Instance.garMessage = "messDaily";
+                    LanguageInput.Instance.GarageMessage();
                     break;
                 }
             }
-            for (int i = 0; i < Singleton<RandomBoxManager>.Instance.payPlanes.Count; i++)
+            for (int i = 0; i < RandomBoxManager.Instance.payPlanes.Count; i++)
             {
-                if (selPlane.id == Singleton<RandomBoxManager>.Instance.payPlanes[i])
+                if (selPlane.id == RandomBoxManager.Instance.payPlanes[i])
                 {
                     isLock = true;
-                    Singleton<LanguageInput>.Instance.garMessage = "messBonus";
-                    Singleton<LanguageInput>.Instance.GarageMessage();
+                    LanguageInput.Instance.garMessage = "messBonus";
+                    LanguageInput.Instance.GarageMessage();
                     break;
                 }
             }
-            for (int i = 0; i < Singleton<RandomBoxManager>.Instance.challPlanes.Count; i++)
+            for (int i = 0; i < RandomBoxManager.Instance.challPlanes.Count; i++)
             {
-                if (selPlane.id == Singleton<RandomBoxManager>.Instance.challPlanes[i])
+                if (selPlane.id == RandomBoxManager.Instance.challPlanes[i])
                 {
                     isLock = true;
-                    Singleton<LanguageInput>.Instance.garMessage = "messChall";
-                    Singleton<LanguageInput>.Instance.GarageMessage();
+                    LanguageInput.Instance.garMessage = "messChall";
+                    LanguageInput.Instance.GarageMessage();
                     break;
                 }
             }
-            for (int i = 0; i < Singleton<RandomBoxManager>.Instance.bossPlanes.Count; i++)
+            for (int i = 0; i < RandomBoxManager.Instance.bossPlanes.Count; i++)
             {
-                if (selPlane.id == Singleton<RandomBoxManager>.Instance.bossPlanes[i])
+                if (selPlane.id == RandomBoxManager.Instance.bossPlanes[i])
                 {
                     isLock = true;
-                    Singleton<LanguageInput>.Instance.garMessage = "messBossPlane";
-                    Singleton<LanguageInput>.Instance.GarageMessage();
+                    LanguageInput.Instance.garMessage = "messBossPlane";
+                    LanguageInput.Instance.GarageMessage();
                     break;
                 }
             }
@@ -541,7 +541,7 @@ public class GarageManager : Singleton<GarageManager>
                 buyBtn.SetActive(true);
                 // Only reached for unowned planes that are not rewards. This reads selPlane.plane,
                 // which is null until FindPlane has found the model.
-                textPrice.text = Singleton<IAPManager>.Instance.SetPlaneLocalPrice(selPlane.plane.iapId);
+                textPrice.text = IAPManager.Instance.SetPlaneLocalPrice(selPlane.plane.iapId);
             }
         }
     }
@@ -564,7 +564,7 @@ public class GarageManager : Singleton<GarageManager>
         DragUp();
         NewMessageCtrl(false, true);
 
-        Singleton<SoundManager>.Instance.OnClick(2);
+        SoundManager.Instance.OnClick(2);
     }
     public void NewMessageCtrl(bool _isActive, bool _isNew = true)
     {
@@ -602,7 +602,7 @@ public class GarageManager : Singleton<GarageManager>
     }
     public void UpgradeEff(bool isHp)
     {
-        Singleton<GameManager>.Instance.FadeFlashBang(2);
+        GameManager.Instance.FadeFlashBang(2);
         if (isHp == true)
         {
             texUpgrade.text = "HP UPGRADE";
@@ -619,14 +619,14 @@ public class GarageManager : Singleton<GarageManager>
         isBuyPlanePop = true;
         animBuyPlanePop.SetTrigger("Tri_Buy");
 
-        Singleton<SoundManager>.Instance.OnClick(2);
+        SoundManager.Instance.OnClick(2);
     }
     public void CloseBuyPlane()
     {
         isBuyPlanePop = false;
         animBuyPlanePop.SetTrigger("Tri_BuyClose");
 
-        Singleton<SoundManager>.Instance.OnClick(1);
+        SoundManager.Instance.OnClick(1);
     }
     /// <summary>
     /// Called once a plane purchase completes. It switches the buttons to play right away, then
@@ -648,7 +648,7 @@ public class GarageManager : Singleton<GarageManager>
             {
                 if (_iapId == DataManager.Instance.planes.pcPlanes[i].GetComponent<PlaneBase>().iapId)
                 {
-                    Singleton<RandomBoxManager>.Instance.currPlaneIdx = i;
+                    RandomBoxManager.Instance.currPlaneIdx = i;
                     break;
                 }
             }
@@ -657,12 +657,12 @@ public class GarageManager : Singleton<GarageManager>
         {
             CloseBuyPlane();
 
-            Singleton<GameManager>.Instance.FadeFlashBang(0);
+            GameManager.Instance.FadeFlashBang(0);
             effGet.Play();
-            Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popBuyPlane1, 5, 2);
-            Singleton<SoundManager>.Instance.FireWorks();
+            GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popBuyPlane1, 5, 2);
+            SoundManager.Instance.FireWorks();
         }
 
-        Singleton<RandomBoxManager>.Instance.RandomMachine(false, 4, true);
+        RandomBoxManager.Instance.RandomMachine(false, 4, true);
     }
 }

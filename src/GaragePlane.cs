@@ -76,11 +76,11 @@ public class GaragePlane : MonoBehaviour
                     StartCoroutine(PropOnDelay());
                 }
             }
-            Singleton<GarageManager>.Instance.PlayBtnCtrl(true);
+            GarageManager.Instance.PlayBtnCtrl(true);
         }
         else
         {
-            Singleton<GarageManager>.Instance.PlayBtnCtrl(false);
+            GarageManager.Instance.PlayBtnCtrl(false);
         }
     }
     IEnumerator PropOnDelay()
@@ -126,7 +126,7 @@ public class GaragePlane : MonoBehaviour
     IEnumerator TurnTable()
     {
         // Keeps turning only while the room state stays GARAGE. EndSelected also stops it.
-        while (Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.GARAGE)
+        while (GameManager.Instance.roomState == GameManager.ROOMSTATE.GARAGE)
         {
             tableTr.Rotate(Vector3.up, Time.deltaTime * 60f);
             yield return null;

@@ -21,9 +21,9 @@ public class HandleRot : MonoBehaviour
     {
         while (true)
         {
-            if (Singleton<GameManager>.Instance.pc != null)
+            if (GameManager.Instance.pc != null)
             {
-                pcDirUITr.eulerAngles = Vector3.forward * -Singleton<GameManager>.Instance.pc.transform.rotation.eulerAngles.y;
+                pcDirUITr.eulerAngles = Vector3.forward * -GameManager.Instance.pc.transform.rotation.eulerAngles.y;
             }
             yield return null;
         }

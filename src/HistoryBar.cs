@@ -62,29 +62,29 @@ public class HistoryBar : MonoBehaviour
     {
         // The claim is passed to LogBookManager along with the button position and row id. The
         // image is then hidden so the row reads as claimed.
-        Singleton<LogBookManager>.Instance.GetGoods(coin, animBtn.transform.position, id);
+        LogBookManager.Instance.GetGoods(coin, animBtn.transform.position, id);
 
         animBtn.SetTrigger("Tri_Get");
 
         btnImg.enabled = false;
 
-        if(Singleton<UIManager>.Instance.speech2.activeSelf)
+        if(UIManager.Instance.speech2.activeSelf)
         {
             StartCoroutine(CloseSpeech2());
         }
-        Singleton<GameManager>.Instance.FadeFlashBang(2);
+        GameManager.Instance.FadeFlashBang(2);
 
-        Singleton<SoundManager>.Instance.GetHistoryGift();
+        SoundManager.Instance.GetHistoryGift();
     }
     /// <summary>
     /// Plays the out animations for two seconds before the objects are turned off.
     /// </summary>
     IEnumerator CloseSpeech2()
     {
-        Singleton<UIManager>.Instance.animSpeech2.SetTrigger("Tri_Out");
-        Singleton<UIManager>.Instance.animLogBookBlack.SetTrigger("Tri_Out2");
+        UIManager.Instance.animSpeech2.SetTrigger("Tri_Out");
+        UIManager.Instance.animLogBookBlack.SetTrigger("Tri_Out2");
         yield return new WaitForSeconds(2f);
-        Singleton<UIManager>.Instance.speech2.SetActive(false);
-        Singleton<UIManager>.Instance.logBookBlack.SetActive(false);
+        UIManager.Instance.speech2.SetActive(false);
+        UIManager.Instance.logBookBlack.SetActive(false);
     }
 }

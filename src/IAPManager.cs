@@ -223,27 +223,27 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener
     /// </summary>
     void SetLocalPrice()
     {
-        Singleton<ShopManager>.Instance.btn_NoadPopup.price = storeController.products.WithID(PRODUCT_NOAD_POPUP).metadata.localizedPriceString;            //noaddpopup
-        Singleton<ShopManager>.Instance.btn_PlaneUfo.price = storeController.products.WithID(PRODUCT_PLANE_UFO).metadata.localizedPriceString;             //ufo
-        Singleton<ShopManager>.Instance.btn_NoadReward.price = storeController.products.WithID(PRODUCT_NOAD_REWARD).metadata.localizedPriceString;          //choice3
-        Singleton<ShopManager>.Instance.btn_Coin1.price = storeController.products.WithID(PRODUCT_COIN_1).metadata.localizedPriceString;                    //coin250
-        Singleton<ShopManager>.Instance.btn_Coin2.price = storeController.products.WithID(PRODUCT_COIN_2).metadata.localizedPriceString;                    //coin1100
-        Singleton<ShopManager>.Instance.btn_PKG1.price = storeController.products.WithID(PRODUCT_PKG_1).metadata.localizedPriceString;                      //basepkg
-        Singleton<ShopManager>.Instance.btn_Coin3.price = storeController.products.WithID(PRODUCT_COIN_3).metadata.localizedPriceString;                    //coin4000
-        Singleton<ShopManager>.Instance.btn_Gem1.price = storeController.products.WithID(PRODUCT_GEM_1).metadata.localizedPriceString;                      //gem10
-        Singleton<ShopManager>.Instance.btn_Gem2.price = storeController.products.WithID(PRODUCT_GEM_2).metadata.localizedPriceString;                      //gem60
-        Singleton<ShopManager>.Instance.btn_PKG2.price = storeController.products.WithID(PRODUCT_PKG_2).metadata.localizedPriceString;                      //speedpkg
+        ShopManager.Instance.btn_NoadPopup.price = storeController.products.WithID(PRODUCT_NOAD_POPUP).metadata.localizedPriceString;            //noaddpopup
+        ShopManager.Instance.btn_PlaneUfo.price = storeController.products.WithID(PRODUCT_PLANE_UFO).metadata.localizedPriceString;             //ufo
+        ShopManager.Instance.btn_NoadReward.price = storeController.products.WithID(PRODUCT_NOAD_REWARD).metadata.localizedPriceString;          //choice3
+        ShopManager.Instance.btn_Coin1.price = storeController.products.WithID(PRODUCT_COIN_1).metadata.localizedPriceString;                    //coin250
+        ShopManager.Instance.btn_Coin2.price = storeController.products.WithID(PRODUCT_COIN_2).metadata.localizedPriceString;                    //coin1100
+        ShopManager.Instance.btn_PKG1.price = storeController.products.WithID(PRODUCT_PKG_1).metadata.localizedPriceString;                      //basepkg
+        ShopManager.Instance.btn_Coin3.price = storeController.products.WithID(PRODUCT_COIN_3).metadata.localizedPriceString;                    //coin4000
+        ShopManager.Instance.btn_Gem1.price = storeController.products.WithID(PRODUCT_GEM_1).metadata.localizedPriceString;                      //gem10
+        ShopManager.Instance.btn_Gem2.price = storeController.products.WithID(PRODUCT_GEM_2).metadata.localizedPriceString;                      //gem60
+        ShopManager.Instance.btn_PKG2.price = storeController.products.WithID(PRODUCT_PKG_2).metadata.localizedPriceString;                      //speedpkg
 
-        Singleton<ShopManager>.Instance.btn_NoadPopup.SetPrice();
-        Singleton<ShopManager>.Instance.btn_PlaneUfo.SetPrice();
-        Singleton<ShopManager>.Instance.btn_NoadReward.SetPrice();
-        Singleton<ShopManager>.Instance.btn_Coin1.SetPrice();
-        Singleton<ShopManager>.Instance.btn_Coin2.SetPrice();
-        Singleton<ShopManager>.Instance.btn_PKG1.SetPrice();
-        Singleton<ShopManager>.Instance.btn_Coin3.SetPrice();
-        Singleton<ShopManager>.Instance.btn_Gem1.SetPrice();
-        Singleton<ShopManager>.Instance.btn_Gem2.SetPrice();
-        Singleton<ShopManager>.Instance.btn_PKG2.SetPrice();
+        ShopManager.Instance.btn_NoadPopup.SetPrice();
+        ShopManager.Instance.btn_PlaneUfo.SetPrice();
+        ShopManager.Instance.btn_NoadReward.SetPrice();
+        ShopManager.Instance.btn_Coin1.SetPrice();
+        ShopManager.Instance.btn_Coin2.SetPrice();
+        ShopManager.Instance.btn_PKG1.SetPrice();
+        ShopManager.Instance.btn_Coin3.SetPrice();
+        ShopManager.Instance.btn_Gem1.SetPrice();
+        ShopManager.Instance.btn_Gem2.SetPrice();
+        ShopManager.Instance.btn_PKG2.SetPrice();
     }
     /// <summary>
     /// Throws if called before initialization, since storeController is then null. Returns the
@@ -319,49 +319,49 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener
             // through to the aircraft branch.
             if (e.purchasedProduct.definition.id.Equals(PRODUCT_NOAD_POPUP))
             {
-                Singleton<ShopManager>.Instance.BuyPakage1();       //noaddpopup
+                ShopManager.Instance.BuyPakage1();       //noaddpopup
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_PLANE_UFO))
             {
-                Singleton<ShopManager>.Instance.BuyPakage2();       //ufo샀을때
+                ShopManager.Instance.BuyPakage2();       //ufo샀을때
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_NOAD_REWARD))
             {
-                Singleton<ShopManager>.Instance.BuyPakage3();       //choice3
+                ShopManager.Instance.BuyPakage3();       //choice3
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_COIN_1))
             {
-                Singleton<ShopManager>.Instance.BuyPakage4();       //coin250
+                ShopManager.Instance.BuyPakage4();       //coin250
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_COIN_2))
             {
-                Singleton<ShopManager>.Instance.BuyPakage5();       //coin1100
+                ShopManager.Instance.BuyPakage5();       //coin1100
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_PKG_1))
             {
-                Singleton<ShopManager>.Instance.BuyPakage6();       //basepkg
+                ShopManager.Instance.BuyPakage6();       //basepkg
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_COIN_3))
             {
-                Singleton<ShopManager>.Instance.BuyPakage7();       //coin4000
+                ShopManager.Instance.BuyPakage7();       //coin4000
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_GEM_1))
             {
-                Singleton<ShopManager>.Instance.BuyPakage8();       //gem10
+                ShopManager.Instance.BuyPakage8();       //gem10
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_GEM_2))
             {
-                Singleton<ShopManager>.Instance.BuyPakage9();       //gem60
+                ShopManager.Instance.BuyPakage9();       //gem60
             }
             else if (e.purchasedProduct.definition.id.Equals(PRODUCT_PKG_2))
             {
-                Singleton<ShopManager>.Instance.BuyPakage10();       //speedpkg
+                ShopManager.Instance.BuyPakage10();       //speedpkg
             }
             else
             {
                 // Any id not matched above is treated as an aircraft id, so a new non-aircraft
                 // product needs its own branch first.
-                Singleton<GarageManager>.Instance.PurchasePlane(e.purchasedProduct.definition.id);
+                GarageManager.Instance.PurchasePlane(e.purchasedProduct.definition.id);
             }
         }
         else

@@ -85,8 +85,8 @@ public class IconMov : MonoBehaviour
                 xSize = fillImg.transform.GetComponent<RectTransform>().sizeDelta.x * 0.5f;
                 ySize = fillImg.transform.GetComponent<RectTransform>().sizeDelta.y * 0.5f;
             }
-            float canvasWidth = Singleton<UIManager>.Instance.canvasWidth;      // 일단 가로기준
-            float canvasHeight = Singleton<UIManager>.Instance.canvasHeight;
+            float canvasWidth = UIManager.Instance.canvasWidth;      // 일단 가로기준
+            float canvasHeight = UIManager.Instance.canvasHeight;
 
             // Default spot is the top-right corner, inset by half the icon size, used when dir
             // matches no branch.

@@ -52,20 +52,20 @@ public class LevelUpManager : Singleton<LevelUpManager>
             }
 
 
-            Singleton<UIManager>.Instance.resultNextLvKillCnt.text = DataManager.Instance.gameData.nextLvKillCnt.ToString();
-            Singleton<UIManager>.Instance.resultCurrKillCnt.text = DataManager.Instance.gameData.currLvKillCnt.ToString();
+            UIManager.Instance.resultNextLvKillCnt.text = DataManager.Instance.gameData.nextLvKillCnt.ToString();
+            UIManager.Instance.resultCurrKillCnt.text = DataManager.Instance.gameData.currLvKillCnt.ToString();
         }
         else  //최고레벨
         {
             DataManager.Instance.gameData.isFullLv = true;
-            Singleton<UIManager>.Instance.grpKillExp.SetActive(false);
-            Singleton<UIManager>.Instance.grpProgressBar.SetActive(false);
-            Singleton<UIManager>.Instance.nextLevelImg.gameObject.SetActive(false);
+            UIManager.Instance.grpKillExp.SetActive(false);
+            UIManager.Instance.grpProgressBar.SetActive(false);
+            UIManager.Instance.nextLevelImg.gameObject.SetActive(false);
 
         }
 
         // Reported on every call, including at the top level.
-        Singleton<GPGSManager>.Instance.AchievMaster(totalLvNombor);
+        GPGSManager.Instance.AchievMaster(totalLvNombor);
 
     }
 
@@ -95,14 +95,14 @@ public class LevelUpManager : Singleton<LevelUpManager>
         float time = 0.15F; //0.15
         while (DataManager.Instance.killCnt > 0)
         {
-            Singleton<SoundManager>.Instance.LvCount();
+            SoundManager.Instance.LvCount();
             yield return new WaitForSeconds(time);
             DataManager.Instance.killCnt--;
             gameData.currLvKillCnt++;
-            Singleton<UIManager>.Instance.resultCurrKillCnt.text = DataManager.Instance.gameData.currLvKillCnt.ToString();
-            Singleton<UIManager>.Instance.resultKillCnt.text = DataManager.Instance.killCnt.ToString();
-            Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_KillCnt");
-            Singleton<UIManager>.Instance.LevelUpProgressBar();
+            UIManager.Instance.resultCurrKillCnt.text = DataManager.Instance.gameData.currLvKillCnt.ToString();
+            UIManager.Instance.resultKillCnt.text = DataManager.Instance.killCnt.ToString();
+            UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_KillCnt");
+            UIManager.Instance.LevelUpProgressBar();
 
             if (gameData.currLvKillCnt == gameData.nextLvKillCnt)
             {
@@ -117,7 +117,7 @@ public class LevelUpManager : Singleton<LevelUpManager>
     
         // All kills were used without reaching the target, so the amount still needed is stored
         // for the next session.
-        Singleton<ResultBarCtrl>.Instance.ResultMake();
+        ResultBarCtrl.Instance.ResultMake();
         gameData.chars[selCharIdx].remainKillCnt = remainKillCnt = gameData.nextLvKillCnt - gameData.currLvKillCnt;
         DataManager.Instance.Save();
     }
@@ -129,8 +129,8 @@ public class LevelUpManager : Singleton<LevelUpManager>
     void LevelUp()
     {
         LevelUpReward();  //DataManager보다 이 순서가 우선시되어야 함
-        Singleton<GameManager>.Instance.FadeFlashBang(2);
-        Singleton<SoundManager>.Instance.LevelUP();
+        GameManager.Instance.FadeFlashBang(2);
+        SoundManager.Instance.LevelUP();
 
         gameData.chars[selCharIdx].remainKillCnt = remainKillCnt = gameData.nextLvKillCnt - gameData.currLvKillCnt;
         
@@ -144,14 +144,14 @@ public class LevelUpManager : Singleton<LevelUpManager>
         {
             gameData.chars[selCharIdx].level++;
             gameData.chars[selCharIdx].levStep = 1;
-            Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popRankUp, 7, 2);
+            GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popRankUp, 7, 2);
         }
 
 
         SetKillCount();
 
-        Singleton<UIManager>.Instance.LevelUpProgressBar();
-        Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_LevelUp");  //ui바 촤르륵 + 레벨이미지 꺼짐
+        UIManager.Instance.LevelUpProgressBar();
+        UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_LevelUp");  //ui바 촤르륵 + 레벨이미지 꺼짐
 
         // Only reaching level number 5 (level 1, step 5) unlocks the challenge.
         if (((gameData.chars[selCharIdx].level - 1) * 5) + gameData.chars[selCharIdx].levStep == 5)
@@ -164,14 +164,14 @@ public class LevelUpManager : Singleton<LevelUpManager>
     private IEnumerator ChallengeUnLock()
     {
         yield return new WaitForSeconds(1.2F);
-        Singleton<ChallengeManager>.Instance.ChallengeUnlock(1); //챌린지 열리고 work shop으로 탭 이동
+        ChallengeManager.Instance.ChallengeUnlock(1); //챌린지 열리고 work shop으로 탭 이동
     }
 
 
     public void LevelIconChangeIn()
     {
-        Singleton<UIManager>.Instance.LevelIconCtrl();
-        Singleton<UIManager>.Instance.animCalculLevelUp.SetTrigger("Tri_IconIn");
+        UIManager.Instance.LevelIconCtrl();
+        UIManager.Instance.animCalculLevelUp.SetTrigger("Tri_IconIn");
         StartCoroutine(KillCntCountDown());
 
     }
@@ -184,7 +184,7 @@ public class LevelUpManager : Singleton<LevelUpManager>
         int getChar = gameData.selChar;
         int totalLvNombor = (gameData.chars[getChar].level - 1) * 5 + gameData.chars[getChar].levStep; 
        
-        Singleton<ResultBarCtrl>.Instance.isLevelUp = true;
+        ResultBarCtrl.Instance.isLevelUp = true;
 
         // The reward depends on the level number just completed: 70, 50 and 45 coins, then 35 for
         // every later one.

@@ -40,18 +40,18 @@ public class MissileLockIcon : MonoBehaviour
         outBox.SetActive(isOn);
         isIconOn = isOn;
         // Re-read on every call so it matches the current player plane.
-        pc = Singleton<GameManager>.Instance.pc;
+        pc = GameManager.Instance.pc;
 
         if (isOn)
         {
             StartCoroutine(MoveIcon());
-            Singleton<SoundManager>.Instance.LockStart();
+            SoundManager.Instance.LockStart();
         }
         else
         {
             isFire = false;
             isLockOn = false;
-            Singleton<SoundManager>.Instance.adoSourceLockOn.Stop();
+            SoundManager.Instance.adoSourceLockOn.Stop();
         }
         
     }
@@ -73,8 +73,8 @@ public class MissileLockIcon : MonoBehaviour
             {
                 // Off-screen target: dir is scaled by the canvas size, since 2 * 0.5 cancels. dir
                 // (0.5, -0.5) on a 1080x1920 canvas puts the icon at (540, -960).
-                float width = Singleton<UIManager>.Instance.canvasWidth;
-                float height = Singleton<UIManager>.Instance.canvasHeight;
+                float width = UIManager.Instance.canvasWidth;
+                float height = UIManager.Instance.canvasHeight;
 
                 float x = dir.x * 2 * width * 0.5F;
                 float y = dir.y * 2 * height * 0.5F;
@@ -109,7 +109,7 @@ public class MissileLockIcon : MonoBehaviour
 
         while(isLockOn)
         {
-            if (!Singleton<GameManager>.Instance.isPause)
+            if (!GameManager.Instance.isPause)
             {
                 if (Time.time - startTime < 0.4F)
                 {
@@ -123,7 +123,7 @@ public class MissileLockIcon : MonoBehaviour
                         isFire = true;
                         animUI.SetTrigger("Tri_Red");
                         StartCoroutine(FireMissile());
-                        Singleton<SoundManager>.Instance.LockOn();
+                        SoundManager.Instance.LockOn();
                     }
                 }
             }
@@ -163,7 +163,7 @@ public class MissileLockIcon : MonoBehaviour
         // full.
         while(coolTime < maxCoolTime && pc.state == Plane.PLANESTATE.LIVE)
         {
-            if (!Singleton<GameManager>.Instance.isPause)
+            if (!GameManager.Instance.isPause)
             {
                 coolTime += Time.deltaTime;
                 coolTimeFill.fillAmount = coolTime / maxCoolTime;

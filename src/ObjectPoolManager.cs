@@ -60,12 +60,12 @@ public class ObjectPoolManager : Singleton<ObjectPoolManager>
                 poolList[i].unusedList.Add(obj);
             }
             made += poolList[i].maxAmount;
-            Singleton<GameManager>.Instance.currProgVal = Singleton<UIManager>.Instance.maxProgress * made / Mathf.Max(total, 1);
+            GameManager.Instance.currProgVal = UIManager.Instance.maxProgress * made / Mathf.Max(total, 1);
             yield return null;
         }
 
-        Singleton<GameManager>.Instance.currProgVal = Singleton<UIManager>.Instance.maxProgress;
-        Singleton<GameManager>.Instance.loadingDone = true;
+        GameManager.Instance.currProgVal = UIManager.Instance.maxProgress;
+        GameManager.Instance.loadingDone = true;
     }
 
     // 복사본 이름의 "(Clone)"은 떼고 찾는다

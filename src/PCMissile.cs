@@ -24,7 +24,7 @@ public class PCMissile : MonoBehaviour
         // Speed resets to 0 on every launch, since pooled missiles are reused. A GameObject named
         // Camera_Main must exist, and its animator is looked up only once per instance.
         currSpeed = 0F;
-        pc = Singleton<GameManager>.Instance.pc;
+        pc = GameManager.Instance.pc;
 
         if(mainCamAnim == null)  //카메라 반동
         {
@@ -42,7 +42,7 @@ public class PCMissile : MonoBehaviour
 
         while (Time.time < overTime && target.state == Plane.PLANESTATE.LIVE)  //타겟 추적
         {
-            if (!Singleton<GameManager>.Instance.isPause)
+            if (!GameManager.Instance.isPause)
             {
                 Vector3 dir = targetTr.position - transform.position; //타겟 중심으로 백터 머리 회
                 float dist = Vector3.Distance(targetTr.position, transform.position);
@@ -73,7 +73,7 @@ public class PCMissile : MonoBehaviour
 
         while(Time.time < overTime)  //적 소멸후 3초 계속 직진 
         {
-            if (!Singleton<GameManager>.Instance.isPause)
+            if (!GameManager.Instance.isPause)
             {
                 transform.Translate(Vector3.forward * currSpeed * Time.deltaTime, Space.Self);
                 Vector3 dir = Vector3.forward;
@@ -93,7 +93,7 @@ public class PCMissile : MonoBehaviour
             yield return null;
         }
 
-        Singleton<ObjectPoolManager>.Instance.Free(transform.gameObject);
+        ObjectPoolManager.Instance.Free(transform.gameObject);
     }
 
     public void BoomMissile()
@@ -102,14 +102,14 @@ public class PCMissile : MonoBehaviour
         // missile a second time.
         this.StopAllCoroutines();
         Explosion();
-        Singleton<SoundManager>.Instance.HitMissile();
+        SoundManager.Instance.HitMissile();
 
         mainCamAnim.SetTrigger("Tri_BombSmall");
-        Singleton<ObjectPoolManager>.Instance.Free(this.transform.gameObject);
+        ObjectPoolManager.Instance.Free(this.transform.gameObject);
 
         // In the missile mission, every explosion while the player is alive counts toward the
         // score.
-        if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.MISSILE && pc.state == Plane.PLANESTATE.LIVE)  //미사일 노킬 미션 중 폭팔 체크 
+        if (GameManager.Instance.playType == GameManager.PLAYTYPE.MISSILE && pc.state == Plane.PLANESTATE.LIVE)  //미사일 노킬 미션 중 폭팔 체크 
         {
             DataManager.Instance.ScoreCtrl(1, false);
         }
@@ -117,9 +117,9 @@ public class PCMissile : MonoBehaviour
 
     private void Explosion()
     {
-        GameObject eff = Singleton<ObjectPoolManager>.Instance.Get("Eff_Explode");
+        GameObject eff = ObjectPoolManager.Instance.Get("Eff_Explode");
         eff.transform.position = this.transform.position;
-        Singleton<ObjectPoolManager>.Instance.EffectFree(eff, 1.5F);
+        ObjectPoolManager.Instance.EffectFree(eff, 1.5F);
 
         // Splash damage: every Enemy-tagged collider within 3 units takes 20, including the
         // directly hit target when it is inside the sphere.

@@ -66,12 +66,12 @@ public class PlaneInfoDispCtrl : MonoBehaviour
         grpJicsaw.SetActive(false);
 
         //합성 조각
-        if (Singleton<RandomBoxManager>.Instance.bossPlanes.Count > 0)
+        if (RandomBoxManager.Instance.bossPlanes.Count > 0)
         {
             // Jigsaw pieces are shown only when the plane id is one of the boss planes.
-            for (int i = 0; i < Singleton<RandomBoxManager>.Instance.bossPlanes.Count; i++)
+            for (int i = 0; i < RandomBoxManager.Instance.bossPlanes.Count; i++)
             {
-                if (Singleton<RandomBoxManager>.Instance.bossPlanes[i] == currPlane.id)
+                if (RandomBoxManager.Instance.bossPlanes[i] == currPlane.id)
                 {                    
                     grpJicsaw.SetActive(true);
                     
@@ -177,10 +177,10 @@ public class PlaneInfoDispCtrl : MonoBehaviour
         // The achievement fires when HP and power both reach level 4.
         if (pdata.hpLv == 4 && pdata.powLv == 4)
         {
-            Singleton<GPGSManager>.Instance.AchievUpgrader();            
+            GPGSManager.Instance.AchievUpgrader();            
         }
 
-        Singleton<GameManager>.Instance.MakePC();
+        GameManager.Instance.MakePC();
         DataManager.Instance.CoinCtrl(-_price);
 
         AbilityCalculate(currPlane);
@@ -197,10 +197,10 @@ public class PlaneInfoDispCtrl : MonoBehaviour
 
         if (pdata.hpLv == 4 && pdata.powLv == 4)
         {
-            Singleton<GPGSManager>.Instance.AchievUpgrader();
+            GPGSManager.Instance.AchievUpgrader();
         }
 
-        Singleton<GameManager>.Instance.MakePC();
+        GameManager.Instance.MakePC();
         DataManager.Instance.CoinCtrl(-_price);
 
         AbilityCalculate(currPlane);

@@ -174,13 +174,13 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
         // draw only happens when the full 200 is available.
         if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins < GameManager.PLANE_COIN_PRICE)
         {
-            Singleton<LanguageInput>.Instance.rndBoxMessage = "coinLack";
-            Singleton<LanguageInput>.Instance.RandomBoxMessage();
+            LanguageInput.Instance.rndBoxMessage = "coinLack";
+            LanguageInput.Instance.RandomBoxMessage();
             // 메세지
             animMessage.SetTrigger("Tri_In");
             // Flags which currency ran short so GameManager can react to the message; the gem path
             // sets it false.
-            Singleton<GameManager>.Instance.isLackCoin = true;
+            GameManager.Instance.isLackCoin = true;
         }
         else
         {
@@ -192,7 +192,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
         }
         // The button bar slides out on both success and failure.
         animBtnBar.SetTrigger("Tri_Out");
-        Singleton<SoundManager>.Instance.OnClick(1);
+        SoundManager.Instance.OnClick(1);
     }
 
     /// <summary>
@@ -202,11 +202,11 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
     {
         if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getGems < GameManager.PLANE_GEM_PRICE)
         {
-            Singleton<LanguageInput>.Instance.rndBoxMessage = "gemLack";
-            Singleton<LanguageInput>.Instance.RandomBoxMessage();
+            LanguageInput.Instance.rndBoxMessage = "gemLack";
+            LanguageInput.Instance.RandomBoxMessage();
             // 메세지
             animMessage.SetTrigger("Tri_In");
-            Singleton<GameManager>.Instance.isLackCoin = false;
+            GameManager.Instance.isLackCoin = false;
         }
         else
         {
@@ -217,7 +217,7 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
             backBtn.SetActive(false);
         }
         animBtnBar.SetTrigger("Tri_Out");
-        Singleton<SoundManager>.Instance.OnClick(1);
+        SoundManager.Instance.OnClick(1);
     }
 
     public void OutRoom()
@@ -376,28 +376,28 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
             // as specials.
             DataManager.Instance.gameData.remainPlanes.Remove(rndIdx);
 
-            Singleton<GarageManager>.Instance.GetPlaneCheck(Singleton<GarageManager>.Instance.garPlanePoints[rndIdx]);
-            Singleton<GarageManager>.Instance.isNew = true;
+            GarageManager.Instance.GetPlaneCheck(GarageManager.Instance.garPlanePoints[rndIdx]);
+            GarageManager.Instance.isNew = true;
         }
         else
         {
-            Singleton<GarageManager>.Instance.isNew = false;
+            GarageManager.Instance.isNew = false;
         }
 
         // _type = 0 => 고챠 타입 = 1 => goodsPlanes를 순서대로 뱉어내기.  
         // remainPlaens에서 없앰 getplanes에 넣어줌.
 
-        Singleton<GarageManager>.Instance.getPlaneIdx = DataManager.Instance.gameData.selPlaneId = rndIdx;
+        GarageManager.Instance.getPlaneIdx = DataManager.Instance.gameData.selPlaneId = rndIdx;
         // 아이디가 아니라 인덱스
 
-        if (isMakePc) { Singleton<GameManager>.Instance.MakePC(); }
+        if (isMakePc) { GameManager.Instance.MakePC(); }
         // Cutoff is recomputed after the new plane is counted so the next coin draw uses the
         // enlarged pool.
         CutOffCheck();
         // Collector achievement progress is reported only up to 40 planes.
         if(DataManager.Instance.gameData.getPlanes.Count <= 40)
         {
-            Singleton<GPGSManager>.Instance.AchievCollector(DataManager.Instance.gameData.getPlanes.Count);
+            GPGSManager.Instance.AchievCollector(DataManager.Instance.gameData.getPlanes.Count);
         }
         // Saves after every grant so the spend, the new plane and the advanced cursors persist
         // together.

@@ -63,7 +63,7 @@ public class ResultBar : MonoBehaviour {
     public void MakeBar()
     {
         imgBar.color = barColor;
-        textInfo.font = Singleton<LanguageInput>.Instance.setFont;
+        textInfo.font = LanguageInput.Instance.setFont;
         textInfo.fontSize = orgFntSize;
         textInfo.rectTransform.localPosition = orgPos;
 
@@ -83,14 +83,14 @@ public class ResultBar : MonoBehaviour {
         switch (type)
         {
             case ResultBarCtrl.BarType.REWARD_LevUp:
-                textInfo.text = Singleton<LanguageInput>.Instance.resultLvUp;
+                textInfo.text = LanguageInput.Instance.resultLvUp;
 
-                btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnPresent, btnTr.position, btnTr.rotation, btnTr)
+                btn = Instantiate(ResultBarCtrl.Instance.btnPresent, btnTr.position, btnTr.rotation, btnTr)
                     .GetComponent<Button>();
                 btn.onClick.AddListener(delegate {
-                    Singleton<GameManager>.Instance.LevelUpResult(lineIndex);
-                    Singleton<SoundManager>.Instance.OnClick(2);
-                    Singleton<SoundManager>.Instance.BGSoundOff();
+                    GameManager.Instance.LevelUpResult(lineIndex);
+                    SoundManager.Instance.OnClick(2);
+                    SoundManager.Instance.BGSoundOff();
                 });
                 break;
             case ResultBarCtrl.BarType.AD_NOAD:
@@ -99,177 +99,177 @@ public class ResultBar : MonoBehaviour {
                 // Shared adLine alternates ad bars: the first shows only an image and bumps adLine
                 // to 1, the next shows text and a sell button and resets it to 0, so order of
                 // MakeBar calls decides which bar gets which.
-                if (Singleton<ResultBarCtrl>.Instance.adLine == 0)
+                if (ResultBarCtrl.Instance.adLine == 0)
                 {
                     textInfo.text = string.Empty;
-                    shopImg = Instantiate(Singleton<ResultBarCtrl>.Instance.imgNoAD, transform);
-                    Singleton<ResultBarCtrl>.Instance.adLine++;
+                    shopImg = Instantiate(ResultBarCtrl.Instance.imgNoAD, transform);
+                    ResultBarCtrl.Instance.adLine++;
                 }
                 else
                 {
-                    textInfo.text = Singleton<LanguageInput>.Instance.resultNoAd;
-                    Singleton<ResultBarCtrl>.Instance.adLine = 0;
-                    btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
+                    textInfo.text = LanguageInput.Instance.resultNoAd;
+                    ResultBarCtrl.Instance.adLine = 0;
+                    btn = Instantiate(ResultBarCtrl.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
                         .GetComponent<Button>();
                     btn.onClick.AddListener(delegate {
-                        Singleton<GameManager>.Instance.OnClickResultAD(1);
-                        Singleton<SoundManager>.Instance.OnClick(2);
-                        Singleton<SoundManager>.Instance.BGSoundOff();
+                        GameManager.Instance.OnClickResultAD(1);
+                        SoundManager.Instance.OnClick(2);
+                        SoundManager.Instance.BGSoundOff();
                     });
                     sop = btn.transform.GetComponent<ShopButton>();
                     if(sop != null)
                     {
-                        sop.textPrice.text = Singleton<ShopManager>.Instance.btn_NoadPopup.price.ToString();
+                        sop.textPrice.text = ShopManager.Instance.btn_NoadPopup.price.ToString();
                     }
                 }
                 break;
             case ResultBarCtrl.BarType.AD_UFO:
-                if (Singleton<ResultBarCtrl>.Instance.adLine == 0)
+                if (ResultBarCtrl.Instance.adLine == 0)
                 {
                     textInfo.text = string.Empty;
-                    shopImg = Instantiate(Singleton<ResultBarCtrl>.Instance.imgUFO, transform);
-                    Singleton<ResultBarCtrl>.Instance.adLine++;
+                    shopImg = Instantiate(ResultBarCtrl.Instance.imgUFO, transform);
+                    ResultBarCtrl.Instance.adLine++;
                 }
                 else
                 {
-                    textInfo.text = Singleton<LanguageInput>.Instance.resultUFO;
+                    textInfo.text = LanguageInput.Instance.resultUFO;
                     // English shrinks longer texts to fit the bar; other languages keep the
                     // original size.
                     if(DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 20;
                     }
-                    Singleton<ResultBarCtrl>.Instance.adLine = 0;
-                    btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
+                    ResultBarCtrl.Instance.adLine = 0;
+                    btn = Instantiate(ResultBarCtrl.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
                         .GetComponent<Button>();
                     btn.onClick.AddListener(delegate {
-                        Singleton<GameManager>.Instance.OnClickResultAD(2);
-                        Singleton<SoundManager>.Instance.OnClick(2);
-                        Singleton<SoundManager>.Instance.BGSoundOff();
+                        GameManager.Instance.OnClickResultAD(2);
+                        SoundManager.Instance.OnClick(2);
+                        SoundManager.Instance.BGSoundOff();
                     });
                     sop = btn.transform.GetComponent<ShopButton>();
                     if (sop != null)
                     {
-                        sop.textPrice.text = Singleton<ShopManager>.Instance.btn_PlaneUfo.price.ToString();
+                        sop.textPrice.text = ShopManager.Instance.btn_PlaneUfo.price.ToString();
                     }
                 }
                 break;
             case ResultBarCtrl.BarType.AD_NOVIDEO:
-                if (Singleton<ResultBarCtrl>.Instance.adLine == 0)
+                if (ResultBarCtrl.Instance.adLine == 0)
                 {
                     textInfo.text = string.Empty;
-                    shopImg = Instantiate(Singleton<ResultBarCtrl>.Instance.imgNoVideoAD, transform);
-                    Singleton<ResultBarCtrl>.Instance.adLine++;
+                    shopImg = Instantiate(ResultBarCtrl.Instance.imgNoVideoAD, transform);
+                    ResultBarCtrl.Instance.adLine++;
                 }
                 else
                 {
-                    textInfo.text = Singleton<LanguageInput>.Instance.resultNoVideoAD;
+                    textInfo.text = LanguageInput.Instance.resultNoVideoAD;
                     if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 23;
                     }
-                    Singleton<ResultBarCtrl>.Instance.adLine = 0;
-                    btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
+                    ResultBarCtrl.Instance.adLine = 0;
+                    btn = Instantiate(ResultBarCtrl.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
                         .GetComponent<Button>();
                     btn.onClick.AddListener(delegate {
-                        Singleton<GameManager>.Instance.OnClickResultAD(3);
-                        Singleton<SoundManager>.Instance.OnClick(2);
-                        Singleton<SoundManager>.Instance.BGSoundOff();
+                        GameManager.Instance.OnClickResultAD(3);
+                        SoundManager.Instance.OnClick(2);
+                        SoundManager.Instance.BGSoundOff();
                     });
                     sop = btn.transform.GetComponent<ShopButton>();
                     if (sop != null)
                     {
-                        sop.textPrice.text = Singleton<ShopManager>.Instance.btn_NoadReward.price.ToString();
+                        sop.textPrice.text = ShopManager.Instance.btn_NoadReward.price.ToString();
                     }
                 }
                 break;
             case ResultBarCtrl.BarType.AD_PAK:
-                if(Singleton<ResultBarCtrl>.Instance.adLine == 0)
+                if(ResultBarCtrl.Instance.adLine == 0)
                 {
                     textInfo.text = string.Empty;
-                    shopImg = Instantiate(Singleton<ResultBarCtrl>.Instance.imgPackage, transform);
-                    Singleton<ResultBarCtrl>.Instance.adLine++;
+                    shopImg = Instantiate(ResultBarCtrl.Instance.imgPackage, transform);
+                    ResultBarCtrl.Instance.adLine++;
                 }
                 else
                 {
-                    textInfo.text = Singleton<LanguageInput>.Instance.resultPPackage;
+                    textInfo.text = LanguageInput.Instance.resultPPackage;
                     if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 20;
                     }
-                    Singleton<ResultBarCtrl>.Instance.adLine = 0;
-                    btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
+                    ResultBarCtrl.Instance.adLine = 0;
+                    btn = Instantiate(ResultBarCtrl.Instance.btnSell, btnTr.position, btnTr.rotation, btnTr)
                         .GetComponent<Button>();
                     btn.onClick.AddListener(delegate {
-                        Singleton<GameManager>.Instance.OnClickResultAD(4);
-                        Singleton<SoundManager>.Instance.OnClick(2);
-                        Singleton<SoundManager>.Instance.BGSoundOff();
+                        GameManager.Instance.OnClickResultAD(4);
+                        SoundManager.Instance.OnClick(2);
+                        SoundManager.Instance.BGSoundOff();
                     });
                     sop = btn.transform.GetComponent<ShopButton>();
                     if (sop != null)
                     {
-                        sop.textPrice.text = Singleton<ShopManager>.Instance.btn_PKG1.price.ToString();
+                        sop.textPrice.text = ShopManager.Instance.btn_PKG1.price.ToString();
                     }
                 }
                 break;
             case ResultBarCtrl.BarType.REWARD_FreeCoin:
-                textInfo.text = Singleton<LanguageInput>.Instance.resultFreeCoin;
+                textInfo.text = LanguageInput.Instance.resultFreeCoin;
 
-                btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnPresent, btnTr.position, btnTr.rotation, btnTr)
+                btn = Instantiate(ResultBarCtrl.Instance.btnPresent, btnTr.position, btnTr.rotation, btnTr)
                     .GetComponent<Button>();
                 btn.onClick.AddListener(delegate {
-                    Singleton<GameManager>.Instance.FreeCoinPresent(lineIndex);
-                    Singleton<SoundManager>.Instance.OnClick(2);
-                    Singleton<SoundManager>.Instance.BGSoundOff();
+                    GameManager.Instance.FreeCoinPresent(lineIndex);
+                    SoundManager.Instance.OnClick(2);
+                    SoundManager.Instance.BGSoundOff();
                 });
                 break;
             case ResultBarCtrl.BarType.REWARD_Daily:
-                textInfo.text = Singleton<LanguageInput>.Instance.resultDaily;
+                textInfo.text = LanguageInput.Instance.resultDaily;
 
-                btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnPresent, btnTr.position, btnTr.rotation, btnTr)
+                btn = Instantiate(ResultBarCtrl.Instance.btnPresent, btnTr.position, btnTr.rotation, btnTr)
                     .GetComponent<Button>();
                 btn.onClick.AddListener(delegate {
-                    Singleton<GameManager>.Instance.DailyGiftRoom(lineIndex);
-                    Singleton<SoundManager>.Instance.OnClick(2);
-                    Singleton<SoundManager>.Instance.BGSoundOff();
+                    GameManager.Instance.DailyGiftRoom(lineIndex);
+                    SoundManager.Instance.OnClick(2);
+                    SoundManager.Instance.BGSoundOff();
                 });
                 break;
             case ResultBarCtrl.BarType.SP_Garage:
-                textInfo.text = Singleton<LanguageInput>.Instance.resultRndBox;
+                textInfo.text = LanguageInput.Instance.resultRndBox;
                 if(DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                 {
                     textInfo.fontSize = 66;
                 }
-                btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnRndBox, btnTr.position, btnTr.rotation, btnTr)
+                btn = Instantiate(ResultBarCtrl.Instance.btnRndBox, btnTr.position, btnTr.rotation, btnTr)
                     .GetComponent<Button>();
                 btn.onClick.AddListener(delegate {
-                    Singleton<GameManager>.Instance.ToRandomBoxRoom();
-                    Singleton<SoundManager>.Instance.OnClick(2);
-                    Singleton<SoundManager>.Instance.BGSoundOff();
+                    GameManager.Instance.ToRandomBoxRoom();
+                    SoundManager.Instance.OnClick(2);
+                    SoundManager.Instance.BGSoundOff();
                 });
                 break;
             case ResultBarCtrl.BarType.REWARD_AD:
-                textInfo.text = Singleton<LanguageInput>.Instance.getCoin;
+                textInfo.text = LanguageInput.Instance.getCoin;
                 // Players who bought removal of video ads get a direct reward button instead of an
                 // ad button.
                 if (!DataManager.Instance.gameData.noVideoADS)
                 {
-                    btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnAD, btnTr.position, btnTr.rotation, btnTr)
+                    btn = Instantiate(ResultBarCtrl.Instance.btnAD, btnTr.position, btnTr.rotation, btnTr)
                         .GetComponent<Button>();
                     btn.onClick.AddListener(delegate {
-                        Singleton<GameManager>.Instance.RewardCoinAd(lineIndex);
-                        Singleton<SoundManager>.Instance.OnClick(2);
-                        Singleton<SoundManager>.Instance.BGSoundOff();
+                        GameManager.Instance.RewardCoinAd(lineIndex);
+                        SoundManager.Instance.OnClick(2);
+                        SoundManager.Instance.BGSoundOff();
                     });
                 }
                 else
                 {
-                    btn = Instantiate(Singleton<ResultBarCtrl>.Instance.btnNoAD, btnTr.position, btnTr.rotation, btnTr)
+                    btn = Instantiate(ResultBarCtrl.Instance.btnNoAD, btnTr.position, btnTr.rotation, btnTr)
                         .GetComponent<Button>();
                     btn.onClick.AddListener(delegate {
-                        Singleton<GameManager>.Instance.RewarCoinPresent(lineIndex);
-                        Singleton<SoundManager>.Instance.OnClick(2);
-                        Singleton<SoundManager>.Instance.BGSoundOff();
+                        GameManager.Instance.RewarCoinPresent(lineIndex);
+                        SoundManager.Instance.OnClick(2);
+                        SoundManager.Instance.BGSoundOff();
                     });
                 }
                 break;
@@ -278,15 +278,15 @@ public class ResultBar : MonoBehaviour {
                 // Medals 0 to 2 pick a sprite; any other result hides the medal. This case assumes
                 // imgMedal is assigned.
                 imgMedal.enabled = true;
-                if (Singleton<ChallengeManager>.Instance.resultMedal == 0)
+                if (ChallengeManager.Instance.resultMedal == 0)
                 {
-                    imgMedal.sprite = Singleton<ChallengeManager>.Instance.medalSources[0];
-                } else if (Singleton<ChallengeManager>.Instance.resultMedal == 1)
+                    imgMedal.sprite = ChallengeManager.Instance.medalSources[0];
+                } else if (ChallengeManager.Instance.resultMedal == 1)
                 {
-                    imgMedal.sprite = Singleton<ChallengeManager>.Instance.medalSources[1];
-                } else if(Singleton<ChallengeManager>.Instance.resultMedal == 2)
+                    imgMedal.sprite = ChallengeManager.Instance.medalSources[1];
+                } else if(ChallengeManager.Instance.resultMedal == 2)
                 {
-                    imgMedal.sprite = Singleton<ChallengeManager>.Instance.medalSources[2];
+                    imgMedal.sprite = ChallengeManager.Instance.medalSources[2];
                 }
                 else
                 {
@@ -324,7 +324,7 @@ public class ResultBar : MonoBehaviour {
         // of a countdown text.
         if (!CoinCheck())
         {
-            textInfo.font = Singleton<LanguageInput>.Instance.setFont;
+            textInfo.font = LanguageInput.Instance.setFont;
             textInfo.fontSize = orgFntSize;
             // squared bar 일때만 텍스트 변경해주기.
             switch (type)
@@ -332,12 +332,12 @@ public class ResultBar : MonoBehaviour {
                 case ResultBarCtrl.BarType.REWARD_LevUp:
                     // Only reward bars get a follow-up text; other types stay gray with their old
                     // text.
-                    textInfo.text = Singleton<LanguageInput>.Instance.resultNextLv + Singleton<LevelUpManager>.Instance.remainKillCnt.ToString() + " KILL";
+                    textInfo.text = LanguageInput.Instance.resultNextLv + LevelUpManager.Instance.remainKillCnt.ToString() + " KILL";
                     BarAnim(true);
                     break;
                 case ResultBarCtrl.BarType.REWARD_FreeCoin:
                     // The next free coin is always shown as 5 hours.
-                    textInfo.text = Singleton<LanguageInput>.Instance.resultNextFree + 5.ToString() + Singleton<LanguageInput>.Instance.resultTime;// 5시간 뒤
+                    textInfo.text = LanguageInput.Instance.resultNextFree + 5.ToString() + LanguageInput.Instance.resultTime;// 5시간 뒤
                     if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 25;
@@ -345,7 +345,7 @@ public class ResultBar : MonoBehaviour {
                     BarAnim(true);
                     break;
                 case ResultBarCtrl.BarType.REWARD_Daily:
-                    textInfo.text = Singleton<LanguageInput>.Instance.resultNextDaily + Singleton<ResultBarCtrl>.Instance.nextDailyTime.ToString() + Singleton<LanguageInput>.Instance.resultTime;
+                    textInfo.text = LanguageInput.Instance.resultNextDaily + ResultBarCtrl.Instance.nextDailyTime.ToString() + LanguageInput.Instance.resultTime;
                     if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                     {
                         textInfo.fontSize = orgFntSize - 20;
@@ -353,13 +353,13 @@ public class ResultBar : MonoBehaviour {
                     BarAnim(true);
                     break;
                 case ResultBarCtrl.BarType.REWARD_AD:
-                    if (!Singleton<ResultBarCtrl>.Instance.gara)
+                    if (!ResultBarCtrl.Instance.gara)
                     {
                         // Shows the coins still needed for a 200-coin gacha, skipped once a garage
                         // bar was shown this round.
-                        textInfo.text = Singleton<LanguageInput>.Instance.resultCoinNext +
+                        textInfo.text = LanguageInput.Instance.resultCoinNext +
                             (GameManager.PLANE_COIN_PRICE - DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins).ToString()
-                            + Singleton<LanguageInput>.Instance.resultCoin;
+                            + LanguageInput.Instance.resultCoin;
                         BarAnim(true);
                         if (DataManager.Instance.gameData.lanType == LanguageCtrl.LanType.ENGLISH)
                         {
@@ -373,14 +373,14 @@ public class ResultBar : MonoBehaviour {
         }
         else
         {
-            if (!Singleton<ResultBarCtrl>.Instance.gara)
+            if (!ResultBarCtrl.Instance.gara)
             {
                 // gara ensures only one bar per round is converted into the random-box bar.
                 type = ResultBarCtrl.BarType.SP_Garage;
                 barColor = colorSpecial;
                 MakeBar();
                 BarAnim(true);
-                Singleton<ResultBarCtrl>.Instance.gara = true;
+                ResultBarCtrl.Instance.gara = true;
             }
         }
     }
@@ -389,7 +389,7 @@ public class ResultBar : MonoBehaviour {
     {
         // True only with at least 200 coins, no garage bar yet, planes left to win, and neither a
         // challenge bonus nor a boss plane this round.
-        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= GameManager.PLANE_COIN_PRICE && !Singleton<ResultBarCtrl>.Instance.gara && DataManager.Instance.gameData.remainPlanes.Count > 0 && !Singleton<GameManager>.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
+        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= GameManager.PLANE_COIN_PRICE && !ResultBarCtrl.Instance.gara && DataManager.Instance.gameData.remainPlanes.Count > 0 && !GameManager.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
         {
             return true;
         }

@@ -61,9 +61,9 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
     {
         List<ResultBar> bars = madeBars = new List<ResultBar>();
         // The challenge medal bar shows only outside BASIC play and only for fewer than 3 medals.
-        if (Singleton<GameManager>.Instance.playType != GameManager.PLAYTYPE.BASIC)
+        if (GameManager.Instance.playType != GameManager.PLAYTYPE.BASIC)
         {
-            if (Singleton<ChallengeManager>.Instance.resultMedal < 3)
+            if (ChallengeManager.Instance.resultMedal < 3)
             {
                 isChallMedal = true;
             }
@@ -136,7 +136,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
         }
         // The garage deal needs at least 200 coins on the selected character, planes left to
         // unlock, no challenge bonus and no boss plane.
-        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= GameManager.PLANE_COIN_PRICE && DataManager.Instance.gameData.remainPlanes.Count > 0 && !Singleton<GameManager>.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
+        if (DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins >= GameManager.PLANE_COIN_PRICE && DataManager.Instance.gameData.remainPlanes.Count > 0 && !GameManager.Instance.isChallBonus && !DataManager.Instance.gameData.getBossPlane)
         {
             isGarage = true;
         }
@@ -365,7 +365,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
     public void RewardLineReflash()
     {
         // lineIndex comes from the reward room and must be a valid index into madeBars.
-        madeBars[Singleton<RewardRoomManager>.Instance.lineIndex].ReMakeBar();
+        madeBars[RewardRoomManager.Instance.lineIndex].ReMakeBar();
         StartCoroutine(BackBtnMake());
     }
 
@@ -373,7 +373,7 @@ public class ResultBarCtrl : Singleton<ResultBarCtrl>
     {
         // The bottom result buttons appear 0.3 s after the bars finish.
         yield return new WaitForSeconds(0.3f);
-        Singleton<UIManager>.Instance.resultDownBtns.SetActive(true);
+        UIManager.Instance.resultDownBtns.SetActive(true);
     }
 
     private void DailyGiftCheck()

@@ -45,7 +45,7 @@ public class RewardRoomManager : Singleton<RewardRoomManager>
 
     private void CoinBoxAnim()
     {
-        Singleton<GameManager>.Instance.FadeFlashBang(0);
+        GameManager.Instance.FadeFlashBang(0);
         if (isCoin)
         {
             animCoinBox.gameObject.SetActive(true);
@@ -71,8 +71,8 @@ public class RewardRoomManager : Singleton<RewardRoomManager>
     {
         float delay = 0.05f;
         yield return new WaitForSeconds(0.9f);
-        Singleton<GameManager>.Instance.FadeFlashBang(2);
-        Singleton<SoundManager>.Instance.FireWorks();
+        GameManager.Instance.FadeFlashBang(2);
+        SoundManager.Instance.FireWorks();
         rewardEff.Play();
         yield return new WaitForSeconds(0.1f);
         int stepCnt = 0;

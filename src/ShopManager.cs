@@ -101,71 +101,71 @@ public class ShopManager : Singleton<ShopManager>
     public void OnClickPakage1()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_NOAD_POPUP);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_NOAD_POPUP);
     }
     public void OnClickPakage2()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_PLANE_UFO);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_PLANE_UFO);
     }
     public void OnClickPakage3()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_NOAD_REWARD);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_NOAD_REWARD);
     }
 
     public void OnClickPakage4()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_COIN_1);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_COIN_1);
     }
     public void OnClickPakage5()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_COIN_2);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_COIN_2);
     }
     public void OnClickPakage6()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_PKG_1);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_PKG_1);
     }
 
     public void OnClickPakage7()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_COIN_3);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_COIN_3);
     }
     public void OnClickPakage8()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_GEM_1);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_GEM_1);
     }
     public void OnClickPakage9()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_GEM_2);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_GEM_2);
     }
     public void OnClickPakage10()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_PKG_2);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(IAPManager.PRODUCT_PKG_2);
     }
 
     public void OnClickPlaneBuy()
     {
         isBtnBuy = true;
-        Singleton<SoundManager>.Instance.OnClick(2);
-        Singleton<IAPManager>.Instance.OnBtnPurchaseClicked(Singleton<GarageManager>.Instance.selPlane.plane.iapId);
+        SoundManager.Instance.OnClick(2);
+        IAPManager.Instance.OnBtnPurchaseClicked(GarageManager.Instance.selPlane.plane.iapId);
     }
 
     /// <summary>
@@ -174,21 +174,21 @@ public class ShopManager : Singleton<ShopManager>
     /// </summary>
     public void BuyPakage1()
     {
-        Singleton<RandomBoxManager>.Instance.payPlaneIdx = 0;
-        DataManager.Instance.gameData.noAD = Singleton<ResultBarCtrl>.Instance.isSellNOAD = true;
-        Singleton<ADSManager>.Instance.PopCheck();
+        RandomBoxManager.Instance.payPlaneIdx = 0;
+        DataManager.Instance.gameData.noAD = ResultBarCtrl.Instance.isSellNOAD = true;
+        ADSManager.Instance.PopCheck();
         ShopBtnDisp();
         // Bought outside the store: the random box gets the bonus plane directly. Bought in the
         // store: a popup is shown and the garage opens.
         if (!isBtnBuy)
         {
-            Singleton<RandomBoxManager>.Instance.RandomMachine(false, 2, false);
+            RandomBoxManager.Instance.RandomMachine(false, 2, false);
         }
         else
         {
-            Singleton<GameManager>.Instance.FadeFlashBang(0);
-            Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop1, 5, 2);
-            Singleton<GameManager>.Instance.isPayBonus = true;
+            GameManager.Instance.FadeFlashBang(0);
+            GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop1, 5, 2);
+            GameManager.Instance.isPayBonus = true;
             StartCoroutine(GetBonusPlane());
         }
         DataManager.Instance.Save();
@@ -196,18 +196,18 @@ public class ShopManager : Singleton<ShopManager>
 
     public void BuyPakage2()
     {
-        Singleton<RandomBoxManager>.Instance.payPlaneIdx = 2;
-        DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].planeCoinUfo = Singleton<ResultBarCtrl>.Instance.isSellUFO = true;
+        RandomBoxManager.Instance.payPlaneIdx = 2;
+        DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].planeCoinUfo = ResultBarCtrl.Instance.isSellUFO = true;
         ShopBtnDisp();
         if (!isBtnBuy)
         {
-            Singleton<RandomBoxManager>.Instance.RandomMachine(false, 2, false);
+            RandomBoxManager.Instance.RandomMachine(false, 2, false);
         }
         else
         {
-            Singleton<GameManager>.Instance.FadeFlashBang(0);
-            Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop2, 5, 2);
-            Singleton<GameManager>.Instance.isUFOGet = true;
+            GameManager.Instance.FadeFlashBang(0);
+            GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop2, 5, 2);
+            GameManager.Instance.isUFOGet = true;
             StartCoroutine(GetBonusPlane());
         }
         DataManager.Instance.Save();
@@ -215,18 +215,18 @@ public class ShopManager : Singleton<ShopManager>
 
     public void BuyPakage3()
     {
-        Singleton<RandomBoxManager>.Instance.payPlaneIdx = 3;
-        DataManager.Instance.gameData.noVideoADS = Singleton<ResultBarCtrl>.Instance.isSellNoVideoAD= true;
+        RandomBoxManager.Instance.payPlaneIdx = 3;
+        DataManager.Instance.gameData.noVideoADS = ResultBarCtrl.Instance.isSellNoVideoAD= true;
         ShopBtnDisp();
         if (!isBtnBuy)
         {
-            Singleton<RandomBoxManager>.Instance.RandomMachine(false, 2, false);
+            RandomBoxManager.Instance.RandomMachine(false, 2, false);
         }
         else
         {
-            Singleton<GameManager>.Instance.FadeFlashBang(0);
-            Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop3, 5, 2);
-            Singleton<GameManager>.Instance.isPayBonus = true;
+            GameManager.Instance.FadeFlashBang(0);
+            GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop3, 5, 2);
+            GameManager.Instance.isPayBonus = true;
             GetGoods(600, 0);
             StartCoroutine(GetBonusPlane());
         }
@@ -236,31 +236,31 @@ public class ShopManager : Singleton<ShopManager>
     public void BuyPakage4()
     {
         GetGoods(520, 0);
-        Singleton<GameManager>.Instance.FadeFlashBang(0);
-        Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop4, 5, 2);
+        GameManager.Instance.FadeFlashBang(0);
+        GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop4, 5, 2);
     }
 
     public void BuyPakage5()
     {
         GetGoods(990, 0);
-        Singleton<GameManager>.Instance.FadeFlashBang(0);
-        Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop5, 5, 2);
+        GameManager.Instance.FadeFlashBang(0);
+        GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop5, 5, 2);
     }
 
     public void BuyPakage6()
     {
-        Singleton<RandomBoxManager>.Instance.payPlaneIdx = 1;
-        DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].planePakage = Singleton<ResultBarCtrl>.Instance.isPlanePakage = true;
+        RandomBoxManager.Instance.payPlaneIdx = 1;
+        DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].planePakage = ResultBarCtrl.Instance.isPlanePakage = true;
         ShopBtnDisp();
         if (!isBtnBuy)
         {
-            Singleton<RandomBoxManager>.Instance.RandomMachine(false, 2, false);
+            RandomBoxManager.Instance.RandomMachine(false, 2, false);
         }
         else
         {           
-            Singleton<GameManager>.Instance.FadeFlashBang(0);
-            Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop6, 5, 2);
-            Singleton<GameManager>.Instance.isPayBonus = true;
+            GameManager.Instance.FadeFlashBang(0);
+            GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop6, 5, 2);
+            GameManager.Instance.isPayBonus = true;
             StartCoroutine(GetBonusPlane());
             // Unlike the other one-time packages this path does not save explicitly. The coin and
             // gem count-up saves when it finishes.
@@ -271,36 +271,36 @@ public class ShopManager : Singleton<ShopManager>
     public void BuyPakage7()
     {
         GetGoods(2050, 0);
-        Singleton<GameManager>.Instance.FadeFlashBang(0);
-        Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop7, 5, 2);
+        GameManager.Instance.FadeFlashBang(0);
+        GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop7, 5, 2);
     }
 
     public void BuyPakage8()
     {
         GetGoods(0, 127);
-        Singleton<GameManager>.Instance.FadeFlashBang(0);
-        Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop8, 5, 2);
+        GameManager.Instance.FadeFlashBang(0);
+        GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop8, 5, 2);
     }
 
     public void BuyPakage9()
     {
         GetGoods(0, 420);
-        Singleton<GameManager>.Instance.FadeFlashBang(0);
-        Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop9, 5, 2);
+        GameManager.Instance.FadeFlashBang(0);
+        GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop9, 5, 2);
     }
 
     public void BuyPakage10()
     {
         GetGoods(1280, 640);
-        Singleton<GameManager>.Instance.FadeFlashBang(0);
-        Singleton<GameManager>.Instance.MakePopUpRecord(Singleton<LanguageInput>.Instance.popShop10, 5, 2);
+        GameManager.Instance.FadeFlashBang(0);
+        GameManager.Instance.MakePopUpRecord(LanguageInput.Instance.popShop10, 5, 2);
     }
 
     private IEnumerator GetBonusPlane()
     {
-        Singleton<RandomBoxManager>.Instance.RandomMachine(false, 2,true);
+        RandomBoxManager.Instance.RandomMachine(false, 2,true);
         yield return new WaitForSeconds(1f);
-        Singleton<GameManager>.Instance.GarageBtn(true);
+        GameManager.Instance.GarageBtn(true);
     }
 
     /// <summary>

@@ -80,13 +80,13 @@ public class SoundManager : Singleton<SoundManager>
         if(isSoundOn)
         {
             adoSourceBG.loop = true;
-            if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.HELICOPTER)
+            if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.HELICOPTER)
                 adoSourceBG.clip = sfxHelicopter;
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.PLANE)
+            else if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.PLANE)
                 adoSourceBG.clip = sfxPropPlane;
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.MODERN)
+            else if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.MODERN)
                 adoSourceBG.clip = sfxModernPlane;
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.UFO)
+            else if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.UFO)
                 adoSourceBG.clip = sfxUFO;
             adoSourceBG.volume = vol;
             adoSourceBG.Play();
@@ -256,7 +256,7 @@ public class SoundManager : Singleton<SoundManager>
         if (isSoundOn)
         {
             AudioClip clip = null;
-            switch (Singleton<GameManager>.Instance.pc.planeType)
+            switch (GameManager.Instance.pc.planeType)
             {
                 case Plane.PLANETYPE.PLANE:
                     clip = sfxStartProps[Random.Range(0, sfxStartProps.Length)];
@@ -283,13 +283,13 @@ public class SoundManager : Singleton<SoundManager>
     {
         if (isSoundOn)
         {
-            if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.HELICOPTER)
+            if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.HELICOPTER)
                 adoSourceSfx.PlayOneShot(sfxEvasionHelicopter, 0.8f);
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.PLANE)
+            else if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.PLANE)
                 adoSourceSfx.PlayOneShot(sfxEvasionProp, 0.8f);
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.MODERN)
+            else if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.MODERN)
                 adoSourceSfx.PlayOneShot(sfxEvasionModern, 0.8f);
-            else if (Singleton<GameManager>.Instance.pc.planeType == Plane.PLANETYPE.UFO)
+            else if (GameManager.Instance.pc.planeType == Plane.PLANETYPE.UFO)
                 adoSourceSfx.PlayOneShot(sfxEvasionUFO, 0.8f);
         }
     }

@@ -30,13 +30,13 @@ public class StageCtrl : MonoBehaviour
     IEnumerator PCPosSencer()
     {
         bool isFirst = true;
-        pc = Singleton<GameManager>.Instance.pc;
+        pc = GameManager.Instance.pc;
         Vector3 pcPos = Vector3.zero;
         while (stPos == STAGEPOS.CC)
         {
             if(pc == null)
             {
-                pc = Singleton<GameManager>.Instance.pc;
+                pc = GameManager.Instance.pc;
             }
             else
             {
@@ -57,11 +57,11 @@ public class StageCtrl : MonoBehaviour
                 // change.
                 if (Mathf.Abs(overXLine) != Mathf.Abs(prevXLine))
                 {
-                    Singleton<BackGroundManager>.Instance.MakeXPatch(overXLine, overZLine);
+                    BackGroundManager.Instance.MakeXPatch(overXLine, overZLine);
                 }
                 if (Mathf.Abs(overZLine) != Mathf.Abs(prevZLine))
                 {
-                    Singleton<BackGroundManager>.Instance.MakeZPatch(overZLine, overXLine);
+                    BackGroundManager.Instance.MakeZPatch(overZLine, overXLine);
                 }
             }
             else
@@ -86,13 +86,13 @@ public class StageCtrl : MonoBehaviour
         {
             overXLine = 1;
             if (xPos > 75)
-                Singleton<BackGroundManager>.Instance.ChangeStPosition(STAGEPOS.RC);
+                BackGroundManager.Instance.ChangeStPosition(STAGEPOS.RC);
         }
         else if (xPos < -45)
         {
             overXLine = -1;
             if (xPos < -75)
-                Singleton<BackGroundManager>.Instance.ChangeStPosition(STAGEPOS.LC);
+                BackGroundManager.Instance.ChangeStPosition(STAGEPOS.LC);
         }
         else
         {
@@ -108,13 +108,13 @@ public class StageCtrl : MonoBehaviour
         {
             overZLine = 1;
             if (zPos > 75)
-                Singleton<BackGroundManager>.Instance.ChangeStPosition(STAGEPOS.CU);
+                BackGroundManager.Instance.ChangeStPosition(STAGEPOS.CU);
         }
         else if (zPos < -35)
         {
             overZLine = -1;
             if (zPos < -75)
-                Singleton<BackGroundManager>.Instance.ChangeStPosition(STAGEPOS.CD);
+                BackGroundManager.Instance.ChangeStPosition(STAGEPOS.CD);
         }
         else
         {

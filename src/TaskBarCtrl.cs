@@ -33,7 +33,7 @@ public class TaskBarCtrl : MonoBehaviour
         id = _id;
         taskText.text = _script;
 
-        taskText.font = Singleton<LanguageInput>.Instance.setFont;
+        taskText.font = LanguageInput.Instance.setFont;
 
 
         maxCVal = clearVal;

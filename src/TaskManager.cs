@@ -165,8 +165,8 @@ public class TaskManager : Singleton<TaskManager>
         {
             
             string str = "모든 테스크 완수";
-            Singleton<UIManager>.Instance.PopupFire(str);
-            Singleton<LogBookManager>.Instance.MakeHistory(str, System.DateTime.Now, 10, 1);
+            UIManager.Instance.PopupFire(str);
+            LogBookManager.Instance.MakeHistory(str, System.DateTime.Now, 10, 1);
             DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].isTaskClear = true;
             DataManager.Instance.Save();
         }
@@ -205,7 +205,7 @@ public class TaskManager : Singleton<TaskManager>
             if(id == taskBars[i].id)
             {
                 TaskClear(taskBars[i].id, getCoin);
-                Singleton<UIManager>.Instance.animTaskPopup.SetTrigger("Tri_Clear");
+                UIManager.Instance.animTaskPopup.SetTrigger("Tri_Clear");
                 taskBars[i].ClearCheck(true);
                 break;
             }
@@ -232,7 +232,7 @@ public class TaskManager : Singleton<TaskManager>
         taskDatas[id].completDate = System.DateTime.Now;
         
         taskClear[id] = true;
-        Singleton<LogBookManager>.Instance.MakeHistory((string)taskDic[id][0], taskDatas[id].completDate, getCoin, 0);
+        LogBookManager.Instance.MakeHistory((string)taskDic[id][0], taskDatas[id].completDate, getCoin, 0);
         DataManager.Instance.Save();
     }
 
@@ -241,36 +241,36 @@ public class TaskManager : Singleton<TaskManager>
     {
         taskDic = new Dictionary<int, object[]>();
         taskClear = new Dictionary<int, bool>();
-        object[] tmp0 = { Singleton<LanguageInput>.Instance.task0, 0 };
-        object[] tmp1 = { Singleton<LanguageInput>.Instance.task1, 8 };
-        object[] tmp2 = { Singleton<LanguageInput>.Instance.task2, 0 };
-        object[] tmp3 = { Singleton<LanguageInput>.Instance.task3, 5 };
-        object[] tmp4 = { Singleton<LanguageInput>.Instance.task4, 5 };
-        object[] tmp5 = { Singleton<LanguageInput>.Instance.task5, 0 };
-        object[] tmp6 = { Singleton<LanguageInput>.Instance.task6, 0 };
-        object[] tmp7 = { Singleton<LanguageInput>.Instance.task7, 5 };
-        object[] tmp8 = { Singleton<LanguageInput>.Instance.task8, 0 };
-        object[] tmp9 = { Singleton<LanguageInput>.Instance.task9, 0 };
-        object[] tmp10 = { Singleton<LanguageInput>.Instance.task10, 2 };
-        object[] tmp11 = { Singleton<LanguageInput>.Instance.task11, 20 };
-        object[] tmp12 = { Singleton<LanguageInput>.Instance.task12, 0 };
-        object[] tmp13 = { Singleton<LanguageInput>.Instance.task13, 20 };
-        object[] tmp14 = { Singleton<LanguageInput>.Instance.task14, 0 };
-        object[] tmp15 = { Singleton<LanguageInput>.Instance.task15, 3 };
-        object[] tmp16 = { Singleton<LanguageInput>.Instance.task16, 0 };
-        object[] tmp17 = { Singleton<LanguageInput>.Instance.task17, 2 };
-        object[] tmp18 = { Singleton<LanguageInput>.Instance.task18, 5 };
-        object[] tmp19 = { Singleton<LanguageInput>.Instance.task19, 0 };
-        object[] tmp20 = { Singleton<LanguageInput>.Instance.task20, 10 };
-        object[] tmp21 = { Singleton<LanguageInput>.Instance.task21, 0 };
-        object[] tmp22 = { Singleton<LanguageInput>.Instance.task22, 5 };
-        object[] tmp23 = { Singleton<LanguageInput>.Instance.task23, 20 };
-        object[] tmp24 = { Singleton<LanguageInput>.Instance.task24, 3 };
-        object[] tmp25 = { Singleton<LanguageInput>.Instance.task25, 0 };
-        object[] tmp26 = { Singleton<LanguageInput>.Instance.task26, 5 };
-        object[] tmp27 = { Singleton<LanguageInput>.Instance.task27, 30 };
-        object[] tmp28 = { Singleton<LanguageInput>.Instance.task28, 0 };
-        object[] tmp29 = { Singleton<LanguageInput>.Instance.task29, 0 };
+        object[] tmp0 = { LanguageInput.Instance.task0, 0 };
+        object[] tmp1 = { LanguageInput.Instance.task1, 8 };
+        object[] tmp2 = { LanguageInput.Instance.task2, 0 };
+        object[] tmp3 = { LanguageInput.Instance.task3, 5 };
+        object[] tmp4 = { LanguageInput.Instance.task4, 5 };
+        object[] tmp5 = { LanguageInput.Instance.task5, 0 };
+        object[] tmp6 = { LanguageInput.Instance.task6, 0 };
+        object[] tmp7 = { LanguageInput.Instance.task7, 5 };
+        object[] tmp8 = { LanguageInput.Instance.task8, 0 };
+        object[] tmp9 = { LanguageInput.Instance.task9, 0 };
+        object[] tmp10 = { LanguageInput.Instance.task10, 2 };
+        object[] tmp11 = { LanguageInput.Instance.task11, 20 };
+        object[] tmp12 = { LanguageInput.Instance.task12, 0 };
+        object[] tmp13 = { LanguageInput.Instance.task13, 20 };
+        object[] tmp14 = { LanguageInput.Instance.task14, 0 };
+        object[] tmp15 = { LanguageInput.Instance.task15, 3 };
+        object[] tmp16 = { LanguageInput.Instance.task16, 0 };
+        object[] tmp17 = { LanguageInput.Instance.task17, 2 };
+        object[] tmp18 = { LanguageInput.Instance.task18, 5 };
+        object[] tmp19 = { LanguageInput.Instance.task19, 0 };
+        object[] tmp20 = { LanguageInput.Instance.task20, 10 };
+        object[] tmp21 = { LanguageInput.Instance.task21, 0 };
+        object[] tmp22 = { LanguageInput.Instance.task22, 5 };
+        object[] tmp23 = { LanguageInput.Instance.task23, 20 };
+        object[] tmp24 = { LanguageInput.Instance.task24, 3 };
+        object[] tmp25 = { LanguageInput.Instance.task25, 0 };
+        object[] tmp26 = { LanguageInput.Instance.task26, 5 };
+        object[] tmp27 = { LanguageInput.Instance.task27, 30 };
+        object[] tmp28 = { LanguageInput.Instance.task28, 0 };
+        object[] tmp29 = { LanguageInput.Instance.task29, 0 };
 
         taskDic[0] = tmp0;
         taskDic[1] = tmp1;

@@ -291,7 +291,7 @@ public class UIManager : Singleton<UIManager>
 			}
 			hps = new List<GameObject> ();
 
-			for (int i=0; i<Singleton<GameManager>.Instance.pc.maxHP; i++) {
+			for (int i=0; i<GameManager.Instance.pc.maxHP; i++) {
 				hps.Add (Instantiate (hpIconSource, groupHpTr) as GameObject);
 				}
 
@@ -321,9 +321,9 @@ public class UIManager : Singleton<UIManager>
 			for (int i=0; i<hps.Count; i++) {
 				HPIconCtrl hpIcon = hps [i].GetComponent<HPIconCtrl> ();
 				
-				if (Singleton<GameManager>.Instance.pc.currHP - i >= 1) {
+				if (GameManager.Instance.pc.currHP - i >= 1) {
 					hpIcon.hpVal = 1;
-				} else if (Singleton<GameManager>.Instance.pc.currHP - i > 0) {
+				} else if (GameManager.Instance.pc.currHP - i > 0) {
 					hpIcon.hpVal = 0.5f;
 				} else {
 					hpIcon.hpVal = 0f;
@@ -334,7 +334,7 @@ public class UIManager : Singleton<UIManager>
 				// Only the first icon carries the danger state. It is on while 0 < currHP <= 1 and
 				// off at exactly 0.
 				if (i == 0) {
-					if (Singleton<GameManager>.Instance.pc.currHP <= 1 && Singleton<GameManager>.Instance.pc.currHP > 0) {
+					if (GameManager.Instance.pc.currHP <= 1 && GameManager.Instance.pc.currHP > 0) {
 						hpIcon.HpDanger (true);
 					} else {
 						hpIcon.HpDanger (false);
@@ -350,7 +350,7 @@ public class UIManager : Singleton<UIManager>
 			// animated separately by the coroutine.
 			StartCoroutine (BulletUIBlend());
 
-			imgBulletBar.fillAmount = (float)Singleton<GameManager>.Instance.pc.currBulletCnt / (float)Singleton<GameManager>.Instance.pc.lastBulletCnt;
+			imgBulletBar.fillAmount = (float)GameManager.Instance.pc.currBulletCnt / (float)GameManager.Instance.pc.lastBulletCnt;
 
 		}
 
@@ -362,40 +362,40 @@ public class UIManager : Singleton<UIManager>
 		IEnumerator BulletUIBlend() 
 		{
 			float _height = imgBulletBarBgRec.sizeDelta.y;
-			while (bulletbarH * Singleton<GameManager>.Instance.pc.bulletBarRatio - _height > 1) {
-				_height = Mathf.Lerp (_height, bulletbarH * Singleton<GameManager>.Instance.pc.bulletBarRatio, Time.deltaTime * 3f);
+			while (bulletbarH * GameManager.Instance.pc.bulletBarRatio - _height > 1) {
+				_height = Mathf.Lerp (_height, bulletbarH * GameManager.Instance.pc.bulletBarRatio, Time.deltaTime * 3f);
 				imgBulletBarBgRec.sizeDelta = new Vector2 (bulletbarW, _height);
 				yield return null;
 			}
-			imgBulletBarBgRec.sizeDelta = new Vector2 (bulletbarW, bulletbarH * Singleton<GameManager>.Instance.pc.bulletBarRatio);
+			imgBulletBarBgRec.sizeDelta = new Vector2 (bulletbarW, bulletbarH * GameManager.Instance.pc.bulletBarRatio);
 
 		}
 
 	// GoodsDisp
 		public void GoodsDisp() {
 
-			Text uiCoin = Singleton<UIManager>.Instance.textCoinVal;
+			Text uiCoin = UIManager.Instance.textCoinVal;
 			string strCoin = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getCoins.ToString();
 
-			Singleton<GameManager>.Instance.textCoinVal.text = strCoin;
-			Singleton<RewardRoomManager>.Instance.textCoinVal.text = strCoin;
-			Singleton<LogBookManager>.Instance.coins.text = strCoin;
-			Singleton<ShopManager>.Instance.textCoinVal.text = strCoin;
-			Singleton<GarageManager>.Instance.textCoinVal.text = strCoin;
-			Singleton<RandomBoxManager>.Instance.textCoinVal.text = strCoin; 
+			GameManager.Instance.textCoinVal.text = strCoin;
+			RewardRoomManager.Instance.textCoinVal.text = strCoin;
+			LogBookManager.Instance.coins.text = strCoin;
+			ShopManager.Instance.textCoinVal.text = strCoin;
+			GarageManager.Instance.textCoinVal.text = strCoin;
+			RandomBoxManager.Instance.textCoinVal.text = strCoin; 
 
 			uiCoin.text = strCoin;
 
 
-			Text uiGem = Singleton<UIManager>.Instance.textGemVal;
+			Text uiGem = UIManager.Instance.textGemVal;
 			string strGem = DataManager.Instance.gameData.chars[DataManager.Instance.gameData.selChar].getGems.ToString();
 
-			Singleton<GameManager>.Instance.textGemVal.text = strGem;
-			Singleton<RewardRoomManager>.Instance.textGemVal.text = strGem;
-			Singleton<LogBookManager>.Instance.gems.text = strGem;
-			Singleton<ShopManager>.Instance.textGemVal.text = strGem;
-			Singleton<GarageManager>.Instance.textGemVal.text = strGem;
-			Singleton<RandomBoxManager>.Instance.textGemVal.text = strGem;
+			GameManager.Instance.textGemVal.text = strGem;
+			RewardRoomManager.Instance.textGemVal.text = strGem;
+			LogBookManager.Instance.gems.text = strGem;
+			ShopManager.Instance.textGemVal.text = strGem;
+			GarageManager.Instance.textGemVal.text = strGem;
+			RandomBoxManager.Instance.textGemVal.text = strGem;
 
 			uiGem.text = strGem; 
 		}
@@ -445,9 +445,9 @@ public class UIManager : Singleton<UIManager>
 		/// </summary>
 		public void ComboStart(int _combo)
 		{
-			if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.TIMEATT) {
+			if (GameManager.Instance.playType == GameManager.PLAYTYPE.TIMEATT) {
 				comboRemainTime = 7;
-			} else if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.ONEKILL) {
+			} else if (GameManager.Instance.playType == GameManager.PLAYTYPE.ONEKILL) {
 				comboRemainTime = 3;
 			} else {
 				comboRemainTime = 10;
@@ -488,7 +488,7 @@ public class UIManager : Singleton<UIManager>
 		/// </summary>
 		IEnumerator ComboSys()
 		{
-			while (Time.time < overComboTime && Singleton<GameManager>.Instance.pc.state == PlaneBase.PLANESTATE.LIVE) 
+			while (Time.time < overComboTime && GameManager.Instance.pc.state == PlaneBase.PLANESTATE.LIVE) 
 			{
 				yield return null;
 				imgComboFill.fillAmount = (overComboTime - Time.time) / comboRemainTime;
@@ -528,16 +528,16 @@ public class UIManager : Singleton<UIManager>
 	IEnumerator BossBarFill() {
 		float overTime = 50f;
 		float currTime = 0;
-		PlaneBase pc = Singleton<GameManager>.Instance.pc;
+		PlaneBase pc = GameManager.Instance.pc;
 		bool isBoss = false;
 
-		while (currTime < overTime && Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.PLAY) {
-			if (Singleton<GameManager> .Instance.isPause == false && pc.state == PlaneBase.PLANESTATE.LIVE) {
+		while (currTime < overTime && GameManager.Instance.roomState == GameManager.ROOMSTATE.PLAY) {
+			if (GameManager.Instance.isPause == false && pc.state == PlaneBase.PLANESTATE.LIVE) {
 				currTime += 0.1f;
 				bossBar.fillAmount = currTime / overTime;
 				if (bossBar.fillAmount > 0.6 && !isBoss) {
 					isBoss = true;
-					Singleton<WaveManager> .Instance.isBoss = true;
+					WaveManager.Instance.isBoss = true;
 				}
 
 				// Animation speed rises from 1 to 4 as the bar fills.
@@ -552,8 +552,8 @@ public class UIManager : Singleton<UIManager>
 
 		// The boss is only called if the room is still in play. Otherwise DataManager records a
 		// pending boss count instead.
-		if (Singleton<GameManager>.Instance.roomState == GameManager.ROOMSTATE.PLAY) {
-			Singleton<WaveManager>.Instance.CallBoss();
+		if (GameManager.Instance.roomState == GameManager.ROOMSTATE.PLAY) {
+			WaveManager.Instance.CallBoss();
 			yield return new WaitForSeconds (1);
 			animBossTex.gameObject.SetActive (true);
 			animBossTex.SetTrigger ("Tri_Boss");
@@ -617,7 +617,7 @@ public class UIManager : Singleton<UIManager>
 
 		public void FireBtnOn(bool isOn) {
 			if (pcFire == null) {
-				pcFire = Singleton<GameManager>.Instance.pc.GetComponent<FireCtrl> ();
+				pcFire = GameManager.Instance.pc.GetComponent<FireCtrl> ();
 			}
 
 			if (isOn) {
@@ -635,7 +635,7 @@ public class UIManager : Singleton<UIManager>
 			} else {
 				imgVideo.enabled = false;
 			}
-				Singleton<LanguageInput> .Instance.ContinueSet ();
+				LanguageInput.Instance.ContinueSet ();
 				cntDownCorot = StartCoroutine(CntDownMachine ());
 				animGrpContinue.SetTrigger ("Tri_In");
 			} else {
@@ -655,45 +655,45 @@ public class UIManager : Singleton<UIManager>
 				yield return new WaitForSeconds (1f);
 		}
 			ContinueCntDown (false);
-			Singleton<GameManager>.Instance.StartCoroutine (Singleton<GameManager>.Instance.TimeReward ());
+			GameManager.Instance.StartCoroutine (GameManager.Instance.TimeReward ());
 		}
 
 		public void PauseBtn()
 		{		Time.timeScale = 1;
-				Singleton<SoundManager>.Instance.OnClick(0);
+				SoundManager.Instance.OnClick(0);
 			// The joystick is fetched lazily from GameManager on first use.
 			if (joystick == null) {
-				joystick = Singleton<GameManager>.Instance.joyStick;
+				joystick = GameManager.Instance.joyStick;
 			}
 
-			if (!Singleton<GameManager>.Instance.isPause) {
-				Singleton<GameManager>.Instance.GamePauseCtrl (true);
+			if (!GameManager.Instance.isPause) {
+				GameManager.Instance.GamePauseCtrl (true);
 				
 				pauseBtn.SetActive (false);
 				animMainCanvas.SetTrigger ("Tri_PauseIn");
 
 				// Pausing widens the camera to the maximum field of view.
-				Singleton<GameManager>.Instance.pc.targetFov = Singleton<GameManager>.Instance.maxCamFov;
+				GameManager.Instance.pc.targetFov = GameManager.Instance.maxCamFov;
 
-				Singleton<LogBookManager>.Instance.FlightHourCheck(false);
+				LogBookManager.Instance.FlightHourCheck(false);
 
-				if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.BASIC && Singleton<TaskManager> .Instance.currTasks.Count > 0) {
+				if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC && TaskManager.Instance.currTasks.Count > 0) {
 					animTaskPopup.SetTrigger ("Tri_InPause");
 				}
-				Singleton<SoundManager>.Instance.BGSoundOff();
+				SoundManager.Instance.BGSoundOff();
 				joystick.isJoystick = false;
 				joystick.JoyDisplay (false);
 			} else {
-				Singleton<GameManager>.Instance.GamePauseCtrl (false);
+				GameManager.Instance.GamePauseCtrl (false);
 				pauseBtn.SetActive (true);
 				animMainCanvas.SetTrigger ("Tri_PauseOut");
 
-				Singleton<LogBookManager>.Instance.FlightHourCheck(true);
+				LogBookManager.Instance.FlightHourCheck(true);
 
-				if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.BASIC && Singleton<TaskManager> .Instance.currTasks.Count > 0) {
+				if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC && TaskManager.Instance.currTasks.Count > 0) {
 					animTaskPopup.SetTrigger ("Tri_OutPause");
 				}
-				Singleton<SoundManager>.Instance.PlaneBaseSound(8f);
+				SoundManager.Instance.PlaneBaseSound(8f);
 				joystick.isJoystick = true;
 				joystick.JoyDisplay (true);
 			}
@@ -704,19 +704,19 @@ public class UIManager : Singleton<UIManager>
 		/// player presses the button.
 		/// </summary>
 		public void AppPause() {
-			if (!Singleton<GameManager>.Instance.isPause) {
+			if (!GameManager.Instance.isPause) {
 				PauseBtn ();
 			}
 		}
 
 		public void ReturnBtn() 
 		{
-			Singleton<GameManager>.Instance.GamePauseCtrl (false);
-			Singleton<GameManager>.Instance.ReturnBtnResetGame ();
+			GameManager.Instance.GamePauseCtrl (false);
+			GameManager.Instance.ReturnBtnResetGame ();
 			pauseBtn.SetActive (true);
 			animMainCanvas.SetTrigger ("Tri_PauseOut");
-			Singleton<SoundManager>.Instance.OnClick(1);
-			if (Singleton<GameManager>.Instance.playType == GameManager.PLAYTYPE.BASIC && Singleton<TaskManager> .Instance.currTasks.Count > 0) {
+			SoundManager.Instance.OnClick(1);
+			if (GameManager.Instance.playType == GameManager.PLAYTYPE.BASIC && TaskManager.Instance.currTasks.Count > 0) {
 				animTaskPopup.SetTrigger ("Tri_OutPause");
 			}
 		}
@@ -925,7 +925,7 @@ public class UIManager : Singleton<UIManager>
 		} else {
 			animMainMenuCanvas.SetTrigger ("Tri_Out");
 			yield return new WaitForSeconds (0.5f);
-			Singleton<GameManager> .Instance.PageSwitch (false, false, true, false, false, false, false, false, false, false, false);
+			GameManager.Instance.PageSwitch (false, false, true, false, false, false, false, false, false, false, false);
 			yield return new WaitForSeconds (0.3f);
 			animMainCanvas.SetTrigger ("Tri_PlayIn");
 		}
@@ -934,7 +934,7 @@ public class UIManager : Singleton<UIManager>
 	public void PopupFire(string _txt)
 	{	
 		animPopup.SetTrigger ("Tri_In");
-		textPopup.font = Singleton<LanguageInput>.Instance.setFont;
+		textPopup.font = LanguageInput.Instance.setFont;
 		textPopup.text = _txt.ToString();
 	}
 		
@@ -1023,13 +1023,13 @@ public class UIManager : Singleton<UIManager>
 
 			yield return null;
 
-			if (Singleton<GameManager>.Instance.playType != GameManager.PLAYTYPE.TIMEATT) {
+			if (GameManager.Instance.playType != GameManager.PLAYTYPE.TIMEATT) {
 				yield break;
 			}
 		}
 		timeLineImg.fillAmount = 0;
-		Singleton<GameManager>.Instance.pc.Dead ();
-		Singleton<GameManager>.Instance.PCDestroied ();
+		GameManager.Instance.pc.Dead ();
+		GameManager.Instance.PCDestroied ();
 	}
 
 	/// <summary>
@@ -1055,8 +1055,8 @@ public class UIManager : Singleton<UIManager>
 
 	public void LogBook(bool isOpen) {
 		if (isOpen) {
-			Singleton<LogBookManager>.Instance.ReflashData ();
-			Singleton<GameManager>.Instance.LogBookEnter ();
+			LogBookManager.Instance.ReflashData ();
+			GameManager.Instance.LogBookEnter ();
 			// First-visit guide: swaps the speech bubbles and moves the log book to the option
 			// group's position in the draw order, so it shows above the dark overlay. isFirst is
 			// cleared so this runs only once.
@@ -1070,14 +1070,14 @@ public class UIManager : Singleton<UIManager>
 				animLogBookBlack.SetTrigger ("Tri_In2");
 				tutorialCtrl.isFirst = false;
 			}
-			Singleton<SoundManager>.Instance.OnClick(0);
-			Singleton<SoundManager>.Instance.BGSoundOff();
+			SoundManager.Instance.OnClick(0);
+			SoundManager.Instance.BGSoundOff();
 		} else {
-			Singleton<GameManager>.Instance.ToMainBackBtn ();
-			if (Singleton<ADSManager>.Instance.popUpFire) {
-				Singleton<GameManager>.Instance.PopupAD();
+			GameManager.Instance.ToMainBackBtn ();
+			if (ADSManager.Instance.popUpFire) {
+				GameManager.Instance.PopupAD();
 			}
-			Singleton<SoundManager>.Instance.OnClick(1);
+			SoundManager.Instance.OnClick(1);
 		}
 	}
 
@@ -1105,7 +1105,7 @@ public class UIManager : Singleton<UIManager>
 				garageBtnTr.SetSiblingIndex (grpOptionTr.GetSiblingIndex() - 1);
 			}
 		}
-		Singleton<SoundManager>.Instance.OnClick(0);
+		SoundManager.Instance.OnClick(0);
 	}
 
 	/// <summary>
@@ -1115,27 +1115,27 @@ public class UIManager : Singleton<UIManager>
 		OnClickOptionBtn ();
 		TutorialOn (false);
 		isTutoOn = true;
-		Singleton<SoundManager>.Instance.OnClick(0);
+		SoundManager.Instance.OnClick(0);
 	}
 
 	public void OnClickJoystick() {
 		OnClickOptionBtn ();
 		animJoyOption.SetTrigger ("Tri_In");
-		Singleton<SoundManager>.Instance.OnClick(0);
+		SoundManager.Instance.OnClick(0);
 	}
 
 	public void CloseJoyOption() {
 		animJoyOption.SetTrigger ("Tri_Out");
-		Singleton<SoundManager>.Instance.OnClick(1);
+		SoundManager.Instance.OnClick(1);
 	}
 
 	public void OnClickShop() {
-			Singleton<SoundManager>.Instance.OnClick(0);
-			Singleton<SoundManager>.Instance.BGSoundOff();
+			SoundManager.Instance.OnClick(0);
+			SoundManager.Instance.BGSoundOff();
 		animMainMenuCanvas.SetTrigger ("Tri_Out");
-		Singleton<GameManager> .Instance.ShopBtn ();
+		GameManager.Instance.ShopBtn ();
 		if (!DataManager.Instance.gameData.noAD) {
-			Singleton<ADMobCtrl>.Instance.BannerDisplay (false);
+			ADMobCtrl.Instance.BannerDisplay (false);
 		}
 	}
 
@@ -1143,7 +1143,7 @@ public class UIManager : Singleton<UIManager>
 		OnClickOptionBtn ();
 		languageCtrl.PopUpOn ();
 		isLangOn = true;
-		Singleton<SoundManager>.Instance.OnClick(0);
+		SoundManager.Instance.OnClick(0);
 	}
 
 	public void OnDanger(bool isOn) {
@@ -1161,15 +1161,15 @@ public class UIManager : Singleton<UIManager>
 	/// the button press is always heard.
 	/// </summary>
 	public void OnClickSoundOption() {
-		if (Singleton<SoundManager>.Instance.isSoundOn) {
-			Singleton<SoundManager>.Instance.OnClick (0);
-			Singleton<SoundManager>.Instance.isSoundOn = false;
-			Singleton<SoundManager>.Instance.BGSoundOff ();
+		if (SoundManager.Instance.isSoundOn) {
+			SoundManager.Instance.OnClick (0);
+			SoundManager.Instance.isSoundOn = false;
+			SoundManager.Instance.BGSoundOff ();
 			soundBtnImg.sprite = soundOffImg;
 		} else {
-			Singleton<SoundManager>.Instance.isSoundOn = true;
-			Singleton<SoundManager>.Instance.OnClick (0);
-			Singleton<SoundManager>.Instance.PlaneBaseSound (8);
+			SoundManager.Instance.isSoundOn = true;
+			SoundManager.Instance.OnClick (0);
+			SoundManager.Instance.PlaneBaseSound (8);
 			soundBtnImg.sprite = soundOnImg;
 		}
 	}

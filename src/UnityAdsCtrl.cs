@@ -44,13 +44,13 @@ public class UnityAdsCtrl : Singleton<UnityAdsCtrl> {
         // ADResult.
         switch (result) {
             case ShowResult.Finished:
-                Singleton<ADSManager>.Instance.ADResult();
+                ADSManager.Instance.ADResult();
                 break;
             case ShowResult.Failed:
-                Singleton<ADSManager>.Instance.ADCancle();
+                ADSManager.Instance.ADCancle();
                 break;
             case ShowResult.Skipped:
-                Singleton<ADSManager>.Instance.ADCancle();
+                ADSManager.Instance.ADCancle();
                 break;
         }
     }
@@ -72,7 +72,7 @@ public class UnityAdsCtrl : Singleton<UnityAdsCtrl> {
     /// A pop-up carries no reward, so every result, including Finished, is reported as a cancel.
     /// </summary>
     private void HandleShowPopupResult(ShowResult result) {
-        Singleton<ADSManager>.Instance.ADCancle();
+        ADSManager.Instance.ADCancle();
     }
     //팝업 광고
 

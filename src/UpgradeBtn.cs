@@ -93,21 +93,21 @@ public class UpgradeBtn : MonoBehaviour {
     /// 강화버튼을 클릭했을때(체력강화,공격강화)
     /// </summary>
     public void OnClick() {
-        Singleton<SoundManager>.Instance.Upgrade();
+        SoundManager.Instance.Upgrade();
         if (type == UPTYPE.HP) {
             pInfoDispCtr.UpHP(price);
-            Singleton<GarageManager>.Instance.UpgradeEff(true);
+            GarageManager.Instance.UpgradeEff(true);
         } else {
             pInfoDispCtr.UpPow(price);
-            Singleton<GarageManager>.Instance.UpgradeEff(false);
+            GarageManager.Instance.UpgradeEff(false);
         }
         anim.SetTrigger("Tri_OnClick");
 
 
         // The flag is cleared before the coroutine starts, so the guide is closed only once even
         // if the button is clicked again within the 2 seconds.
-        if (Singleton<GameManager>.Instance.isUpGGuideOn) {
-            Singleton<GameManager>.Instance.isUpGGuideOn = false;
+        if (GameManager.Instance.isUpGGuideOn) {
+            GameManager.Instance.isUpGGuideOn = false;
             StartCoroutine(GuideOff());
         }
     }
@@ -116,12 +116,12 @@ public class UpgradeBtn : MonoBehaviour {
     /// </summary>
     /// <returns></returns>
     IEnumerator GuideOff() {
-        Singleton<UIManager>.Instance.animSpeech4.SetTrigger("Tri_Out");
-        Singleton<UIManager>.Instance.animGarageBlack.SetTrigger("Tri_Out3");
+        UIManager.Instance.animSpeech4.SetTrigger("Tri_Out");
+        UIManager.Instance.animGarageBlack.SetTrigger("Tri_Out3");
         // Waits for the Tri_Out animations to finish before hiding the objects; deactivating them
         // earlier would cut the animations short.
         yield return new WaitForSeconds(2); //델레이
-        Singleton<UIManager>.Instance.speech4.SetActive(false);
-        Singleton<UIManager>.Instance.garageBlack.SetActive(false);
+        UIManager.Instance.speech4.SetActive(false);
+        UIManager.Instance.garageBlack.SetActive(false);
     }
 }

@@ -100,8 +100,8 @@ public class UseItemGroup : Singleton<UseItemGroup> {
     /// </summary>
     public void ShieldFillDisplay() {
         // The bar fill is the ratio of shieldVal to maxShieldVal, for example 3 / 5 = 0.6.
-        shieldIcon.frontImg.fillAmount = (float)Singleton<GameManager>.Instance.pc.shieldVal / (float)Singleton<GameManager>.Instance.maxShieldVal;
-        if (Singleton<GameManager>.Instance.pc.shieldVal <= 0) {
+        shieldIcon.frontImg.fillAmount = (float)GameManager.Instance.pc.shieldVal / (float)GameManager.Instance.maxShieldVal;
+        if (GameManager.Instance.pc.shieldVal <= 0) {
             animShieldIcon.SetTrigger ("Tri_Delete");
             StartCoroutine(ShieldIconDelDelay()); //꺼지는 모션 제어
         }

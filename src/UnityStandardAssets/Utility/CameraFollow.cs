@@ -35,7 +35,7 @@ namespace UnityStandardAssets.Utility
             currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
 
             // Damp the height
-            if (Singleton<GameManager>.Instance.pc != null && !heightLock)
+            if (GameManager.Instance.pc != null && !heightLock)
                 currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 
             // Convert the angle into a rotation
