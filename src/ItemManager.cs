@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /****************************
-* 游戏 내 보상 아이템매니져
+* 게임 내 보상 아이템매니져
 * Detail : 파밍보상 등의 아이템 소환
 ****************************/
 public class ItemManager : Singleton<ItemManager>

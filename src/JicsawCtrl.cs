@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 
 /****************************
-* 獄이미지 조각 컨트롤러
+* 이미지 조각 컨트롤러
 * Detail : 타입별 획득 유뮤에 따른 이미지 조각 출력
 * ***************************/
 public class JicsawCtrl : MonoBehaviour

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 
 /****************************
-* 言어 버튼들
-* Detail : 取絢 언어 선택 버튼
+* 언어 버튼들
+* Detail : 언어 선택 버튼
 * ***************************/
 public class LanguageBtn : MonoBehaviour
 {

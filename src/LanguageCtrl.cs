@@ -5,7 +5,7 @@ using UnityEngine;
 
 /****************************
 * LanguageCtrl
-* Detail : 取絢 언어 창 안에 버튼들 closef
+* Detail : 언어 창 안에 버튼들 closef
 * ***************************/
 public class LanguageCtrl : MonoBehaviour
 {
