@@ -76,7 +76,6 @@ public class PCMissile : MonoBehaviour
             if (!GameManager.Instance.isPause)
             {
                 transform.Translate(Vector3.forward * currSpeed * Time.deltaTime, Space.Self);
-                Vector3 dir = Vector3.forward;
 
                 float dist = Vector3.Distance(targetTr.position, transform.position);
                 if (dist < 0.8F)
