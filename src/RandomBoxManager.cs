@@ -149,8 +149,6 @@ public class RandomBoxManager : Singleton<RandomBoxManager>
 
     public void InRandomBoxRoom()
     {
-        // Prices shown here must match the 200 coins and 100 gems charged in OnClickBuy and
-        // OnClickNoOverLap.
         coinPrice.text = GameManager.PLANE_COIN_PRICE.ToString();
         gemPrice.text = GameManager.PLANE_GEM_PRICE.ToString();
 
