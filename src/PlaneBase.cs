@@ -440,7 +440,7 @@ public class PlaneBase : Plane {
         currRotY = transform.rotation.eulerAngles.y;
         // Difference of Euler angles the short way round, so crossing 0/360 stays small; e.g.
         // going from 359 to 1 yields 2.
-        float rotY = Mathf.Abs(Mathf.Repeat(currRotY - pastRotY + 180f, 360f) - 180f);
+        float rotY = Mathf.Abs(Mathf.DeltaAngle(pastRotY, currRotY));
 
         TitleRollCtrl();
         TrailCtrl(rotY);
@@ -508,7 +508,7 @@ public class PlaneBase : Plane {
         }
 
         currRotY = transform.rotation.eulerAngles.y;
-        float rotY = Mathf.Abs(Mathf.Repeat(currRotY - pastRotY + 180f, 360f) - 180f);
+        float rotY = Mathf.Abs(Mathf.DeltaAngle(pastRotY, currRotY));
         // Absolute heading from world forward. Values between 60 and 120 mean flying sideways
         // across the screen, which raises the FOV cap by 20%.
         float angle = Mathf.Atan2(transform.forward.x, transform.forward.z) * Mathf.Rad2Deg;

@@ -192,7 +192,7 @@ public class WingManBase : Plane
     currRotY = transform.rotation.eulerAngles.y;
 
     // The yaw change this frame drives the trail.
-    TrailCtrl(Mathf.Abs(Mathf.Repeat(currRotY - pastRotY + 180f, 360f) - 180f));
+    TrailCtrl(Mathf.Abs(Mathf.DeltaAngle(pastRotY, currRotY)));
 
     RollCtrl();
   }
