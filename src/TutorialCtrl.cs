@@ -70,8 +70,8 @@ public class TutorialCtrl : Singleton<TutorialCtrl>
         anim.SetTrigger("Tri_CloseOff");
         UIManager.Instance.isTutoOn = false;
 
-        // The first-run steps run here only once, because isFirst and gameData.isFirst are cleared
-        // and saved at the end of the block.
+        // The first-run steps run here only once, because gameData.isFirst is cleared and saved at
+        // the end of the block.
         if (isFirst)
         {
             UIManager.Instance.speech1.SetActive(true);
@@ -103,7 +103,6 @@ public class TutorialCtrl : Singleton<TutorialCtrl>
             { ADMobCtrl.Instance.BannerDisplay(true); }
 
             // 초기설정 마무리
-            isFirst = false;
             DataManager.Instance.gameData.isFirst = false;
             DataManager.Instance.Save();
         }

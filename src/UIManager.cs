@@ -528,11 +528,10 @@ public class UIManager : Singleton<UIManager>
 	IEnumerator BossBarFill() {
 		float overTime = 50f;
 		float currTime = 0;
-		PlaneBase pc = GameManager.Instance.pc;
 		bool isBoss = false;
 
 		while (currTime < overTime && GameManager.Instance.roomState == GameManager.ROOMSTATE.PLAY) {
-			if (GameManager.Instance.isPause == false && pc.state == PlaneBase.PLANESTATE.LIVE) {
+			if (GameManager.Instance.isPause == false && GameManager.Instance.pc.state == PlaneBase.PLANESTATE.LIVE) {
 				currTime += 0.1f;
 				bossBar.fillAmount = currTime / overTime;
 				if (bossBar.fillAmount > 0.6 && !isBoss) {

@@ -176,6 +176,12 @@ public class MainMenuTests : SceneTest
         Assert.Equal(20, entry.getCoin);
         Assert.Equal(LanguageInput.Instance.popFirstLog, entry.script);
 
+        // 첫 도감 방문: 가이드 1이 닫히고 가이드 2가 뜬다
+        UIManager.Instance.LogBook(true);
+        Assert.True(UIManager.Instance.speech2.activeSelf);
+        Assert.False(UIManager.Instance.speech1.activeSelf);
+        UIManager.Instance.LogBook(false);
+
         // 두 번째로 닫을 때는 기록이 늘지 않는다
         UIManager.Instance.OnClickTutorial();
         tuto.PageClose();

@@ -695,6 +695,9 @@ public class RunTests : SceneTest
         Assert.Equal(0, DM.bossCntVal);
         Assert.True(UIManager.Instance.bossBarObj.activeSelf);
 
+        // shot down while the bar fills: after the continue it fills on for the rebuilt plane
+        DieWith30Points();
+        GM.ContinueAd();
         EnemyBase boss = NextEnemy(e => e.eType >= EnemyBase.ENEMYTYPE.BOSS1 && e.eType <= EnemyBase.ENEMYTYPE.BOSS3);
         Assert.True(UIManager.Instance.bossBar.fillAmount > 0.99f);
         foreach (Item b in Live<Item>().Where(i => i.type == Item.ITEMTYPE.BULLET)) EngineLoop.Trigger(Coll(b), Coll(PC));
